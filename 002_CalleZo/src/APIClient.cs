@@ -6,8 +6,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CalleZo.API;
-using CalleZo.AppHelpers;
 
 namespace CalleZo
 {
@@ -23,6 +21,18 @@ namespace CalleZo
 
 		public APIClient()
 		{
+		}
+
+		/// <summary>
+		/// The API server's address, ending in a slash: CALLEZO_API_URL when it is set, else the
+		/// app's own server.
+		/// </summary>
+		public static string BaseAddress
+		{
+			get
+			{
+				return Environment.GetEnvironmentVariable("CALLEZO_API_URL") ?? "https://api.members-network.example/";
+			}
 		}
 
 		/// <summary>
@@ -83,7 +93,7 @@ namespace CalleZo
 			{
 				// The base address ends in a slash and uri is appended as is, so pass
 				// "members/list" rather than "/members/list".
-				string uriFinal = String.Format("{0}{1}", "https://api.members-network.example/", uri);
+				string uriFinal = String.Format("{0}{1}", BaseAddress, uri);
 
 				var content = new StringContent(payload, Encoding.UTF8, "application/json");
 
@@ -121,7 +131,7 @@ namespace CalleZo
 		{
 			try
 			{
-				string uriFinal = String.Format("{0}{1}", "https://api.members-network.example/", uri);
+				string uriFinal = String.Format("{0}{1}", BaseAddress, uri);
 				var content = new StringContent(payload, Encoding.UTF8, contentType);
 
 				// Clearing first keeps a single Authorization header on the shared client. It also
@@ -162,7 +172,7 @@ namespace CalleZo
 		{
 			try
 			{
-				string uriFinal = String.Format("{0}{1}", "https://api.members-network.example/", uri);
+				string uriFinal = String.Format("{0}{1}", BaseAddress, uri);
 				// The body is sent as compact single-line JSON.
 				var content = new StringContent(body.ToString(Formatting.None), Encoding.UTF8, contentType);
 
@@ -201,7 +211,7 @@ namespace CalleZo
 		{
 			try
 			{
-				string uriFinal = String.Format("{0}{1}", "https://api.members-network.example/", uri);
+				string uriFinal = String.Format("{0}{1}", BaseAddress, uri);
 				var content = new StringContent(payload, Encoding.UTF8, contentType);
 
 				if (!String.IsNullOrWhiteSpace(Utility.AuthToken))
@@ -240,7 +250,7 @@ namespace CalleZo
 		{
 			try
 			{
-				string uriFinal = String.Format("{0}{1}", "https://api.members-network.example/", uri);
+				string uriFinal = String.Format("{0}{1}", BaseAddress, uri);
 
 				if (!String.IsNullOrWhiteSpace(Utility.AuthToken))
 				{
@@ -278,7 +288,7 @@ namespace CalleZo
 		{
 			try
 			{
-				string uriFinal = String.Format("{0}{1}", "https://api.members-network.example/", uri);
+				string uriFinal = String.Format("{0}{1}", BaseAddress, uri);
 
 				if (!String.IsNullOrWhiteSpace(Utility.AuthToken))
 				{

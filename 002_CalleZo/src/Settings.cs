@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using CalleZo.API;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using System.Collections.Generic;

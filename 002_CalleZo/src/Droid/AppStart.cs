@@ -5,7 +5,6 @@ using Android.Net;
 using Android.OS;
 using Android.Support.V4.Content;
 using Firebase.Analytics;
-using Xamarin.Essentials;
 
 namespace CalleZo.Droid
 {

@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using Android.Support.V7.App;
 using Android.Widget;
-using CalleZo.Services;
 using System;
 using Android.Graphics;
 using Android.Content.Res;
@@ -12,19 +11,13 @@ using static Android.Resource;
 using static Android.Views.ViewGroup;
 using Android.Views;
 using Android.Content;
-using CalleZo.Models;
-using CalleZo.GridGallery.Library.Utility;
 using Android.Runtime;
-using Android.App.Job;
 using Android.Support.V4.App;
 using Android.Provider;
 using CalleZo.Model;
-using ImageLoader.Views;
 using Android.Text;
 using static Android.Views.View;
 using static Android.Widget.AbsListView;
-using static AndroidSwipeLayout.SwipeLayout;
-using static CalleZo.Droid.PhotoDetailsActivity;
 using Android.Graphics.Drawables;
 
 namespace CalleZo.Droid
@@ -108,8 +101,8 @@ namespace CalleZo.Droid
             {
                 if (FindViewById<LinearLayout>(Resource.Id.lnrNoInternet) != null)
                 {
-                    FindViewById<TextView>(Resource.Id.txtNoInternet).SetTypeface(Portable.FontFactory.GetRobotoMedium(this), TypefaceStyle.Normal);
-                    FindViewById<TextView>(Resource.Id.txtNoInternetIcon).SetTypeface(Portable.FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
+                    FindViewById<TextView>(Resource.Id.txtNoInternet).SetTypeface(FontFactory.GetRobotoMedium(this), TypefaceStyle.Normal);
+                    FindViewById<TextView>(Resource.Id.txtNoInternetIcon).SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
                     FindViewById<TextView>(Resource.Id.txtNoInternetIcon).Text = Portable.Strings.GetString("wifi");
 
                     if (IsConnected)

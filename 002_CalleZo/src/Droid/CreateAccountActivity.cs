@@ -10,7 +10,6 @@ using Android.Support.V7.Widget;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using CalleZo.BL;
 
 namespace CalleZo.Droid
 {

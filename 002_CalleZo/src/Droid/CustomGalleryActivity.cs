@@ -22,7 +22,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using CalleZo.Droid.Activity.Write_Post;
 
 using static Android.Widget.AdapterView;
 

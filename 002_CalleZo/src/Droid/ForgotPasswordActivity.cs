@@ -9,7 +9,6 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleZo.BL;
 
 namespace CalleZo.Droid
 {

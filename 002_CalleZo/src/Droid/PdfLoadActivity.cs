@@ -6,7 +6,6 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleZo.Helpers;
 using Android.Webkit;
 using Android.Net.Http;
 using Toolbar = Android.Support.V7.Widget.Toolbar;

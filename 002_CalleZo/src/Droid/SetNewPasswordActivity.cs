@@ -8,10 +8,7 @@ using Android.Widget;
 
 using System;
 
-using CalleZo.WebAPICall;
 using CalleZo.Droid.Helper;
-using DC___Versioning.Droid.CustomControls;
-using CalleZo.ModelClasses;
 using System.Net.Http;
 using Android.Net;
 using Android.Runtime;

@@ -6,14 +6,13 @@ using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
-using Xamarin.Essentials;
 using Android;
 using Android.Content.PM;
 using Android.Support.V4.App;
 using Android.Support.V4.Content;
 using Android.Support.V4.Widget;
-using static Android.Media.Session.MediaSession;
 using Android.Provider;
+using Android.Runtime;
 using Android.Graphics;
 using Android.Net;
 using Android.Views;
@@ -158,6 +157,10 @@ namespace CalleZo.Droid
                         else if (Settings.IsLogin)
                         {
                             StartActivity(typeof(MainActivity));
+                        }
+                        else if (!Settings.TutorialShown)
+                        {
+                            StartActivity(typeof(TutorialActivity));
                         }
                         else
                         {

@@ -282,7 +282,7 @@ namespace CalleZo.Droid
 
                 try
                 {
-                    if (item.mediaSelected == SelectedMedia.Photo)
+                    if (item.mediaSelected == SelectedMedia.Photos)
                     {
                         holder.ImgVideoIcon.Visibility = ViewStates.Gone;
                     }

@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.OS;
+using Android.Support.V4.Widget;
+using Android.Views;
+using Android.Widget;
+
+namespace CalleZo.Droid
+{
+    /// <summary>
+    /// The main screen once signed in: the toolbar, the left menu with one entry for each
+    /// LeftMenuName, and the container where the chosen entry's screen is shown. The menu items
+    /// that the screens turn on and off (connectionItem, mySpecificAskItem, refreshQrItem) live here.
+    /// </summary>
+    [Activity(Theme = "@style/AppTheme", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
+    public class MainActivity : BaseActivity
+    {
+        Android.Support.V7.Widget.Toolbar toolbar;
+        DrawerLayout drawerLayout;
+        ListView lstLeftMenu;
+        TextView txtTitle;
+        LeftNavigationAdapter leftNavigationAdapter;
+        List<LeftMenu> leftMenus;
+
+        public IMenuItem connectionItem, mySpecificAskItem, refreshQrItem;
+
+        #region Activity Methods
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            try
+            {
+                base.OnCreate(savedInstanceState);
+                SetContentView(Resource.Layout.activity_main);
+                toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbar);
+                drawerLayout = FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
+                lstLeftMenu = FindViewById<ListView>(Resource.Id.lstLeftMenu);
+                txtTitle = FindViewById<TextView>(Resource.Id.txtTitleToolbar);
+                toolbar.SetBackgroundColor(Utils.TopNavBackgroundColor);
+                SetSupportActionBar(toolbar);
+                SupportActionBar.Title = string.Empty;
+                FindViewById<TextView>(Resource.Id.txtUserName).Text = Settings.User?.Name;
+
+                leftMenus = Enum.GetValues(typeof(LeftMenuName)).Cast<LeftMenuName>().Select(name => new LeftMenu
+                {
+                    MenuName = name,
+                    Name = Resources.GetString(Resources.GetIdentifier("menu_" + name, "string", PackageName)),
+                    Image = "menu_" + name.ToString().ToLower()
+                }).ToList();
+                leftNavigationAdapter = new LeftNavigationAdapter(this, leftMenus);
+                lstLeftMenu.Adapter = leftNavigationAdapter;
+                lstLeftMenu.ItemClick += LstLeftMenu_ItemClick;
+
+                SetDefaultFeed();
+            }
+            catch (Exception ex)
+            {
+                Utility.LogException(ex);
+            }
+        }
+
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            try
+            {
+                MenuInflater.Inflate(Resource.Menu.main_menu, menu);
+                connectionItem = menu.FindItem(Resource.Id.action_connection);
+                mySpecificAskItem = menu.FindItem(Resource.Id.action_my_specific_ask);
+                refreshQrItem = menu.FindItem(Resource.Id.action_refresh_qr);
+            }
+            catch (Exception ex)
+            {
+                Utility.LogException(ex);
+            }
+            return true;
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            if (item.ItemId == Android.Resource.Id.Home)
+            {
+                drawerLayout.OpenDrawer((int)GravityFlags.Start);
+                return true;
+            }
+            return base.OnOptionsItemSelected(item);
+        }
+
+        public override void OnBackPressed()
+        {
+            if (drawerLayout.IsDrawerOpen((int)GravityFlags.Start))
+                drawerLayout.CloseDrawer((int)GravityFlags.Start);
+            else
+                base.OnBackPressed();
+        }
+
+        #endregion
+
+        #region Left menu
+
+        private void LstLeftMenu_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        {
+            ShowMenu(leftMenus[e.Position]);
+        }
+
+        /// <summary>
+        /// Opens the activity feed, the screen the app starts on and returns to.
+        /// </summary>
+        public void SetDefaultFeed()
+        {
+            ShowMenu(leftMenus.First(x => x.MenuName == LeftMenuName.ActivityFeed));
+        }
+
+        /// <summary>
+        /// Marks the entry in the menu, shows its name in the toolbar and puts its screen in the
+        /// container. Screens not in the build yet leave the container as it is.
+        /// </summary>
+        private void ShowMenu(LeftMenu item)
+        {
+            try
+            {
+                leftNavigationAdapter.SetSelection(item.Name);
+                txtTitle.Text = item.Name;
+                drawerLayout.CloseDrawer((int)GravityFlags.Start);
+                Android.Support.V4.App.Fragment fragment;
+                switch (item.MenuName)
+                {
+                    // Each screen joins here when it comes into the build.
+                    default:
+                        fragment = null;
+                        break;
+                }
+                if (fragment != null)
+                {
+                    SupportFragmentManager.BeginTransaction().Replace(Resource.Id.content_frame, fragment).Commit();
+                }
+            }
+            catch (Exception ex)
+            {
+                Utility.LogException(ex);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+
+namespace CalleZo
+{
+    /// <summary>
+    /// Typed access to the local table of T, made on first use.
+    /// </summary>
+    public class SQLClient<T> where T : new()
+    {
+        private static SQLClient<T> _instance;
+
+        private SQLClient()
+        {
+            DataBase.Instance.Conn.CreateTable<T>();
+        }
+
+        public static SQLClient<T> Instance
+        {
+            get
+            {
+                if (_instance == null)
+                    _instance = new SQLClient<T>();
+                return _instance;
+            }
+        }
+
+        public List<T> GetAll()
+        {
+            return DataBase.Instance.Conn.Table<T>().ToList();
+        }
+
+        public int Insert(T item)
+        {
+            return DataBase.Instance.Conn.Insert(item);
+        }
+
+        public int InsertOrReplace(T item)
+        {
+            return DataBase.Instance.Conn.InsertOrReplace(item);
+        }
+
+        public int DeleteAll()
+        {
+            return DataBase.Instance.Conn.DeleteAll<T>();
+        }
+    }
+}

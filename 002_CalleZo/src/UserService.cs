@@ -1,0 +1,98 @@
+using System;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace CalleZo
+{
+    /// <summary>
+    /// The member's account: sign-in, the phone's push registration, verification codes and
+    /// passwords, under the User resource.
+    /// </summary>
+    public class UserService : BaseService<Users>
+    {
+        public override string ServiceName => "User";
+
+        #region Sign-in
+
+        /// <summary>
+        /// Signs in with the mobile number and password. On success the bearer token is kept in
+        /// Utility.AuthToken and the member in Settings.User; the caller stores the token.
+        /// </summary>
+        public async Task<JResponse> PostToken(string mobileNumber, string password)
+        {
+            JResponse response = null;
+            try
+            {
+                var payload = new JObject
+                {
+                    { "PhoneNumber", mobileNumber },
+                    { "Password", password }
+                };
+                response = await APIClient.Instance.ProcessTokenRequestAsync<JResponse>("Token", payload.ToString(Formatting.None));
+                if (response != null && response.Status == StatusType.Success && response.Result != null)
+                {
+                    var result = JObject.Parse(response.Result.ToString());
+                    Utility.AuthToken = (string)result["Token"];
+                    Settings.User = result["User"].ToString().Deserialize<Users>();
+                }
+            }
+            catch (Exception e)
+            {
+                Utility.LogException(e);
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// Registers this phone's id and push token for the signed-in member.
+        /// </summary>
+        public Task<JResponse> RegisterDevice(string deviceId, string registrationId)
+        {
+            var payload = new JObject
+            {
+                { "DeviceId", deviceId },
+                { "RegistrationId", registrationId },
+                { "DeviceType", (int)DeviceType.Android }
+            };
+            return SaveAsync(payload, "/RegisterDevice");
+        }
+
+        #endregion
+
+        #region Verification code and passwords
+
+        /// <summary>
+        /// Asks the server to send a code to the mobile number, to set a new password.
+        /// </summary>
+        public Task<JResponse> ForgotPassword(string mobileNumber)
+        {
+            return SaveAsync(new JObject { { "MobileNo", mobileNumber } }, "/ForgotPassword");
+        }
+
+        public Task<JResponse> ForgotPasswordVerifyOTP(JObject payload)
+        {
+            return SaveAsync(payload, "/ForgotPasswordVerifyOTP");
+        }
+
+        public Task<JResponse> ResetPassword(JObject payload)
+        {
+            return SaveAsync(payload, "/ResetPassword");
+        }
+
+        /// <summary>
+        /// Sends a new code to the signed-in member's number.
+        /// </summary>
+        public Task<JResponse> SendOtp(RequestOtp request)
+        {
+            return SaveAsync(JsonConvert.SerializeObject(request), "/SendOtp");
+        }
+
+        public Task<JResponse> VerifyOtp(VerifyOtp request)
+        {
+            return SaveAsync(JsonConvert.SerializeObject(request), "/VerifyOtp");
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,232 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Views.InputMethods;
+using Android.Webkit;
+using Android.Widget;
+using CalleZo.Droid;
+
+namespace CalleZo
+{
+    /// <summary>
+    /// Helpers the screens share: the app's colours, screen transitions, toasts and alerts, the
+    /// network state, the phone's push registration and media types and paths.
+    /// </summary>
+    public static class Utils
+    {
+        #region Colours
+
+        public static Color TopNavBackgroundColor => Color.ParseColor("#1565C0");
+
+        public static Color TopNavBarForegroundColor => Color.White;
+
+        public static Color StatusbarBackgroundColor => Color.ParseColor("#0D47A1");
+
+        public static Color GetColorFromHex(int color)
+        {
+            return new Color(color);
+        }
+
+        #endregion
+
+        #region Screens
+
+        public static void EnterAnim(Activity activity)
+        {
+            activity.OverridePendingTransition(Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.FadeOut);
+        }
+
+        public static void ExitAnim(Activity activity)
+        {
+            activity.OverridePendingTransition(Android.Resource.Animation.FadeIn, Android.Resource.Animation.SlideOutRight);
+        }
+
+        /// <summary>
+        /// Sets the toolbar's title views in the app's font and colour.
+        /// </summary>
+        public static void EditToolbar(Toolbar toolbar, Activity activity)
+        {
+            for (int i = 0; i < toolbar.ChildCount; i++)
+            {
+                if (toolbar.GetChildAt(i) is TextView title)
+                {
+                    title.SetTypeface(FontFactory.GetRobotoMedium(activity), TypefaceStyle.Normal);
+                    title.SetTextColor(TopNavBarForegroundColor);
+                }
+            }
+        }
+
+        public static void HideKeyboard(View view)
+        {
+            var inputManager = (InputMethodManager)view.Context.GetSystemService(Context.InputMethodService);
+            inputManager.HideSoftInputFromWindow(view.WindowToken, HideSoftInputFlags.None);
+        }
+
+        public static int DpToPixels(int dp)
+        {
+            return (int)(dp * Application.Context.Resources.DisplayMetrics.Density + 0.5f);
+        }
+
+        public static float PixelsToDpFloat(float pixels)
+        {
+            return pixels / Application.Context.Resources.DisplayMetrics.Density;
+        }
+
+        #endregion
+
+        #region Messages
+
+        public static void CustomToast(Context context, string message)
+        {
+            Toast.MakeText(context, message, ToastLength.Long).Show();
+        }
+
+        public static void ToastMessage(Context context, string message)
+        {
+            Toast.MakeText(context, message, ToastLength.Short).Show();
+        }
+
+        /// <summary>
+        /// An alert with a title, a message and up to two buttons; the callback gets true for the
+        /// positive button and false for the negative one. Empty texts leave their part out.
+        /// </summary>
+        public static void ShowAlert(Activity activity, string title, string positive, string negative, Action<bool> callback, string message = null)
+        {
+            var builder = new AlertDialog.Builder(activity);
+            if (!string.IsNullOrEmpty(title))
+                builder.SetTitle(title);
+            if (!string.IsNullOrEmpty(message))
+                builder.SetMessage(message);
+            if (!string.IsNullOrEmpty(positive))
+                builder.SetPositiveButton(positive, (s, e) => callback?.Invoke(true));
+            if (!string.IsNullOrEmpty(negative))
+                builder.SetNegativeButton(negative, (s, e) => callback?.Invoke(false));
+            builder.SetCancelable(false);
+            builder.Show();
+        }
+
+        #endregion
+
+        #region Network and push
+
+        public static bool IsNetworkAvailable => Plugin.Connectivity.CrossConnectivity.Current.IsConnected;
+
+        /// <summary>
+        /// Registers the phone for push in the background, once signed in.
+        /// </summary>
+        public static void DeviceRegisterForPush(Activity activity)
+        {
+            _ = RegisterDeviceAPI(activity);
+        }
+
+        /// <summary>
+        /// Sends this phone's id and push token to the server for the signed-in member; a phone
+        /// with no token yet is registered when the token arrives.
+        /// </summary>
+        public static async Task RegisterDeviceAPI(Context context)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(Settings.RegistrationId))
+                    return;
+                using (var userService = new UserService())
+                {
+                    await userService.RegisterDevice(Settings.Uid, Settings.RegistrationId);
+                }
+            }
+            catch (Exception ex)
+            {
+                Utility.LogException(ex);
+            }
+        }
+
+        #endregion
+
+        #region Media
+
+        public static bool IsIntentTypeImage(string type)
+        {
+            return type != null && type.StartsWith("image/");
+        }
+
+        public static bool IsIntentTypeVideo(string type)
+        {
+            return type != null && type.StartsWith("video/");
+        }
+
+        public static bool IsIntentTypeText(string type)
+        {
+            return type != null && type.StartsWith("text/");
+        }
+
+        public static bool isValidDocumentToUpload(string type)
+        {
+            return type != null && (type == "application/pdf" || type.StartsWith("application/msword") || type.StartsWith("application/vnd.openxmlformats-officedocument"));
+        }
+
+        /// <summary>
+        /// The content type the content resolver gives, else the one of the file's extension.
+        /// </summary>
+        public static string GetMimeType(Context context, Android.Net.Uri uri)
+        {
+            string type = context.ContentResolver.GetType(uri);
+            if (type != null)
+                return type;
+            string extension = MimeTypeMap.GetFileExtensionFromUrl(uri.ToString());
+            return string.IsNullOrEmpty(extension) ? null : MimeTypeMap.Singleton.GetMimeTypeFromExtension(extension.ToLower());
+        }
+
+        /// <summary>
+        /// The local path of a file: URI; other URIs have none and give null.
+        /// </summary>
+        public static string GetPathToImage(Context context, string uri)
+        {
+            var parsed = Android.Net.Uri.Parse(uri);
+            return parsed.Scheme == "file" || string.IsNullOrEmpty(parsed.Scheme) ? parsed.Path : null;
+        }
+
+        /// <summary>
+        /// Copies the content behind the URI into the app's cache folder and gives the copy's path.
+        /// </summary>
+        public static string GetImagePathFromStream(Context context, Android.Net.Uri uri, int width, int height)
+        {
+            using (var input = context.ContentResolver.OpenInputStream(uri))
+            {
+                if (input == null)
+                    return null;
+                string path = System.IO.Path.Combine(context.CacheDir.AbsolutePath, System.IO.Path.GetFileName(uri.Path));
+                using (var output = File.Create(path))
+                {
+                    input.CopyTo(output);
+                }
+                return path;
+            }
+        }
+
+        /// <summary>
+        /// A still of the video, saved beside it as a JPEG, for the gallery and the post.
+        /// </summary>
+        public static string getThumnailPath(string videoPath)
+        {
+            using (var bitmap = Android.Media.ThumbnailUtils.CreateVideoThumbnail(videoPath, Android.Provider.ThumbnailKind.MiniKind))
+            {
+                if (bitmap == null)
+                    return videoPath;
+                string path = System.IO.Path.ChangeExtension(videoPath, ".jpg");
+                using (var output = File.Create(path))
+                {
+                    bitmap.Compress(Bitmap.CompressFormat.Jpeg, 90, output);
+                }
+                return path;
+            }
+        }
+
+        #endregion
+    }
+}

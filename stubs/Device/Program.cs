@@ -1,0 +1,147 @@
+// The phone, a stand-in for an Android device: starts the app as Android does (the Application's OnCreate, then
+// the MainLauncher activity) and takes typed commands, one a line. What the phone shows as it happens (toasts,
+// dialogs, started activities) is printed at once; `screen` prints the current activity's shown views.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        string data = "phone-data";
+        for (int i = 0; i < args.Length - 1; i++)
+            if (args[i] == "--data") data = args[i + 1];
+        Platform.Output += line => Console.WriteLine(line);
+        Platform.Start(typeof(CalleZo.Droid.AppStart).Assembly, data);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            if (line == "quit") break;
+            Console.WriteLine("> " + line);
+            try { Run(line); }
+            catch (Exception ex) { Console.WriteLine("error: " + ex.Message); }
+            Platform.Settle();
+        }
+        return 0;
+    }
+
+    static void Run(string line)
+    {
+        var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string arg(int i) => parts.Length > i ? parts[i] : throw new ArgumentException("usage: see README");
+        switch (parts[0])
+        {
+            case "screen": Screen(); break;
+            case "tap": Tap(arg(1), parts.Length > 2 ? int.Parse(parts[2]) : 1); break;
+            case "type": Find<TextView>(arg(1), 1).Text = parts.Length > 2 ? parts[2] : ""; break;
+            case "back": Back(); break;
+            case "menu": Menu(arg(1)); break;
+            case "dialog":
+                var dialog = Platform.Dialogs.LastOrDefault() ?? throw new InvalidOperationException("no dialog");
+                if (!dialog.Press(line.Substring(7).Trim())) throw new InvalidOperationException("no such button or item");
+                break;
+            case "wait": Platform.Wait(long.Parse(arg(1))); break;
+            case "location": Platform.Location = (double.Parse(arg(1)), double.Parse(arg(2))); Console.WriteLine("location set"); break;
+            case "scan": Platform.ScannedText = line.Substring(5).Trim(); Console.WriteLine("scanned"); break;
+            default: throw new ArgumentException("unknown command " + parts[0]);
+        }
+    }
+
+    static Activity Top => Platform.Top ?? throw new InvalidOperationException("no activity");
+
+    /// <summary>The views the user sees: a shown dialog's, else the current activity's.</summary>
+    static View Root => Platform.Dialogs.LastOrDefault(d => d.View != null)?.View ?? Top.ContentView;
+
+    static IEnumerable<View> Shown(View v)
+    {
+        if (v == null || v.Visibility != ViewStates.Visible) yield break;
+        yield return v;
+        if (v is ViewGroup g)
+            foreach (var c in g.Children.ToList())
+                foreach (var x in Shown(c)) yield return x;
+    }
+
+    static T Find<T>(string id, int n) where T : View
+    {
+        var found = Shown(Root).Where(v => v.Id != -1 && Platform.NameOf(v.Id).name == id).ToList();
+        if (found.Count < n) throw new InvalidOperationException("no shown view " + id + (n > 1 ? " " + n : ""));
+        return found[n - 1] as T ?? throw new InvalidOperationException(id + " is a " + found[n - 1].GetType().Name);
+    }
+
+    /// <summary>A tap: the view takes it if it has a handler, else its parent, up to a list row, which the list takes.</summary>
+    static void Tap(string id, int n)
+    {
+        for (View v = Find<View>(id, n); v != null; v = v.Parent)
+        {
+            if (!v.Enabled) return;
+            if (v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down)) | v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up))) return;
+            if (v.Parent is AdapterView list && list.PerformItemClick(v)) return;
+        }
+    }
+
+    static void Back()
+    {
+        var dialog = Platform.Dialogs.LastOrDefault();
+        if (dialog != null) { if (dialog.Cancelable) dialog.Dismiss(); return; }
+        Top.OnBackPressed();
+    }
+
+    static void Menu(string id)
+    {
+        int itemId = id == "home" ? Android.Resource.Id.Home : Platform.IdOf("Id", id);
+        var item = Top.OptionsMenu?.Items.FirstOrDefault(i => i.ItemId == itemId);
+        if (id != "home" && (item == null || !item.IsVisible)) throw new InvalidOperationException("no menu item " + id);
+        Top.SelectMenuItem(itemId);
+    }
+
+    static void Screen()
+    {
+        Console.WriteLine("screen: " + Top.GetType().Name);
+        foreach (var dialog in Platform.Dialogs) Console.WriteLine("  dialog: " + dialog.Describe());
+        Print(Root, 1);
+        foreach (var item in Top.OptionsMenu?.Items.Where(i => i.IsVisible) ?? Enumerable.Empty<MenuItem>())
+            Console.WriteLine("  menu " + Platform.NameOf(item.ItemId).name + " \"" + item.TitleFormatted + "\"");
+    }
+
+    static void Print(View v, int depth)
+    {
+        if (v == null || v.Visibility != ViewStates.Visible) return;
+        var line = Describe(v);
+        if (line != null) Console.WriteLine(new string(' ', depth * 2) + line);
+        if (v is ViewGroup g)
+        {
+            int row = 0;
+            foreach (var c in g.Children.ToList())
+            {
+                if (v is AdapterView) Console.WriteLine(new string(' ', depth * 2 + 2) + "[" + ++row + "]");
+                Print(c, depth + (line != null ? 1 : 0) + (v is AdapterView ? 1 : 0));
+            }
+        }
+    }
+
+    static string Describe(View v)
+    {
+        string id = v.Id != -1 ? Platform.NameOf(v.Id).name + " " : "";
+        string text = v switch
+        {
+            EditText e => "\"" + e.Text + "\"" + (string.IsNullOrEmpty(e.Hint) ? "" : " hint=\"" + e.Hint + "\""),
+            TextView t => string.IsNullOrEmpty(t.Text) ? (id == "" ? null : "") : "\"" + t.Text.Replace("\n", " ") + "\"",
+            ImageView i => i.ImageSource == null ? (id == "" ? null : "") : "image=" + i.ImageSource,
+            Android.Webkit.WebView w => "url=" + w.Url,
+            AdapterView a => "(" + a.ChildCount + " items)",
+            CalleZo.Droid.CirclePageIndicator p => "page " + (p.CurrentPage + 1) + "/" + p.PageCount,
+            _ => id == "" ? null : ""
+        };
+        if (text == null) return null;
+        if (v is CompoundButton cb && cb.Checked) text += " [checked]";
+        if (!v.Enabled) text += " [disabled]";
+        return (id + v.GetType().Name + " " + text).TrimEnd();
+    }
+}

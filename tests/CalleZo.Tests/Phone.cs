@@ -1,0 +1,78 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+namespace CalleZo.Tests
+{
+    /// <summary>The server replacement, started once for the tests on a free loopback port.</summary>
+    public sealed class ServerFixture : IDisposable
+    {
+        readonly Process server;
+        public string Url { get; }
+
+        public ServerFixture()
+        {
+            var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Url = $"http://127.0.0.1:{port}/";
+            server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Phone.Built("Server")}\" --urls {Url.TrimEnd('/')}")
+            { RedirectStandardOutput = true, RedirectStandardError = true })!;
+            server.OutputDataReceived += (s, e) => { };
+            server.BeginOutputReadLine();
+            server.BeginErrorReadLine();
+            using var http = new HttpClient();
+            for (int i = 0; i < 100; i++)
+            {
+                try { if (http.GetStringAsync(Url + "health").Result == "ok") return; } catch { }
+                Thread.Sleep(100);
+            }
+            throw new InvalidOperationException("server did not start");
+        }
+
+        public void Dispose()
+        {
+            try { server.Kill(true); } catch { }
+        }
+    }
+
+    [CollectionDefinition("server")]
+    public class ServerCollection : ICollectionFixture<ServerFixture> { }
+
+    /// <summary>A phone with its own data folder, run with typed commands as a user would.</summary>
+    public sealed class Phone
+    {
+        readonly ServerFixture server;
+        public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "callezo-phone-" + Guid.NewGuid().ToString("N"));
+
+        public Phone(ServerFixture server) { this.server = server; }
+
+        public static string Built(string project)
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "CalleZo.sln"))) dir = Path.GetDirectoryName(dir)!;
+            var config = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
+            return Path.Combine(dir, "stubs", project, "bin", config, "net10.0", project + ".dll");
+        }
+
+        /// <summary>Starts the app on the phone, types the commands and gives what the phone printed.</summary>
+        public string Run(params string[] commands)
+        {
+            var info = new ProcessStartInfo("dotnet", $"\"{Built("Device")}\" --data \"{DataDir}\"")
+            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            info.Environment["CALLEZO_API_URL"] = server.Url;
+            using var device = Process.Start(info)!;
+            device.BeginErrorReadLine();
+            foreach (var c in commands) device.StandardInput.WriteLine(c);
+            device.StandardInput.WriteLine("quit");
+            var output = device.StandardOutput.ReadToEndAsync();
+            Assert.True(device.WaitForExit(60000), "the phone did not stop");
+            return output.Result;
+        }
+    }
+}
