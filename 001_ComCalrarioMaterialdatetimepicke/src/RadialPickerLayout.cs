@@ -3,7 +3,6 @@ using System;
 using Android.Content;
 using Android.Content.PM;
 using Android.Database;
-using Android.Database.Sqlite;
 using Android.OS;
 using Android.Runtime;
 using Android.Util;
@@ -12,7 +11,6 @@ using Android.Webkit;
 using Android.Widget;
 using Java.Interop;
 using Java.Lang;
-using Android.Animation;
 using Com.Calrario.Materialdatetimepicker.Time;
 
 namespace Com.Calrario.Materialdatetimepicker.Time {

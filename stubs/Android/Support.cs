@@ -275,6 +275,27 @@ namespace Android.Support.V4.Widget
     }
 }
 
+namespace Android.Support.V4.Widget
+{
+    /// <summary>Pull to refresh: the device pulls it with a tap on it, which raises Refresh.</summary>
+    public class SwipeRefreshLayout : ViewGroup
+    {
+        public SwipeRefreshLayout(Context context) : base(context) { }
+        public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public bool Refreshing { get; set; }
+        public event EventHandler Refresh;
+        public void SetColorSchemeResources(params int[] colorResIds) { }
+        public void SetColorSchemeColors(params int[] colors) { }
+        public override bool PerformClick()
+        {
+            if (Refresh == null || !Enabled) return false;
+            Refreshing = true;
+            Refresh(this, EventArgs.Empty);
+            return true;
+        }
+    }
+}
+
 namespace Android.Support.V7.App
 {
     public class ActionBar : Java.Lang.Object

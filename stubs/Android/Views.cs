@@ -24,16 +24,20 @@ namespace Android.Views
 
     public class MotionEvent : Java.Lang.Object
     {
-        public MotionEvent(MotionEventActions action, float x = 0, float y = 0, int pointerCount = 1) { Action = action; ActionMasked = action; X = x; Y = y; PointerCount = pointerCount; }
+        readonly float[] xs, ys;
+        public MotionEvent(MotionEventActions action, float x = 0, float y = 0, int pointerCount = 1)
+            : this(action, Enumerable.Repeat(x, pointerCount).ToArray(), Enumerable.Repeat(y, pointerCount).ToArray()) { }
+        /// <summary>A touch with a finger at each (xs[i], ys[i]): two for a pinch.</summary>
+        public MotionEvent(MotionEventActions action, float[] xs, float[] ys) { Action = action; ActionMasked = action; this.xs = xs; this.ys = ys; }
         public MotionEventActions Action { get; }
         public MotionEventActions ActionMasked { get; }
-        public float X { get; }
-        public float Y { get; }
+        public float X => xs[0];
+        public float Y => ys[0];
         public float RawX => X;
         public float RawY => Y;
-        public int PointerCount { get; }
-        public float GetX(int index = 0) => X;
-        public float GetY(int index = 0) => Y;
+        public int PointerCount => xs.Length;
+        public float GetX(int index = 0) => xs[index];
+        public float GetY(int index = 0) => ys[index];
     }
 
     public enum Keycode { Back = 4, Del = 67, Enter = 66 }

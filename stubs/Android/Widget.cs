@@ -163,6 +163,8 @@ namespace Android.Widget
     {
         public Switch(Context context) : base(context) { }
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public Android.Content.Res.ColorStateList ThumbTintList { get; set; }
+        public Android.Content.Res.ColorStateList TrackTintList { get; set; }
     }
 
     public class ImageView : View

@@ -1,0 +1,36 @@
+// Stand-in for Java.Interop.EventHelper (Mono.Android): how a binding's C# events share one listener
+// implementor, which is handed to Java once and cleared when its last handler goes.
+using System;
+
+namespace Java.Interop
+{
+    public static class EventHelper
+    {
+        public static void AddEventHandler<TInterface, TImplementor>(ref WeakReference implementor, Func<TImplementor> creator,
+            Action<TInterface> setListener, Action<TImplementor> add)
+            where TImplementor : Java.Lang.Object, TInterface
+        {
+            if (!(implementor?.Target is TImplementor impl))
+            {
+                impl = creator();
+                implementor = new WeakReference(impl, true);
+                setListener(impl);
+            }
+            add(impl);
+        }
+
+        public static void RemoveEventHandler<TInterface, TImplementor>(ref WeakReference implementor, Func<TImplementor, bool> empty,
+            Action<TInterface> unsetListener, Action<TImplementor> remove)
+            where TImplementor : Java.Lang.Object, TInterface
+        {
+            if (!(implementor?.Target is TImplementor impl))
+                return;
+            remove(impl);
+            if (empty(impl))
+            {
+                unsetListener(default);
+                implementor = null;
+            }
+        }
+    }
+}
