@@ -40,6 +40,19 @@ namespace CalleZo
             return DataBase.Instance.Conn.InsertOrReplace(item);
         }
 
+        public int InsertAll(IEnumerable<T> items)
+        {
+            return DataBase.Instance.Conn.InsertAll(items);
+        }
+
+        public int InsertOrReplaceAll(IEnumerable<T> items)
+        {
+            int count = 0;
+            foreach (var item in items)
+                count += DataBase.Instance.Conn.InsertOrReplace(item);
+            return count;
+        }
+
         public int DeleteAll()
         {
             return DataBase.Instance.Conn.DeleteAll<T>();

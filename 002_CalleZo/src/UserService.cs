@@ -93,6 +93,63 @@ namespace CalleZo
             return SaveAsync(JsonConvert.SerializeObject(request), "/VerifyOtp");
         }
 
+        /// <summary>
+        /// Changes the signed-in member's password: OldPassword, NewPassword and ConfirmPassword.
+        /// </summary>
+        public Task<JResponse> ChangePassword(JObject payload)
+        {
+            return SaveAsync(payload, "/ChangePassword");
+        }
+
+        #endregion
+
+        #region Settings
+
+        public Task<JResponse> SetSoundNotification(string userId, bool isOn)
+        {
+            return SaveAsync(string.Format("/SoundNotification?UserId={0}&IsOn={1}", userId, isOn.ToString().ToLower()));
+        }
+
+        public Task<JResponse> SetPushNotification(string userId, bool isOn)
+        {
+            return SaveAsync(string.Format("/PushNotification?UserId={0}&IsOn={1}", userId, isOn.ToString().ToLower()));
+        }
+
+        #endregion
+
+        #region Addresses and help desk
+
+        /// <summary>
+        /// Places whose address matches the text searched.
+        /// </summary>
+        public async Task<LocationModel> SearchLocation(string search)
+        {
+            var response = await GetAsync(string.Format("/SearchLocation?Search={0}", Uri.EscapeDataString(search ?? string.Empty)), false);
+            return response?.Result == null ? null : response.Result.ToString().Deserialize<LocationModel>();
+        }
+
+        /// <summary>
+        /// The member's support requests; with IsLocalStorage they replace the local table.
+        /// </summary>
+        public async Task<JResponse> GetContactUS(bool isTimeBasedAPI)
+        {
+            var response = await GetAsync("/ContactUs", false, null, isTimeBasedAPI);
+            if (response != null && response.Status == StatusType.Success && response.Result != null)
+            {
+                SQLClient<ContactUs>.Instance.DeleteAll();
+                SQLClient<ContactUs>.Instance.InsertAll(response.Result.ToString().Deserialize<System.Collections.Generic.List<ContactUs>>());
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// Sends a support request to the help desk.
+        /// </summary>
+        public Task<JResponse> ContactUs(ContactUs request)
+        {
+            return SaveAsync(JsonConvert.SerializeObject(request), "/ContactUs");
+        }
+
         #endregion
     }
 }

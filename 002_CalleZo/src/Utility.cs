@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace CalleZo
 {
@@ -49,6 +50,63 @@ namespace CalleZo
                 Settings.Attendance = null;
                 Settings.BadgeCount = 0;
                 DataBase.Instance.DeleteAllTables();
+            }
+            catch (Exception ex)
+            {
+                LogException(ex);
+            }
+        }
+
+        #endregion
+
+        #region Text
+
+        /// <summary>
+        /// The text with its first letter in capitals; empty text stays as it is.
+        /// </summary>
+        public static string FirstCharToUpper(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            return char.ToUpper(text[0]) + text.Substring(1);
+        }
+
+        /// <summary>
+        /// A figure with thousands separators and no decimals, as the dashboards show counts.
+        /// </summary>
+        public static string ToFormatNumber(this string number)
+        {
+            return double.TryParse(number, out var value) ? value.ToString("#,0") : number;
+        }
+
+        /// <summary>
+        /// A ratio with two decimals.
+        /// </summary>
+        public static string ToFormatNumberData(this string number)
+        {
+            return double.TryParse(number, out var value) && !double.IsNaN(value) && !double.IsInfinity(value) ? value.ToString("0.00") : "0.00";
+        }
+
+        #endregion
+
+        #region Dashboard
+
+        /// <summary>
+        /// Reads the chapter's last week close and keeps its date, from which the dashboards count.
+        /// </summary>
+        public static async Task GetDashboard()
+        {
+            try
+            {
+                using (var chapterService = new ChapterService())
+                {
+                    var response = await chapterService.GetPreviewWeekClose(Settings.ChapterId);
+                    if (response != null && response.Status == StatusType.Success && response.Result != null)
+                    {
+                        var preview = response.Result.ToString().Deserialize<PreviewWeekClose>();
+                        Settings.LastWeekClosedate = preview.WeekCloseLastTime.ToString("yyyy-MM-dd HH:mm:ss");
+                    }
+                }
             }
             catch (Exception ex)
             {

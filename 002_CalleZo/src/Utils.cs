@@ -28,6 +28,11 @@ namespace CalleZo
 
         public static Color StatusbarBackgroundColor => Color.ParseColor("#0D47A1");
 
+        /// <summary>
+        /// The colours of the pull-to-refresh spinner.
+        /// </summary>
+        public static int[] colorSchemes => new[] { Resource.Color.btn_bg_login, Resource.Color.lightBlue };
+
         public static Color GetColorFromHex(int color)
         {
             return new Color(color);
@@ -94,9 +99,10 @@ namespace CalleZo
 
         /// <summary>
         /// An alert with a title, a message and up to two buttons; the callback gets true for the
-        /// positive button and false for the negative one. Empty texts leave their part out.
+        /// positive button and false for the negative one. Empty texts leave their part out. The dialog
+    /// is shown and returned.
         /// </summary>
-        public static void ShowAlert(Activity activity, string title, string positive, string negative, Action<bool> callback, string message = null)
+        public static AlertDialog ShowAlert(Activity activity, string title, string positive, string negative, Action<bool> callback, string message = null)
         {
             var builder = new AlertDialog.Builder(activity);
             if (!string.IsNullOrEmpty(title))
@@ -108,7 +114,88 @@ namespace CalleZo
             if (!string.IsNullOrEmpty(negative))
                 builder.SetNegativeButton(negative, (s, e) => callback?.Invoke(false));
             builder.SetCancelable(false);
+            return builder.Show();
+        }
+
+        /// <summary>
+        /// Asks where a picture comes from: the camera, the gallery or, when allowed, a video.
+        /// </summary>
+        public static void CaptureImageDialog(Activity activity, Action camera, Action gallery, Action cancel, bool allowVideo = false, Action video = null)
+        {
+            var items = new System.Collections.Generic.List<string> { activity.GetString(Resource.String.take_photo), activity.GetString(Resource.String.choose_from_gallery) };
+            if (allowVideo)
+                items.Add(activity.GetString(Resource.String.choose_video));
+            var builder = new AlertDialog.Builder(activity);
+            builder.SetItems(items.ToArray(), (s, e) =>
+            {
+                if (e.Which == 0) camera?.Invoke();
+                else if (e.Which == 1) gallery?.Invoke();
+                else video?.Invoke();
+            });
+            builder.SetNegativeButton(activity.GetString(Resource.String.action_cancel), (s, e) => cancel?.Invoke());
             builder.Show();
+        }
+
+        public static bool IsValidEmail(this string email)
+        {
+            return !string.IsNullOrEmpty(email) && System.Text.RegularExpressions.Regex.IsMatch(email, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+        }
+
+        #endregion
+
+        #region Images
+
+        /// <summary>
+        /// Shows a file when a path is given, else the drawable.
+        /// </summary>
+        public static void SetLocalImage(Context context, int resId, ImageView imageView, string path = null, int width = 0, int height = 0, bool savetomemory = true)
+        {
+            if (!string.IsNullOrEmpty(path))
+                UniversalImageLoader.Core.ImageLoader.Instance.DisplayImage("file://" + path.Replace("file://", ""), imageView);
+            else
+                imageView.SetImageResource(resId);
+        }
+
+        /// <summary>
+        /// Shows the image at the address, with the placeholder until it has arrived.
+        /// </summary>
+        public static void SetRemoteImage(ImageView imageView, string url, bool isCircular = false, bool isBorder = false, Android.Graphics.Drawables.Drawable drawable = null, int size = 0, int width = 0, int sixDp = 3, int border = 0, Action onLoaded = null)
+        {
+            if (drawable != null)
+                imageView.SetImageDrawable(drawable);
+            if (!string.IsNullOrEmpty(url))
+                UniversalImageLoader.Core.ImageLoader.Instance.DisplayImage(url, imageView);
+        }
+
+        /// <summary>
+        /// The file's bytes as Base64 text, as uploads send them.
+        /// </summary>
+        public static string GetStringFromImage(string path)
+        {
+            return Convert.ToBase64String(File.ReadAllBytes(path.Replace("file://", "")));
+        }
+
+        /// <summary>
+        /// The local path of a file picked from the gallery or the camera.
+        /// </summary>
+        public static string GetRealPathFromURI(Android.Net.Uri uri, Context context)
+        {
+            return GetPathToImage(context, uri.ToString());
+        }
+
+        public static string GetPath(Context context, Android.Net.Uri uri)
+        {
+            return GetPathToImage(context, uri.ToString());
+        }
+
+        /// <summary>
+        /// Removes the app's folder of photos taken with the camera.
+        /// </summary>
+        public static void DeleteSolvetraPhotoDirectory()
+        {
+            var folder = System.IO.Path.Combine(Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures).AbsolutePath, "CalleZo");
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
         }
 
         #endregion

@@ -7,6 +7,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Host;
 using Android.OS;
+using Android.Runtime;
 using Android.Views;
 
 namespace Android.App
@@ -88,6 +89,7 @@ namespace Android.App
         public bool IsFinishing { get; private set; }
         public bool IsDestroyed { get; private set; }
         public Window Window { get; } = new Window();
+        public FragmentManager FragmentManager { get; } = new FragmentManager();
         public virtual LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public MenuInflater MenuInflater => new MenuInflater(this);
         public Application Application => Platform.App;
@@ -308,6 +310,7 @@ namespace Android.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.buttons.Add((text, handler, -2)); return this; }
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.buttons.Add((text, handler, -3)); return this; }
             public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { dialog.items = items; dialog.itemHandler = handler; return this; }
+            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) => SetItems(items, handler);
             public AlertDialog Create() => dialog;
             public AlertDialog Show() { dialog.Show(); return dialog; }
         }
@@ -325,6 +328,30 @@ namespace Android.App
     }
 }
 
+namespace Android.App
+{
+    public class FragmentManager : Java.Lang.Object { }
+
+    /// <summary>A fragment that shows the dialog OnCreateDialog makes.</summary>
+    public class DialogFragment : Java.Lang.Object
+    {
+        public DialogFragment() { }
+        protected DialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public Dialog Dialog { get; private set; }
+        public Activity Activity => Platform.Top;
+        public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog();
+
+        public void Show(FragmentManager manager, string tag)
+        {
+            Dialog = OnCreateDialog(null);
+            Dialog.Show();
+        }
+
+        public void Dismiss() => Dialog?.Dismiss();
+    }
+}
+
 namespace Android.Content.PM
 {
     public enum LaunchMode { Standard = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
@@ -333,4 +360,70 @@ namespace Android.Content.PM
 namespace Android.Views
 {
     [Flags] public enum SoftInput { AdjustResize = 16, AdjustPan = 32, StateHidden = 2, StateAlwaysHidden = 3 }
+}
+
+namespace Android.App
+{
+    /// <summary>The platform's date picker dialog: keeps a date, and a tap on OK tells the listener.</summary>
+    public class DatePickerDialog : AlertDialog
+    {
+        readonly IOnDateSetListener listener;
+
+        public DatePickerDialog(Context context, IOnDateSetListener listener, int year, int monthOfYear, int dayOfMonth) : base(context)
+        {
+            this.listener = listener;
+            DatePicker = new Android.Widget.DatePicker(context);
+            DatePicker.UpdateDate(year, monthOfYear, dayOfMonth);
+            SetButton(-1, "OK", (s, e) => listener?.OnDateSet(DatePicker, DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
+            SetButton(-2, "CANCEL", null);
+        }
+
+        public Android.Widget.DatePicker DatePicker { get; }
+
+        public override string Describe() => DatePicker.Value.ToString("yyyy-MM-dd") + " " + base.Describe();
+
+        /// <summary>A date typed as yyyy-MM-dd is picked (within the picker's max date); OK and CANCEL as buttons.</summary>
+        public override bool Press(string text)
+        {
+            if (DateTime.TryParseExact(text, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out var date))
+            {
+                DatePicker.UpdateDate(date.Year, date.Month - 1, date.Day);
+                return true;
+            }
+            return base.Press(text);
+        }
+
+        public interface IOnDateSetListener
+        {
+            void OnDateSet(Android.Widget.DatePicker view, int year, int month, int dayOfMonth);
+        }
+    }
+}
+
+namespace Android.Widget
+{
+    public class DatePicker : FrameLayout
+    {
+        public DatePicker(Context context) : base(context) { }
+        internal DateTime Value { get; private set; } = DateTime.Today;
+        public long MaxDate { get; set; } = long.MaxValue;
+        public int Year => Value.Year;
+        public int Month => Value.Month - 1;
+        public int DayOfMonth => Value.Day;
+
+        public void UpdateDate(int year, int month, int dayOfMonth)
+        {
+            var date = new DateTime(year, month + 1, dayOfMonth);
+            var max = MaxDate == long.MaxValue ? DateTime.MaxValue : DateTimeOffset.FromUnixTimeMilliseconds(MaxDate).LocalDateTime.Date;
+            Value = date > max ? max : date;
+        }
+    }
+}
+
+namespace Android.App
+{
+    public class Fragment : Java.Lang.Object
+    {
+        public Activity Activity => Platform.Top;
+    }
 }

@@ -45,7 +45,7 @@ namespace Android.Content
 
         public virtual string GetString(int resId) => Resources.GetString(resId);
         public virtual string GetString(int resId, params object[] args) => Resources.GetString(resId, args);
-        public virtual int GetColor(int resId) => Resources.GetColor(resId);
+        public virtual Android.Graphics.Color GetColor(int resId) => Resources.GetColor(resId);
 
         public virtual object GetSystemService(string name)
         {
@@ -91,6 +91,7 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionPick = "android.intent.action.PICK";
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string ActionMain = "android.intent.action.MAIN";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
@@ -100,6 +101,7 @@ namespace Android.Content
         readonly Bundle extras = new Bundle();
 
         public Intent() { }
+        public static Intent CreateChooser(Intent target, string title) => target;
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context context, Type type) { ComponentType = type; }
@@ -113,6 +115,7 @@ namespace Android.Content
 
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetType(string type) { Type = type; return this; }
+        public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent PutExtra(string name, string value) { extras.PutString(name, value); return this; }
@@ -130,6 +133,11 @@ namespace Android.Content
         public long GetLongExtra(string name, long defaultValue) => extras.GetLong(name, defaultValue);
         public Java.Lang.Object GetParcelableExtra(string name) => extras.Get(name) as Java.Lang.Object;
         public IList<IParcelable> GetParcelableArrayListExtra(string name) => extras.Get(name) as IList<IParcelable>;
+    }
+
+    public class ActivityNotFoundException : Java.Lang.Exception
+    {
+        public ActivityNotFoundException(string message) : base(message) { }
     }
 
     public class IntentFilter : Java.Lang.Object
@@ -252,7 +260,16 @@ namespace Android.Content.PM
     public enum Permission { Denied = -1, Granted = 0 }
     public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
     [Flags] public enum ConfigChanges { Orientation = 128, ScreenSize = 1024, KeyboardHidden = 32 }
-    public class PackageManager : Java.Lang.Object { }
+    public class PackageManager : Java.Lang.Object
+    {
+        public PackageInfo GetPackageInfo(string packageName, int flags) => new PackageInfo();
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string VersionName => "1.0.0";
+        public int VersionCode => 1;
+    }
 }
 
 namespace Android.Content.Res
@@ -287,15 +304,16 @@ namespace Android.Content.Res
             return Platform.Value("string-array", name)?.Elements().Select(e => Platform.Resolve(e.Value)).ToArray() ?? new string[0];
         }
 
-        public int GetColor(int id)
+        public Android.Graphics.Color GetColor(int id)
         {
             var (kind, name) = Platform.NameOf(id);
             var el = Platform.Value("color", name);
-            if (el == null) return Android.Resource.ColorValue(id);
-            return Android.Graphics.Color.ParseColor(Platform.Resolve(el.Value)).ToArgb();
+            if (el == null) return new Android.Graphics.Color(Android.Resource.ColorValue(id));
+            return Android.Graphics.Color.ParseColor(Platform.Resolve(el.Value));
         }
 
-        public int GetColor(int id, Theme theme) => GetColor(id);
+        public Android.Graphics.Color GetColor(int id, Theme theme) => GetColor(id);
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable();
 
         public float GetDimension(int id)
         {

@@ -106,6 +106,39 @@ namespace Android.Provider
 
 namespace Android.Support.Design.Widget
 {
+    /// <summary>Tabs over a ViewPager: one tab for each page, titled by the pager's adapter; a tap on a tab shows its page.</summary>
+    public class TabLayout : Android.Widget.LinearLayout
+    {
+        public TabLayout(Android.Content.Context context) : base(context) { }
+        public TabLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
+        public int TabMode { get; set; }
+        public int TabGravity { get; set; }
+
+        public void SetupWithViewPager(Android.Support.V4.View.ViewPager pager)
+        {
+            RemoveAllViews();
+            for (int i = 0; i < pager.Adapter.Count; i++)
+            {
+                int page = i;
+                var tab = new Android.Widget.TextView(Context) { Text = pager.Adapter.GetPageTitleFormatted(i)?.ToString() };
+                tab.Click += (s, e) => pager.CurrentItem = page;
+                AddView(tab);
+            }
+        }
+
+        public Tab GetTabAt(int index) => index < ChildCount ? new Tab((Android.Widget.TextView)GetChildAt(index)) : null;
+
+        public class Tab : Java.Lang.Object
+        {
+            readonly Android.Widget.TextView view;
+            internal Tab(Android.Widget.TextView view) { this.view = view; }
+            public Tab SetText(string text) { view.Text = text; return this; }
+        }
+
+        public void SetSelectedTabIndicatorColor(int color) { }
+        public void SetTabTextColors(int normal, int selected) { }
+    }
+
     public class Snackbar : Java.Lang.Object
     {
         public const int LengthShort = -1;

@@ -88,7 +88,13 @@ namespace Android.Media
             System.IO.File.Exists(path) ? new Android.Graphics.Bitmap(96, 96, path, new byte[0]) : null;
     }
 
-    public class MediaPlayer : Java.Lang.Object { }
+    /// <summary>A player for a media file; the stand-in reads no media, so a file plays for no time.</summary>
+    public class MediaPlayer : Java.Lang.Object
+    {
+        public static MediaPlayer Create(Android.Content.Context context, Android.Net.Uri uri) => new MediaPlayer();
+        public int Duration => 0;
+        public void Release() { }
+    }
 }
 
 namespace Android
@@ -105,5 +111,19 @@ namespace Android
             public const string ReadContacts = "android.permission.READ_CONTACTS";
             public const string CallPhone = "android.permission.CALL_PHONE";
         }
+    }
+}
+
+namespace Android.Gms.Location.Places.UI
+{
+    /// <summary>Stand-in of Google's place picker: there is no picker, so no place comes back.</summary>
+    public static class PlaceAutocomplete
+    {
+        public static IPlace GetPlace(Android.Content.Context context, Android.Content.Intent data) => null;
+    }
+
+    public interface IPlace
+    {
+        Java.Lang.ICharSequence AddressFormatted { get; }
     }
 }

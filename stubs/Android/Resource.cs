@@ -29,6 +29,11 @@ namespace Android
             public const int SlideOutRight = 0x010a0003;
         }
 
+        public static class Style
+        {
+            public const int ThemeHoloLightDialog = 0x0103006f;
+        }
+
         public static class Layout
         {
             public const int SimpleListItem1 = 0x01090003;

@@ -10,7 +10,7 @@ namespace Android.Text
 {
     [Flags] public enum SpanTypes { ExclusiveExclusive = 33, InclusiveExclusive = 17, ExclusiveInclusive = 34, InclusiveInclusive = 18 }
 
-    [Flags] public enum InputTypes { ClassText = 1, ClassNumber = 2, ClassPhone = 3, TextVariationPassword = 128, TextVariationVisiblePassword = 144, TextVariationEmailAddress = 32, TextFlagCapSentences = 16384, NumberVariationPassword = 16 }
+    [Flags] public enum InputTypes { Null = 0, ClassText = 1, ClassNumber = 2, ClassPhone = 3, TextVariationPassword = 128, TextVariationVisiblePassword = 144, TextVariationEmailAddress = 32, TextFlagCapSentences = 16384, NumberVariationPassword = 16 }
 
     public class SpannableString : Java.Lang.Object, Java.Lang.ICharSequence, ISpannable
     {

@@ -118,6 +118,8 @@ namespace Android.Views
 
         public void SetOnClickListener(IOnClickListener listener) => clickListener = listener;
         public void SetOnTouchListener(IOnTouchListener listener) => touchListener = listener;
+        public void SetOnKeyListener(IOnKeyListener listener) { }
+        public interface IOnKeyListener { bool OnKey(View v, Keycode keyCode, KeyEvent e); }
         public bool HasClickHandler => Click != null || clickListener != null;
 
         public virtual bool PerformClick()
@@ -439,6 +441,19 @@ namespace Android.Views.Animations
     {
         public float GetInterpolation(float input) => (float)(Math.Cos((input + 1) * Math.PI) / 2.0) + 0.5f;
     }
+    public class OvershootInterpolator : Java.Lang.Object, IInterpolator
+    {
+        readonly float tension;
+        public OvershootInterpolator() : this(2f) { }
+        public OvershootInterpolator(float tension) { this.tension = tension; }
+
+        public float GetInterpolation(float t)
+        {
+            t -= 1f;
+            return t * t * ((tension + 1) * t + tension) + 1f;
+        }
+    }
+
     public static class AnimationUtils
     {
         public static Animation LoadAnimation(Android.Content.Context context, int id) => new Animation();

@@ -332,10 +332,14 @@ namespace Android.Widget
             {
                 var row = adapter.GetView(i, i < old.Count ? old[i] : null, this);
                 if (row == null) continue;
-                int position = i;
-                base.AddView(row);
-                RowClicks[row] = position;
+                AddRow(i, row);
             }
+        }
+
+        protected virtual void AddRow(int position, View row)
+        {
+            base.AddView(row);
+            RowClicks[row] = position;
         }
 
         internal readonly Dictionary<View, int> RowClicks = new Dictionary<View, int>();

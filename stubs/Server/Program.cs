@@ -3,16 +3,20 @@
 // Start: dotnet run --project stubs/Server -- --urls http://127.0.0.1:5080 [--seed FILE]
 // (default seed: seed.json next to Server.dll). Every answer is the app's JResponse:
 // { "Status": 1 (Success) | 0 (Failed), "ErrorMessage": string|null, "Result": any|null }, HTTP 200.
-// Routes other than /Token and /health need "Authorization: Bearer <token>" (from /Token), else HTTP 401.
+// Routes need "Authorization: Bearer <token>" (from /Token or /User/Register), else HTTP 401; open routes are
+// listed in OpenPaths below. GET /Sms/Outbox?since=N is the SMS gateway stand-in: a plain JSON array (no envelope)
+// of the texts sent after Index N; verification and password codes are only readable there.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
 //   u2 Ben Mills  9876543211 / secret2  (UserRole 2 = Member)
 //   u3 Chen Li    9876543212 / secret3  (UserRole 2 = Member)
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -30,11 +34,15 @@ var store = Store.Load(seedPath);
 var app = builder.Build();
 Console.WriteLine($"Seed: {seedPath} ({store.Users.Count} members)");
 
-// Bearer check for every route but /Token and /health; the signed-in user's id goes to Items["UserId"].
+// Bearer check for every route but the open ones; the signed-in user's id goes to Items["UserId"].
+var openPaths = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+{
+    "/Token", "/health", "/Sms/Outbox", "/User/Register", "/User/ForgotPassword", "/User/ForgotPasswordVerifyOTP", "/User/ResetPassword"
+};
 app.Use(async (ctx, next) =>
 {
-    string path = ctx.Request.Path.Value ?? "";
-    if (!path.Equals("/Token", StringComparison.OrdinalIgnoreCase) && !path.Equals("/health", StringComparison.OrdinalIgnoreCase))
+    string path = (ctx.Request.Path.Value ?? "").TrimEnd('/');
+    if (!openPaths.Contains(path))
     {
         string auth = ctx.Request.Headers.Authorization.ToString();
         string userId = null;
@@ -57,8 +65,132 @@ app.MapPost("/Token", async (HttpRequest req) =>
     {
         var user = store.Users.FirstOrDefault(u => u.PhoneNumber == body.PhoneNumber.Trim() && u.Password == body.Password);
         if (user == null) return Api.Fail("Invalid mobile number or password.");
+        if (user.ShowOTPScreen) store.SendCode("verify", user.Id, user.PhoneNumber);
         return Api.Ok(new { Token = store.NewToken(user.Id), User = user.Public() });
     }
+});
+
+app.MapPost("/User/Register", async (HttpRequest req) =>
+{
+    var body = await Api.Body<RegisterRequest>(req);
+    string first = body.FirstName?.Trim(), last = body.LastName?.Trim(), phone = body.PhoneNumber?.Trim(), email = body.Email?.Trim();
+    if (string.IsNullOrEmpty(first) || string.IsNullOrEmpty(last) || string.IsNullOrEmpty(phone) || string.IsNullOrEmpty(email) || string.IsNullOrEmpty(body.Password))
+        return Api.Fail("Please fill in all the fields.");
+    if (!Regex.IsMatch(phone, @"^[0-9]{10}$")) return Api.Fail("Please enter a valid 10 digit mobile number.");
+    lock (store.Gate)
+    {
+        if (store.Users.Any(u => u.PhoneNumber == phone || u.Username == phone)) return Api.Fail("This mobile number is already registered.");
+        var user = new User
+        {
+            Id = store.NewUserId(), FirstName = first, LastName = last, Name = first + " " + last, Username = phone,
+            PhoneNumber = phone, Password = body.Password, Email = email, ChapterId = 0, CategoryId = 0,
+            CompanyName = "", Profession = "", UserRole = 2, ShowOTPScreen = true, ProfileImage = "", ProfileCompletePerc = 20
+        };
+        store.Users.Add(user);
+        store.SendCode("verify", user.Id, user.PhoneNumber);
+        return Api.Ok(new { Token = store.NewToken(user.Id), User = user.Public() });
+    }
+});
+
+app.MapPost("/User/SendOtp", async (HttpContext ctx) =>
+{
+    var body = await Api.Body<OtpRequest>(ctx.Request);
+    string mobile = body.MobileNo?.Trim();
+    lock (store.Gate)
+    {
+        var user = store.UserById(Api.UserId(ctx));
+        if (string.IsNullOrEmpty(mobile) || (mobile != user.PhoneNumber && mobile != user.Username)) return Api.Fail("Mobile number does not match.");
+        store.SendCode("verify", user.Id, user.PhoneNumber);
+        return Api.Ok(null);
+    }
+});
+
+app.MapPost("/User/VerifyOtp", async (HttpContext ctx) =>
+{
+    var body = await Api.Body<OtpRequest>(ctx.Request);
+    lock (store.Gate)
+    {
+        var user = store.UserById(Api.UserId(ctx));
+        if (!store.UseCode("verify", user.Id, body.OTP?.Trim())) return Api.Fail("The code is not valid.");
+        user.ShowOTPScreen = false;
+        return Api.Ok(user.Public());
+    }
+});
+
+app.MapPost("/User/ForgotPassword", async (HttpRequest req) =>
+{
+    var body = await Api.Body<OtpRequest>(req);
+    string mobile = body.MobileNo?.Trim();
+    lock (store.Gate)
+    {
+        var user = string.IsNullOrEmpty(mobile) ? null : store.UserByNumber(mobile);
+        if (user == null) return Api.Fail("This mobile number is not registered.");
+        store.SendCode("password", user.PhoneNumber, user.PhoneNumber);
+        return Api.Ok(null);
+    }
+});
+
+app.MapPost("/User/ForgotPasswordVerifyOTP", async (HttpRequest req) =>
+{
+    var body = await Api.Body<OtpRequest>(req);
+    string mobile = body.MobileNo?.Trim();
+    lock (store.Gate)
+    {
+        if (string.IsNullOrEmpty(mobile) || !store.UseCode("password", mobile, body.OTP?.Trim())) return Api.Fail("The code is not valid.");
+        string key = Guid.NewGuid().ToString("N");
+        store.SetCode("reset", mobile, key);
+        return Api.Ok(key);
+    }
+});
+
+app.MapPost("/User/ResetPassword", async (HttpRequest req) =>
+{
+    var body = await Api.Body<ResetPasswordRequest>(req);
+    string mobile = body.MobileNo?.Trim();
+    if (string.IsNullOrEmpty(body.NewPassword)) return Api.Fail("Please enter a password.");
+    lock (store.Gate)
+    {
+        var user = string.IsNullOrEmpty(mobile) ? null : store.UserByNumber(mobile);
+        if (user == null || !store.UseCode("reset", mobile, body.Code?.Trim())) return Api.Fail("The reset code is not valid.");
+        user.Password = body.NewPassword;
+        return Api.Ok(null);
+    }
+});
+
+app.MapPost("/User/ChangePassword", async (HttpContext ctx) =>
+{
+    var body = await Api.Body<ChangePasswordRequest>(ctx.Request);
+    lock (store.Gate)
+    {
+        var user = store.UserById(Api.UserId(ctx));
+        if (body.OldPassword != user.Password) return Api.Fail("The current password is wrong.");
+        if (body.NewPassword != body.ConfirmPassword) return Api.Fail("The passwords do not match.");
+        if (string.IsNullOrEmpty(body.NewPassword)) return Api.Fail("Please enter a password.");
+        user.Password = body.NewPassword;
+        return Api.Ok(null);
+    }
+});
+
+app.MapPost("/User/SoundNotification", (HttpContext ctx) => SetSwitch(ctx, (u, on) => u.IsSoundNotification = on));
+app.MapPost("/User/PushNotification", (HttpContext ctx) => SetSwitch(ctx, (u, on) => u.IsPushNotification = on));
+
+// ?UserId=ID&IsOn=true|false: only for the signed-in user; answers the updated public user.
+Envelope SetSwitch(HttpContext ctx, Action<User, bool> set)
+{
+    if (ctx.Request.Query["UserId"].ToString() != Api.UserId(ctx)) return Api.Fail("Not allowed.");
+    if (!bool.TryParse(ctx.Request.Query["IsOn"].ToString(), out bool on)) return Api.Fail("IsOn must be true or false.");
+    lock (store.Gate)
+    {
+        var user = store.UserById(Api.UserId(ctx));
+        set(user, on);
+        return Api.Ok(user.Public());
+    }
+}
+
+app.MapGet("/Sms/Outbox", (HttpRequest req) =>
+{
+    int.TryParse(req.Query["since"].ToString(), out int since);
+    lock (store.Gate) return store.Outbox.Where(m => m.Index > since).OrderBy(m => m.Index).ToList();
 });
 
 app.MapPost("/User/RegisterDevice", async (HttpContext ctx) =>
@@ -96,6 +228,37 @@ namespace Server
     {
         public string PhoneNumber { get; set; }
         public string Password { get; set; }
+    }
+
+    public class RegisterRequest
+    {
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string PhoneNumber { get; set; }
+        public string Email { get; set; }
+        public string Password { get; set; }
+    }
+
+    /// <summary>Body of SendOtp, VerifyOtp, ForgotPassword and ForgotPasswordVerifyOTP.</summary>
+    public class OtpRequest
+    {
+        public string UserId { get; set; }
+        public string MobileNo { get; set; }
+        public string OTP { get; set; }
+    }
+
+    public class ResetPasswordRequest
+    {
+        public string MobileNo { get; set; }
+        public string NewPassword { get; set; }
+        public string Code { get; set; }
+    }
+
+    public class ChangePasswordRequest
+    {
+        public string OldPassword { get; set; }
+        public string NewPassword { get; set; }
+        public string ConfirmPassword { get; set; }
     }
 
     public static class Api

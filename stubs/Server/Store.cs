@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
@@ -40,6 +41,8 @@ namespace Server
         public bool ShowOTPScreen { get; set; }
         public string ProfileImage { get; set; }
         public int ProfileCompletePerc { get; set; }
+        public bool IsSoundNotification { get; set; } = true;
+        public bool IsPushNotification { get; set; } = true;
 
         /// <summary>The user as answers show it: every field but Password.</summary>
         public JsonObject Public()
@@ -56,6 +59,24 @@ namespace Server
         public string RegistrationId { get; set; }
         public int DeviceType { get; set; }
         public string UserId { get; set; }
+    }
+
+    /// <summary>A text message the server "sent"; GET /Sms/Outbox lists them for the phone stand-in.</summary>
+    public class Sms
+    {
+        public int Index { get; set; }
+        public string To { get; set; }
+        public string Text { get; set; }
+        public DateTime SentAt { get; set; }
+    }
+
+    /// <summary>The latest code of one purpose for one owner: Purpose "verify" (Owner = user id),
+    /// "password" (Owner = mobile number, the code sent by SMS) or "reset" (Owner = mobile number, the reset key).</summary>
+    public class Code
+    {
+        public string Purpose { get; set; }
+        public string Owner { get; set; }
+        public string Value { get; set; }
     }
 
     /// <summary>All data. The seed file has this shape; lists not in the seed start empty.</summary>
@@ -79,6 +100,8 @@ namespace Server
         public List<Device> Devices { get; set; } = new List<Device>();
         /// <summary>Bearer token -> user id.</summary>
         public Dictionary<string, string> Tokens { get; set; } = new Dictionary<string, string>();
+        public List<Sms> Outbox { get; set; } = new List<Sms>();
+        public List<Code> Codes { get; set; } = new List<Code>();
 
         public static Store Load(string path)
         {
@@ -95,6 +118,42 @@ namespace Server
             string token = Guid.NewGuid().ToString("N");
             Tokens[token] = userId;
             return token;
+        }
+
+        public User UserByNumber(string number)
+        {
+            return Users.FirstOrDefault(u => u.PhoneNumber == number);
+        }
+
+        /// <summary>Id for a new user: "u" + one more than the highest "uN" so far.</summary>
+        public string NewUserId()
+        {
+            int max = 0;
+            foreach (var u in Users)
+                if (u.Id != null && u.Id.StartsWith("u") && int.TryParse(u.Id.Substring(1), out int n) && n > max) max = n;
+            return "u" + (max + 1);
+        }
+
+        /// <summary>Remembers value as the only code of this purpose for owner.</summary>
+        public void SetCode(string purpose, string owner, string value)
+        {
+            Codes.RemoveAll(c => c.Purpose == purpose && c.Owner == owner);
+            Codes.Add(new Code { Purpose = purpose, Owner = owner, Value = value });
+        }
+
+        /// <summary>True if value is the code of this purpose for owner; the code is then used up.</summary>
+        public bool UseCode(string purpose, string owner, string value)
+        {
+            if (string.IsNullOrEmpty(value)) return false;
+            return Codes.RemoveAll(c => c.Purpose == purpose && c.Owner == owner && c.Value == value) > 0;
+        }
+
+        /// <summary>Makes a random 4-digit code, remembers it and "sends" it by SMS to number.</summary>
+        public void SendCode(string purpose, string owner, string number)
+        {
+            string code = RandomNumberGenerator.GetInt32(10000).ToString("D4");
+            SetCode(purpose, owner, code);
+            Outbox.Add(new Sms { Index = Outbox.Count + 1, To = number, Text = "Your CalleZo code is " + code, SentAt = DateTime.UtcNow });
         }
     }
 }

@@ -6,6 +6,7 @@ using Android.Views;
 using Com.Calrario.Materialdatetimepicker.Date;
 using Com.Calrario.Materialdatetimepicker.Time;
 using Com.Jalvatix.Zoomy;
+using DatePickerDialog = Com.Calrario.Materialdatetimepicker.Date.DatePickerDialog;
 using Xunit;
 
 namespace CalleZo.Tests

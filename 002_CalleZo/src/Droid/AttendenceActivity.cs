@@ -9,19 +9,13 @@ using Android.Text;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using ImageLoader.Views;
-using CalleZo.GridGallery.Library.Utility;
-using CalleZo.Models;
 using CalleZo.Model;
-using CalleZo.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using static Android.Views.View;
 using static Android.Widget.AbsListView;
-using static AndroidSwipeLayout.SwipeLayout;
-using static CalleZo.Droid.PhotoDetailsActivity;
 
 namespace CalleZo.Droid
 {
@@ -501,14 +495,14 @@ namespace CalleZo.Droid
 
         /// <summary>
         /// Sends one member's attendance and, on success, reloads the whole list from the server.
-        /// When offline it returns silently with no toast.
+        /// When offline it returns false silently with no toast; true means the server took it.
         /// </summary>
-        public async Task UpdateAttendanceAPIAsync(UserAttendance attendance)
+        public async Task<bool> UpdateAttendanceAPIAsync(UserAttendance attendance)
         {
             try
             {
                 if (!Utils.IsNetworkAvailable)
-                    return;
+                    return false;
 
                 LoadingIndicator.Instance.Show(this);
                 using (var objService = new AttendanceService())
@@ -533,6 +527,7 @@ namespace CalleZo.Droid
                             // Awaited, unlike the other LoadApi calls, so this method finishes
                             // only after the list has been rebound.
                             await LoadApi();
+                            return true;
                         }
                         else
                         {
@@ -548,6 +543,7 @@ namespace CalleZo.Droid
                 LoadingIndicator.Instance.Dismiss();
                 Utility.LogException(ex);
             }
+            return false;
         }
         #endregion
     }

@@ -7,7 +7,6 @@ using Android.Support.V4.Content;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
-using Linsea.Droid;
 
 namespace CalleZo.Droid
 {

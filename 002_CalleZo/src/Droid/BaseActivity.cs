@@ -103,7 +103,7 @@ namespace CalleZo.Droid
                 {
                     FindViewById<TextView>(Resource.Id.txtNoInternet).SetTypeface(FontFactory.GetRobotoMedium(this), TypefaceStyle.Normal);
                     FindViewById<TextView>(Resource.Id.txtNoInternetIcon).SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
-                    FindViewById<TextView>(Resource.Id.txtNoInternetIcon).Text = Portable.Strings.GetString("wifi");
+                    FindViewById<TextView>(Resource.Id.txtNoInternetIcon).Text = Strings.GetString("wifi");
 
                     if (IsConnected)
                     {

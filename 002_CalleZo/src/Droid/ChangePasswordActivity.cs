@@ -3,7 +3,6 @@ using System;
 using Android.App;
 using Android.OS;
 
-using Java.Security;
 using System.Timers;
 using Android.Content;
 
@@ -40,7 +39,7 @@ namespace CalleZo.Droid
                 base.OnCreate(savedInstanceState);
                 SetContentView(Resource.Layout.ChangePassword);
                 toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbar);
-                TextView txtTitleToolbar = FindViewById<TextView>(CalleZo.Resource.Id.txtTitleToolbar);
+                TextView txtTitleToolbar = FindViewById<TextView>(Resource.Id.txtTitleToolbar);
                 txtTitleToolbar.Text = this.Resources.GetString(Resource.String.lbl_Change_Password);
 
                 // SetUpActionBar calls SetSupportActionBar, so SupportActionBar is null before

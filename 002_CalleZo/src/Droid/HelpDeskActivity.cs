@@ -8,10 +8,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using Clans.Fab;
-using CalleZo.BLogic.Common;
-using CalleZo.BLogic.Model;
-using CalleZo.BLogic.Services;
-using CalleZo.Droid.Utilities;
 using System;
 
 namespace CalleZo.Droid

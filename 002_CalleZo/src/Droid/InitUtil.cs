@@ -1,5 +1,4 @@
 using System;
-using Android.Telephony;
 using Java.Text;
 using Java.Util;
 using English = Java.Util.Locale;

@@ -6,8 +6,6 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleZo.Helpers;
-using CalleZo.ServiceClasses.Users;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace CalleZo.Droid

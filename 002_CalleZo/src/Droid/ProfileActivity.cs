@@ -16,7 +16,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Android.Views.InputMethods;
-using CalleZo.Services;
 using Square.Picasso;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,13 @@
+namespace CalleZo
+{
+    public class ChapterDashboard
+    {
+        public double H2H { get; set; }
+
+        public double Visitor { get; set; }
+
+        public double BusinessClosed { get; set; }
+
+        public double ReferralsPassed { get; set; }
+    }
+}
