@@ -40,7 +40,8 @@ namespace CalleZo
         {
             foreach (var table in Conn.TableMappings)
             {
-                Conn.DeleteAll(table);
+                if (Conn.GetTableInfo(table.TableName).Count > 0)
+                    Conn.DeleteAll(table);
             }
         }
     }

@@ -30,18 +30,53 @@ namespace CalleZo
                     { "Password", password }
                 };
                 response = await APIClient.Instance.ProcessTokenRequestAsync<JResponse>("Token", payload.ToString(Formatting.None));
-                if (response != null && response.Status == StatusType.Success && response.Result != null)
-                {
-                    var result = JObject.Parse(response.Result.ToString());
-                    Utility.AuthToken = (string)result["Token"];
-                    Settings.User = result["User"].ToString().Deserialize<Users>();
-                }
+                KeepSession(response);
             }
             catch (Exception e)
             {
                 Utility.LogException(e);
             }
             return response;
+        }
+
+        /// <summary>
+        /// Makes a new account; the server signs it in, as PostToken does, and sends the code that
+        /// confirms its mobile number.
+        /// </summary>
+        public async Task<JResponse> Register(string firstName, string lastName, string mobileNumber, string email, string password)
+        {
+            JResponse response = null;
+            try
+            {
+                var payload = new JObject
+                {
+                    { "FirstName", firstName },
+                    { "LastName", lastName },
+                    { "PhoneNumber", mobileNumber },
+                    { "Email", email },
+                    { "Password", password }
+                };
+                response = await SaveAsync(payload, "/Register");
+                KeepSession(response);
+            }
+            catch (Exception e)
+            {
+                Utility.LogException(e);
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// Keeps the token and the member of a successful sign-in answer.
+        /// </summary>
+        private static void KeepSession(JResponse response)
+        {
+            if (response != null && response.Status == StatusType.Success && response.Result != null)
+            {
+                var result = JObject.Parse(response.Result.ToString());
+                Utility.AuthToken = (string)result["Token"];
+                Settings.User = result["User"].ToString().Deserialize<Users>();
+            }
         }
 
         /// <summary>

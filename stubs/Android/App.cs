@@ -154,7 +154,13 @@ namespace Android.App
         internal void PerformPause() { OnPause(); Each(c => c.OnActivityPaused(this)); }
         internal void PerformStop() { OnStop(); Each(c => c.OnActivityStopped(this)); }
         internal void PerformRestart() { OnRestart(); OnStart(); Each(c => c.OnActivityStarted(this)); PerformResume(); }
-        internal void PerformDestroy() { IsDestroyed = true; OnDestroy(); Each(c => c.OnActivityDestroyed(this)); }
+        internal void PerformDestroy()
+        {
+            IsDestroyed = true;
+            foreach (var dialog in Platform.Dialogs.Where(d => d.Context == this).ToList()) dialog.Dismiss();
+            OnDestroy();
+            Each(c => c.OnActivityDestroyed(this));
+        }
         internal void PerformDestroyFromStack() { IsFinishing = true; PerformStop(); PerformDestroy(); }
         internal void DeliverResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
@@ -239,6 +245,7 @@ namespace Android.App
 
         public virtual void Show()
         {
+            if (IsShowing) return;
             IsShowing = true;
             Platform.Dialogs.Add(this);
             Platform.Show("dialog: " + Describe());

@@ -9,6 +9,35 @@ using Android.Host;
 using Android.Views;
 using Android.Widget;
 
+/// <summary>
+/// The phone's text messages: the server replacement stands for the SMS gateway too, and the phone
+/// shows what it has sent since the phone started.
+/// </summary>
+static class Sms
+{
+    static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+    static readonly string url = Environment.GetEnvironmentVariable("CALLEZO_API_URL");
+    static int seen;
+
+    static List<Newtonsoft.Json.Linq.JObject> Since(int index)
+    {
+        if (string.IsNullOrEmpty(url)) return new List<Newtonsoft.Json.Linq.JObject>();
+        try { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<Newtonsoft.Json.Linq.JObject>>(http.GetStringAsync(url + "Sms/Outbox?since=" + index).Result); }
+        catch (Exception) { return new List<Newtonsoft.Json.Linq.JObject>(); }
+    }
+
+    public static void Skip() { foreach (var m in Since(seen)) seen = (int)m["Index"]; }
+
+    public static void Show()
+    {
+        foreach (var m in Since(seen))
+        {
+            seen = (int)m["Index"];
+            Console.WriteLine("sms to " + m["To"] + ": " + m["Text"]);
+        }
+    }
+}
+
 static class Program
 {
     static int Main(string[] args)
@@ -17,6 +46,7 @@ static class Program
         for (int i = 0; i < args.Length - 1; i++)
             if (args[i] == "--data") data = args[i + 1];
         Platform.Output += line => Console.WriteLine(line);
+        Sms.Skip();
         Platform.Start(typeof(CalleZo.Droid.AppStart).Assembly, data);
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -28,6 +58,7 @@ static class Program
             try { Run(line); }
             catch (Exception ex) { Console.WriteLine("error: " + ex.Message); }
             Platform.Settle();
+            Sms.Show();
         }
         return 0;
     }
@@ -142,6 +173,6 @@ static class Program
         if (text == null) return null;
         if (v is CompoundButton cb && cb.Checked) text += " [checked]";
         if (!v.Enabled) text += " [disabled]";
-        return (id + v.GetType().Name + " " + text).TrimEnd();
+        return string.Join(" ", new[] { id.Trim(), v.GetType().Name, text.Trim() }.Where(x => x != ""));
     }
 }

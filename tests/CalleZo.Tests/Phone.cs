@@ -63,16 +63,49 @@ namespace CalleZo.Tests
         /// <summary>Starts the app on the phone, types the commands and gives what the phone printed.</summary>
         public string Run(params string[] commands)
         {
-            var info = new ProcessStartInfo("dotnet", $"\"{Built("Device")}\" --data \"{DataDir}\"")
-            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            info.Environment["CALLEZO_API_URL"] = server.Url;
-            using var device = Process.Start(info)!;
-            device.BeginErrorReadLine();
-            foreach (var c in commands) device.StandardInput.WriteLine(c);
-            device.StandardInput.WriteLine("quit");
-            var output = device.StandardOutput.ReadToEndAsync();
-            Assert.True(device.WaitForExit(60000), "the phone did not stop");
-            return output.Result;
+            using var session = Start();
+            return session.Do(commands);
+        }
+
+        /// <summary>Starts the app on the phone for commands typed a few at a time.</summary>
+        public Session Start() => new Session(this);
+
+        public sealed class Session : IDisposable
+        {
+            readonly Process device;
+            string startOutput = "";
+
+            internal Session(Phone phone)
+            {
+                var info = new ProcessStartInfo("dotnet", $"\"{Built("Device")}\" --data \"{phone.DataDir}\"")
+                { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+                info.Environment["CALLEZO_API_URL"] = phone.server.Url;
+                device = Process.Start(info)!;
+                device.BeginErrorReadLine();
+            }
+
+            /// <summary>Types the commands and gives what the phone printed until it has done them all.</summary>
+            public string Do(params string[] commands)
+            {
+                foreach (var c in commands) device.StandardInput.WriteLine(c);
+                device.StandardInput.WriteLine("wait 0");
+                var output = new System.Text.StringBuilder(startOutput);
+                startOutput = "";
+                var reading = System.Threading.Tasks.Task.Run(() =>
+                {
+                    string line;
+                    while ((line = device.StandardOutput.ReadLine()) != null && line != "> wait 0") output.AppendLine(line);
+                });
+                Assert.True(reading.Wait(60000), "the phone did not answer: " + output);
+                return output.ToString();
+            }
+
+            public void Dispose()
+            {
+                device.StandardInput.WriteLine("quit");
+                if (!device.WaitForExit(30000)) device.Kill(true);
+                device.Dispose();
+            }
         }
     }
 }

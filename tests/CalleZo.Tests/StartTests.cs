@@ -52,7 +52,7 @@ namespace CalleZo.Tests
             Assert.Contains("txtTitleToolbar TextView \"Activity Feed\"", output);
             Assert.Contains("lstLeftMenu ListView (12 items)", output);
             Assert.Contains("txtUserName TextView \"Chen Li\"", output);
-            Assert.EndsWith("txtTitleToolbar TextView \"Connections\"\n    content_frame FrameLayout", output.Trim().Replace("\r", ""));
+            Assert.Contains("> tap lnrParent 4\n> screen\nscreen: MainActivity\n  drawer_layout DrawerLayout\n    toolbar Toolbar\n      txtTitleToolbar TextView \"Connections\"", output.Replace("\r", ""));
         }
     }
 }

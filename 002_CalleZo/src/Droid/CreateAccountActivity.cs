@@ -125,7 +125,7 @@ namespace CalleZo.Droid
         /// Checks run in order: every field filled, then the mobile number exactly 10 characters.
         /// Only the first failure is shown. E-mail format and password strength are not checked.
         /// </summary>
-        void BtnSignup_Click(object sender, EventArgs e)
+        async void BtnSignup_Click(object sender, EventArgs e)
         {
             try
             {
@@ -139,8 +139,20 @@ namespace CalleZo.Droid
                 }
                 else
                 {
-                    // The entered values are not put on the intent, so the verification screen
-                    // opens without the name, number, e-mail or password.
+                    // The entered values make the account on the server, which signs it in and
+                    // sends the code that the verification screen asks for.
+                    using (var objUserService = new UserService())
+                    {
+                        LoadingIndicator.Instance.Show(this);
+                        var response = await objUserService.Register(edtFirstName.Text, edtLastName.Text, edtRegisterMobileNumber.Text, edtEmail.Text, edtPassword.Text);
+                        LoadingIndicator.Instance.Dismiss();
+                        if (response == null || response.Status != StatusType.Success)
+                        {
+                            Utils.CustomToast(this, response?.ErrorMessage ?? Resources.GetString(Resource.String.network_connection_problem));
+                            return;
+                        }
+                    }
+                    Settings.AuthToken = Utility.AuthToken;
                     StartActivity(typeof(VerificationNumberActivity));
                     Utils.EnterAnim(this);
                 }

@@ -54,6 +54,12 @@ namespace CalleZo.Droid
                 lstLeftMenu.ItemClick += LstLeftMenu_ItemClick;
 
                 SetDefaultFeed();
+
+                // The member chose, after confirming the mobile number, to complete the profile now.
+                if (Intent.GetBooleanExtra("IsFromVerification", false))
+                {
+                    StartActivity(typeof(ProfileActivity));
+                }
             }
             catch (Exception ex)
             {
@@ -82,6 +88,12 @@ namespace CalleZo.Droid
             if (item.ItemId == Android.Resource.Id.Home)
             {
                 drawerLayout.OpenDrawer((int)GravityFlags.Start);
+                return true;
+            }
+            if (item.ItemId == Resource.Id.action_settings)
+            {
+                StartActivity(typeof(SettingsActivity));
+                Utils.EnterAnim(this);
                 return true;
             }
             return base.OnOptionsItemSelected(item);

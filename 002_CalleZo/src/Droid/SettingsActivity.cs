@@ -258,7 +258,7 @@ namespace CalleZo.Droid
         {
             try
             {
-                Utils.ShowAlert(this, this.Resources.GetString(Resource.String.Personal_Binder_Name), this.Resources.GetString(Resource.String.Settings_Logout_Text), this.Resources.GetString(Resource.String.Yes), LogoutOkClicked, this.Resources.GetString(Resource.String.No));
+                Utils.ShowAlert(this, this.Resources.GetString(Resource.String.Personal_Binder_Name), this.Resources.GetString(Resource.String.Yes), this.Resources.GetString(Resource.String.No), LogoutOkClicked, this.Resources.GetString(Resource.String.Settings_Logout_Text));
             }
             catch (Exception ex)
             {
