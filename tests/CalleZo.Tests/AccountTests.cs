@@ -60,7 +60,7 @@ namespace CalleZo.Tests
             var phone = new Phone(server);
             using (var session = phone.Start())
             {
-                var output = session.Do("wait 2000", "tap txtSkip", "type edtRegisterMobileNumber 9876543211", "type edtPassword secret2", "tap btnLogin",
+                var output = session.Do("wait 2000", "tap txtSkip", "tap rltRemember", "type edtRegisterMobileNumber 9876543211", "type edtPassword secret2", "tap btnLogin",
                     "menu action_settings", "tap lytChangeEmailPassword",
                     "type edtTxtCurrentPassword wrong", "type edtTxtNewPassword new2", "type edtTxtConfirmPassword new2", "tap btnDone", "dialog OK",
                     "type edtTxtCurrentPassword secret2", "type edtTxtConfirmPassword new3", "tap btnDone",
@@ -69,12 +69,14 @@ namespace CalleZo.Tests
                 Assert.Contains("toast: The new password and its confirmation do not match.", output);
                 Assert.Contains("toast: Your password was changed.", output);
 
-                output = session.Do("tap logoutBtn", "dialog Yes", "screen");
+                output = session.Do("tap lyt_NotificationFeed", "tap switchSound", "back", "tap logoutBtn", "dialog Yes", "screen");
                 Assert.Contains("activity: LoginActivity", output);
+                Assert.Contains("edtRegisterMobileNumber EditText \"9876543211\"", output);
             }
-            var again = phone.Run("wait 2000", "type edtRegisterMobileNumber 9876543211", "type edtPassword new2", "tap btnLogin");
+            var again = phone.Run("wait 2000", "type edtPassword new2", "tap btnLogin", "menu action_settings", "tap lyt_NotificationFeed", "screen");
             Assert.Contains("activity: LoginActivity", again);
-            Assert.EndsWith("activity: MainActivity", again.Trim());
+            Assert.Contains("switchSound Switch\n", again.Replace("\r", ""));
+            Assert.Contains("switchNotify Switch [checked]", again);
         }
 
         [Fact]
