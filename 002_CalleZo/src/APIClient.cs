@@ -284,7 +284,7 @@ namespace CalleZo
 			return default(T);
 		}
 
-		public async Task<T> ProcessGetRequestAsync<T>(string uri, string contentType)
+		public async Task<T> ProcessGetRequestAsync<T>(string uri, string contentType = "application/json")
 		{
 			try
 			{

@@ -1,3 +1,5 @@
+using System;
+
 using SQLite;
 
 namespace CalleZo
@@ -9,5 +11,15 @@ namespace CalleZo
     {
         [PrimaryKey]
         public int ChapterId { get; set; }
+
+        public string Name { get; set; }
+
+        public DateTime ChapterStartDate { get; set; }
+
+        public string NoOfMember { get; set; }
+
+        public int CityId { get; set; }
+
+        public string CityName { get; set; }
     }
 }

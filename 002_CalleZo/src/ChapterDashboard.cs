@@ -9,5 +9,7 @@ namespace CalleZo
         public double BusinessClosed { get; set; }
 
         public double ReferralsPassed { get; set; }
+
+        public ChapterDashboardTimePeriod TimePeriod { get; set; }
     }
 }

@@ -25,9 +25,9 @@ namespace CalleZo
         /// <summary>
         /// The chapter's figures between two dates.
         /// </summary>
-        public Task<JResponse> GetChapterDashboard(int chapterId, string from, string to, bool isTimeBasedAPI)
+        public Task<JResponse> GetChapterDashboard(int chapterId, string from = null, string to = null, bool isTimeBasedAPI = false)
         {
-            return GetAsync(string.Format("/Dashboard?ChapterId={0}&From={1}&To={2}", chapterId, Uri.EscapeDataString(from), Uri.EscapeDataString(to)), false, null, isTimeBasedAPI);
+            return GetAsync(string.Format("/Dashboard?ChapterId={0}&From={1}&To={2}", chapterId, Uri.EscapeDataString(from ?? ""), Uri.EscapeDataString(to ?? "")), false, null, isTimeBasedAPI);
         }
 
         /// <summary>
@@ -36,6 +36,22 @@ namespace CalleZo
         public Task<JResponse> GetSendDashboardReport(int chapterId, DateTime from, DateTime to, bool isTimeBasedAPI)
         {
             return GetAsync(string.Format("/SendDashboardReport?ChapterId={0}&From={1:yyyy-MM-dd}&To={2:yyyy-MM-dd}", chapterId, from, to), false, null, isTimeBasedAPI);
+        }
+
+        /// <summary>
+        /// Whether the chapter's current meeting is over.
+        /// </summary>
+        public Task<JResponse> GetIsMeetingClose()
+        {
+            return GetAsync(string.Format("/IsMeetingClose?ChapterId={0}", Settings.ChapterId), false);
+        }
+
+        /// <summary>
+        /// The figures of every chapter together.
+        /// </summary>
+        public Task<JResponse> SOLVETRAAllReport()
+        {
+            return GetAsync("/AllReport", false);
         }
 
         /// <summary>

@@ -16,5 +16,7 @@ namespace CalleZo
         public bool IsClose { get; set; }
 
         public DateTime CreatedDate { get; set; }
+
+        public bool isEntry { get; set; }
     }
 }

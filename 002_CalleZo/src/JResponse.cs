@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -14,6 +15,11 @@ namespace CalleZo
         public string ErrorMessage { get; set; }
 
         public object Result { get; set; }
+
+        /// <summary>
+        /// Rows the server deleted since the last call, which the local table drops.
+        /// </summary>
+        public List<int> DeletedIds { get; set; }
 
         /// <summary>
         /// Set by BaseService.GetAsync when the answer refreshed the local cache; not sent by the server.
@@ -34,7 +40,7 @@ namespace CalleZo
         public T Result { get; set; }
     }
 
-    public static class JsonExtensions
+    public static class Extensions
     {
         /// <summary>
         /// Reads a JSON text as T; missing members are ignored.

@@ -1,3 +1,5 @@
+using System;
+
 namespace CalleZo
 {
     /// <summary>
@@ -5,5 +7,18 @@ namespace CalleZo
     /// </summary>
     public class Meeting
     {
+        public DateTime MeetingDate { get; set; }
+
+        public string City { get; set; }
+
+        public string State { get; set; }
+
+        public string StreetAddress { get; set; }
+
+        public bool IsFinished { get; set; }
+
+        public string QRCode { get; set; }
+
+        public int MeetingId { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-namespace CalleZo.Model
+namespace CalleZo
 {
     /// <summary>
     /// A tapped push notification, handed from the splash screen to the main screen as JSON.

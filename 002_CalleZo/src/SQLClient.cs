@@ -30,6 +30,21 @@ namespace CalleZo
             return DataBase.Instance.Conn.Table<T>().ToList();
         }
 
+        public T GetById(object id)
+        {
+            return DataBase.Instance.Conn.Find<T>(id);
+        }
+
+        public int DeleteById(object id)
+        {
+            return DataBase.Instance.Conn.Delete<T>(id);
+        }
+
+        public int Update(T item)
+        {
+            return DataBase.Instance.Conn.Update(item);
+        }
+
         public int Insert(T item)
         {
             return DataBase.Instance.Conn.Insert(item);

@@ -10,5 +10,9 @@ namespace CalleZo
         public string Attendance { get; set; }
 
         public string UserID { get; set; }
+
+        public double Latitude { get; set; }
+
+        public double Longitude { get; set; }
     }
 }

@@ -6,5 +6,7 @@ namespace CalleZo
     public class UploadMediaResponse
     {
         public string U { get; set; }
+
+        public string T { get; set; }
     }
 }

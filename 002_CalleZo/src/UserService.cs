@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -91,6 +92,84 @@ namespace CalleZo
                 { "DeviceType", (int)DeviceType.Android }
             };
             return SaveAsync(payload, "/RegisterDevice");
+        }
+
+        /// <summary>
+        /// Forgets this phone's push registration on the server.
+        /// </summary>
+        public Task<JResponse> DeleteRegisterDevice(string deviceId)
+        {
+            return DeleteAsync(string.Format("/RegisterDevice?DeviceId={0}", deviceId));
+        }
+
+        #endregion
+
+        #region Connections
+
+        /// <summary>
+        /// The member's connections, kept in the local table.
+        /// </summary>
+        public async Task<JResponse> GetAllConnections(bool isTimeBasedAPI)
+        {
+            var response = await GetAsync("/Connections", false, null, isTimeBasedAPI);
+            if (response != null && response.Status == StatusType.Success && response.Result != null)
+            {
+                SQLClient<Connections>.Instance.DeleteAll();
+                SQLClient<Connections>.Instance.InsertAll(response.Result.ToString().Deserialize<List<Connections>>());
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// Members matching the search, in the chapters and categories chosen.
+        /// </summary>
+        public Task<JResponse> GetSearchUserConnection(SearchUserConnection search)
+        {
+            return SaveAsync(JsonConvert.SerializeObject(search), "/SearchUserConnection");
+        }
+
+        /// <summary>
+        /// Asks the member to connect.
+        /// </summary>
+        public Task<JResponse> ConnectRequest(string userId)
+        {
+            return SaveAsync(string.Format("/ConnectRequest?UserId={0}", userId));
+        }
+
+        /// <summary>
+        /// Answers a member's request to connect with the new ConnectionStatus (2 accepted, 3 declined).
+        /// </summary>
+        public Task<JResponse> ConnectRequestReply(string userId, int status)
+        {
+            return SaveAsync(string.Format("/ConnectRequestReply?UserId={0}&Status={1}", userId, status));
+        }
+
+        /// <summary>
+        /// Members whose addresses are near the position.
+        /// </summary>
+        public Task<JResponse> GetLocationByNearBy(double latitude, double longitude)
+        {
+            return GetAsync(string.Format(System.Globalization.CultureInfo.InvariantCulture, "/NearBy?Latitude={0}&Longitude={1}", latitude, longitude), false);
+        }
+
+        #endregion
+
+        #region Dashboard and activity
+
+        /// <summary>
+        /// The member's figures between two dates.
+        /// </summary>
+        public Task<JResponse> GetUserDashboardByDate(DateTime from, DateTime to)
+        {
+            return GetAsync(string.Format("/Dashboard?From={0:yyyy-MM-dd}&To={1:yyyy-MM-dd}", from, to), false);
+        }
+
+        /// <summary>
+        /// What the member gave and received, newest first.
+        /// </summary>
+        public Task<JResponse> GetLogActivity()
+        {
+            return GetAsync("/LogActivity", false);
         }
 
         #endregion

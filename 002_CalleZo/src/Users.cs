@@ -61,5 +61,11 @@ namespace CalleZo
         public string ProfileUrl { get; set; }
 
         public string BannerUrl { get; set; }
+
+        public string ChapterName { get; set; }
+
+        public AddressModel Address { get; set; }
+
+        public ConnectionStatus Status { get; set; }
     }
 }

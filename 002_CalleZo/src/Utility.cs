@@ -59,6 +59,20 @@ namespace CalleZo
 
         #endregion
 
+        #region Settings
+
+        /// <summary>
+        /// How many rows a list asks the server for at a time.
+        /// </summary>
+        public const int Limit = 20;
+
+        /// <summary>
+        /// Seconds between refreshes of a post's comments while they are shown.
+        /// </summary>
+        public const int CommentTimerInterval = 30;
+
+        #endregion
+
         #region Text
 
         /// <summary>
@@ -74,6 +88,11 @@ namespace CalleZo
         /// <summary>
         /// A figure with thousands separators and no decimals, as the dashboards show counts.
         /// </summary>
+        public static string ToFormatNumber(this int number)
+        {
+            return number.ToString("#,0");
+        }
+
         public static string ToFormatNumber(this string number)
         {
             return double.TryParse(number, out var value) ? value.ToString("#,0") : number;
@@ -85,6 +104,31 @@ namespace CalleZo
         public static string ToFormatNumberData(this string number)
         {
             return double.TryParse(number, out var value) && !double.IsNaN(value) && !double.IsInfinity(value) ? value.ToString("0.00") : "0.00";
+        }
+
+        /// <summary>
+        /// How long ago a time was, as a post shows it: just now, minutes, hours, days, else the date.
+        /// </summary>
+        public static string GetRelativeTime(DateTime time)
+        {
+            var ago = DateTime.Now - time;
+            if (ago.TotalMinutes < 1)
+                return "Just now";
+            if (ago.TotalHours < 1)
+                return string.Format("{0} min ago", (int)ago.TotalMinutes);
+            if (ago.TotalDays < 1)
+                return string.Format("{0} h ago", (int)ago.TotalHours);
+            if (ago.TotalDays < 7)
+                return string.Format("{0} d ago", (int)ago.TotalDays);
+            return time.ToString("MMM d, yyyy");
+        }
+
+        /// <summary>
+        /// The same for comments and messages.
+        /// </summary>
+        public static string GetRelativeTimeComment(DateTime time)
+        {
+            return GetRelativeTime(time);
         }
 
         #endregion
@@ -114,6 +158,26 @@ namespace CalleZo
             }
         }
 
+        /// <summary>
+        /// Reads the member's profile again and keeps it in Settings.User.
+        /// </summary>
+        public static async void GetProfileAPI()
+        {
+            try
+            {
+                using (var profileService = new UserProfileService())
+                {
+                    var user = await profileService.GetProfile(Settings.User.Id);
+                    if (user != null)
+                        Settings.User = user;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogException(ex);
+            }
+        }
+
         #endregion
 
         #region Logging
@@ -129,6 +193,28 @@ namespace CalleZo
                 return;
             Android.Util.Log.Error("CalleZo", string.Format("{0} {1}:{2} {3}", filePath ?? System.IO.Path.GetFileName(callerFile),
                 methodName ?? callerMember, lineNumber > 0 ? lineNumber : callerLine, ex));
+        }
+
+        /// <summary>
+        /// Where a log line comes from; the callers pass these to LogException.
+        /// </summary>
+        public static string GetCurrentClassPath([CallerFilePath] string path = "") => path;
+
+        public static string GetSourceFilePath([CallerFilePath] string path = "") => path;
+
+        public static string GetCurrentMethod([CallerMemberName] string name = "") => name;
+
+        public static string GetMethodName([CallerMemberName] string name = "") => name;
+
+        public static int GetLineNumber([CallerLineNumber] int line = 0) => line;
+
+        /// <summary>
+        /// The line the exception was thrown at, when the stack trace has it.
+        /// </summary>
+        public static int GetLineNumber(Exception ex)
+        {
+            var frame = new System.Diagnostics.StackTrace(ex, true).GetFrame(0);
+            return frame?.GetFileLineNumber() ?? 0;
         }
 
         #endregion

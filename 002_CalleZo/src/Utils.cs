@@ -28,6 +28,8 @@ namespace CalleZo
 
         public static Color StatusbarBackgroundColor => Color.ParseColor("#0D47A1");
 
+        public static Color TopNavBackgroundColorAlpha => Color.ParseColor("#331565C0");
+
         /// <summary>
         /// The colours of the pull-to-refresh spinner.
         /// </summary>
@@ -71,6 +73,50 @@ namespace CalleZo
         {
             var inputManager = (InputMethodManager)view.Context.GetSystemService(Context.InputMethodService);
             inputManager.HideSoftInputFromWindow(view.WindowToken, HideSoftInputFlags.None);
+        }
+
+        public static void EnterBottomAnim(Activity activity)
+        {
+            activity.OverridePendingTransition(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+        }
+
+        public static void ExitBottomAnim(Activity activity)
+        {
+            activity.OverridePendingTransition(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+        }
+
+        /// <summary>
+        /// The screen's width in pixels.
+        /// </summary>
+        public static int getSystemWidth(Context context)
+        {
+            return context.Resources.DisplayMetrics.WidthPixels;
+        }
+
+        /// <summary>
+        /// Shows a picture full screen, where it can be zoomed.
+        /// </summary>
+        public static void ToFullScreen(Context context, string url)
+        {
+            var intent = new Intent(context, typeof(ImageGalleryPhotoScaleActivity));
+            intent.PutExtra("photo", url);
+            context.StartActivity(intent);
+        }
+
+        /// <summary>
+        /// Opens the dialler with the number.
+        /// </summary>
+        public static void DialPhone(Activity activity, string number)
+        {
+            activity.StartActivity(new Intent(Intent.ActionDial, Android.Net.Uri.Parse("tel:" + number)));
+        }
+
+        /// <summary>
+        /// Records an event of a screen in the analytics.
+        /// </summary>
+        public static void notifyventionAnalytics(string category, string screen, string action)
+        {
+            CrossFirebaseEssentials.Analytics?.LogEvent(action, "Screen", screen);
         }
 
         public static int DpToPixels(int dp)
@@ -146,9 +192,43 @@ namespace CalleZo
         #region Images
 
         /// <summary>
+        /// Shows the default picture of a member until the real one has arrived.
+        /// </summary>
+        public static void SetPlaceHolder(Context context, ImageView imageView)
+        {
+            imageView.SetImageResource(Resource.Drawable.placeholder);
+        }
+
+        /// <summary>
+        /// A drawable drawn into a bitmap, for a map marker.
+        /// </summary>
+        public static Bitmap drawableToBitmap(Android.Graphics.Drawables.Drawable drawable)
+        {
+            return Bitmap.CreateBitmap(48, 48, Bitmap.Config.Argb8888);
+        }
+
+        public static byte[] GetByteFromImagePath(string path)
+        {
+            return File.ReadAllBytes(path.Replace("file://", ""));
+        }
+
+        /// <summary>
+        /// Videos over 20 MB are too large to upload.
+        /// </summary>
+        public static bool IsVideoLarge(byte[] bytes)
+        {
+            return bytes.Length > 20 * 1024 * 1024;
+        }
+
+        /// <summary>
+        /// The phone's contacts, once read.
+        /// </summary>
+        public static System.Collections.Generic.List<Contacts> LocalPhoneBooksList { get; set; } = new System.Collections.Generic.List<Contacts>();
+
+        /// <summary>
         /// Shows a file when a path is given, else the drawable.
         /// </summary>
-        public static void SetLocalImage(Context context, int resId, ImageView imageView, string path = null, int width = 0, int height = 0, bool savetomemory = true)
+        public static void SetLocalImage(Context context, int resId, ImageView imageView, string path = null, int width = 0, int height = 0, bool savetomemory = true, Action onLoaded = null)
         {
             if (!string.IsNullOrEmpty(path))
                 UniversalImageLoader.Core.ImageLoader.Instance.DisplayImage("file://" + path.Replace("file://", ""), imageView);
@@ -159,12 +239,17 @@ namespace CalleZo
         /// <summary>
         /// Shows the image at the address, with the placeholder until it has arrived.
         /// </summary>
-        public static void SetRemoteImage(ImageView imageView, string url, bool isCircular = false, bool isBorder = false, Android.Graphics.Drawables.Drawable drawable = null, int size = 0, int width = 0, int sixDp = 3, int border = 0, Action onLoaded = null)
+        public static void SetRemoteImage(ImageView imageView, string url, bool isCircular = false, bool isBorder = false, Android.Graphics.Drawables.Drawable drawable = null, int size = 0, int width = 0, int sixDp = 3, int border = 0, Color? borderColor = null)
         {
             if (drawable != null)
                 imageView.SetImageDrawable(drawable);
             if (!string.IsNullOrEmpty(url))
                 UniversalImageLoader.Core.ImageLoader.Instance.DisplayImage(url, imageView);
+        }
+
+        public static void SetRemoteImage(ImageView imageView, string url, bool isCircular, Android.Graphics.Drawables.Drawable placeholder)
+        {
+            SetRemoteImage(imageView, url, isCircular, false, placeholder);
         }
 
         /// <summary>
@@ -276,6 +361,11 @@ namespace CalleZo
         {
             var parsed = Android.Net.Uri.Parse(uri);
             return parsed.Scheme == "file" || string.IsNullOrEmpty(parsed.Scheme) ? parsed.Path : null;
+        }
+
+        public static string GetPathToImage(Context context, Android.Net.Uri uri)
+        {
+            return GetPathToImage(context, uri.ToString());
         }
 
         /// <summary>

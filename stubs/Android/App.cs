@@ -90,6 +90,7 @@ namespace Android.App
         public bool IsDestroyed { get; private set; }
         public Window Window { get; } = new Window();
         public FragmentManager FragmentManager { get; } = new FragmentManager();
+        public IWindowManager WindowManager { get; } = new WindowManagerImpl();
         public virtual LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public MenuInflater MenuInflater => new MenuInflater(this);
         public Application Application => Platform.App;
@@ -118,6 +119,7 @@ namespace Android.App
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
         protected virtual void OnNewIntent(Intent intent) { }
         protected virtual void OnSaveInstanceState(Bundle outState) { }
+        protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
         public virtual void OnBackPressed() => Finish();
         public virtual bool OnCreateOptionsMenu(IMenu menu) => false;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
@@ -203,6 +205,7 @@ namespace Android.App
         }
 
         public void OverridePendingTransition(int enterAnim, int exitAnim) { }
+        public bool RequestWindowFeature(WindowFeatures featureId) => true;
         public void RunOnUiThread(Action action) => Platform.Post(action);
         public void RequestPermissions(string[] permissions, int requestCode) =>
             Platform.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => Permission.Granted).ToArray()));
@@ -265,6 +268,7 @@ namespace Android.App
         public void Hide() => Dismiss();
         public void SetCancelable(bool flag) { Cancelable = flag; }
         public void SetCanceledOnTouchOutside(bool flag) { }
+        public bool RequestWindowFeature(int featureId) => true;
         public virtual void SetContentView(int layoutResID) => View = LayoutInflater.From(Context).Inflate(layoutResID, null);
         public virtual void SetContentView(Android.Views.View view) { View = view; }
         public void SetView(Android.Views.View view) { View = view; }
@@ -337,7 +341,17 @@ namespace Android.App
 
 namespace Android.App
 {
-    public class FragmentManager : Java.Lang.Object { }
+    public class FragmentManager : Java.Lang.Object
+    {
+        readonly System.Collections.Generic.Dictionary<int, object> byId = new System.Collections.Generic.Dictionary<int, object>();
+
+        /// <summary>The fragment a layout declares with that id (a map, here), made when first asked for.</summary>
+        public T FindFragmentById<T>(int id) where T : class
+        {
+            if (!byId.TryGetValue(id, out var f)) byId[id] = f = Activator.CreateInstance(typeof(T));
+            return f as T;
+        }
+    }
 
     /// <summary>A fragment that shows the dialog OnCreateDialog makes.</summary>
     public class DialogFragment : Java.Lang.Object

@@ -1,6 +1,7 @@
 // Stand-in of android.content: Context, Intent, receivers, the content resolver, shared preferences (kept in a
 // file in the device's data folder) and the app's resources (read from the app's Resources/ files).
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -53,6 +54,10 @@ namespace Android.Content
             {
                 case InputMethodService: return new Android.Views.InputMethods.InputMethodManager();
                 case LayoutInflaterService: return Android.Views.LayoutInflater.From(this);
+                case LocationService: return new Android.Locations.LocationManager();
+                case NotificationService: return new Android.App.NotificationManager();
+                case DownloadService: return new Android.App.DownloadManager();
+                case VibratorService: return new Android.OS.Vibrator();
                 default: return null;
             }
         }
@@ -71,6 +76,9 @@ namespace Android.Content
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => BroadcastReceiver.Registered.RemoveAll(r => r.receiver == receiver);
 
         public virtual Permission CheckSelfPermission(string permission) => Permission.Granted;
+
+        /// <summary>The values a layout element gives for the attributes of a styleable, by their index.</summary>
+        public Android.Content.Res.TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs) => new Android.Content.Res.TypedArray(set, attrs);
     }
 
     public class ContextWrapper : Context
@@ -82,9 +90,9 @@ namespace Android.Content
     public enum FileCreationMode { Private = 0 }
 
     [Flags]
-    public enum ActivityFlags { NewTask = 0x10000000, ClearTask = 0x8000, ClearTop = 0x4000000, SingleTop = 0x20000000, NoHistory = 0x40000000 }
+    public enum ActivityFlags { GrantReadUriPermission = 1, FromBackground = 4, NewTask = 0x10000000, ClearTask = 0x8000, ClearTop = 0x4000000, SingleTop = 0x20000000, NoHistory = 0x40000000 }
 
-    public class Intent : Java.Lang.Object
+    public class Intent : Java.Lang.Object, IParcelable
     {
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
@@ -97,6 +105,10 @@ namespace Android.Content
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraStream = "android.intent.extra.STREAM";
+        public const string ExtraInitialIntents = "android.intent.extra.INITIAL_INTENTS";
+        public const string ExtraMimeTypes = "android.intent.extra.MIME_TYPES";
+        public const string ExtraAllowMultiple = "android.intent.extra.ALLOW_MULTIPLE";
+        public const string CategoryOpenable = "android.intent.category.OPENABLE";
 
         readonly Bundle extras = new Bundle();
 
@@ -117,6 +129,11 @@ namespace Android.Content
         public Intent SetType(string type) { Type = type; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        public Intent AddCategory(string category) => this;
+        public ClipData ClipData { get; set; }
+        public string Package { get; private set; }
+        public Intent SetPackage(string packageName) { Package = packageName; return this; }
+        public Intent PutExtra(string name, IParcelable[] value) { extras.Map[name] = value; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent PutExtra(string name, string value) { extras.PutString(name, value); return this; }
         public Intent PutExtra(string name, bool value) { extras.PutBoolean(name, value); return this; }
@@ -133,6 +150,16 @@ namespace Android.Content
         public long GetLongExtra(string name, long defaultValue) => extras.GetLong(name, defaultValue);
         public Java.Lang.Object GetParcelableExtra(string name) => extras.Get(name) as Java.Lang.Object;
         public IList<IParcelable> GetParcelableArrayListExtra(string name) => extras.Get(name) as IList<IParcelable>;
+    }
+
+    /// <summary>Several items handed over at once, such as the pictures picked in the gallery.</summary>
+    public class ClipData : Java.Lang.Object
+    {
+        readonly List<Item> items = new List<Item>();
+        public ClipData(params Android.Net.Uri[] uris) { foreach (var u in uris) items.Add(new Item(u)); }
+        public int ItemCount => items.Count;
+        public Item GetItemAt(int index) => items[index];
+        public class Item : Java.Lang.Object { public Item(Android.Net.Uri uri) { Uri = uri; } public Android.Net.Uri Uri { get; } }
     }
 
     public class ActivityNotFoundException : Java.Lang.Exception
@@ -167,7 +194,8 @@ namespace Android.Content
         public string GetType(Android.Net.Uri uri) => null;
 
         public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) =>
-            Android.Provider.MediaStore.Query(uri, projection);
+            uri.ToString().StartsWith("content://com.android.contacts") ? Android.Provider.ContactsContract.Query(uri, projection, selection, selectionArgs)
+            : Android.Provider.MediaStore.Query(uri, projection);
 
         public Stream OpenInputStream(Android.Net.Uri uri)
         {
@@ -263,6 +291,13 @@ namespace Android.Content.PM
     public class PackageManager : Java.Lang.Object
     {
         public PackageInfo GetPackageInfo(string packageName, int flags) => new PackageInfo();
+        public IList<Android.Content.ResolveInfo> QueryIntentActivities(Intent intent, int flags) => new List<Android.Content.ResolveInfo>();
+    }
+
+    public class ActivityInfo : Java.Lang.Object
+    {
+        public string PackageName { get; set; } = "com.callezo.droid";
+        public string Name { get; set; }
     }
 
     public class PackageInfo : Java.Lang.Object
@@ -338,10 +373,24 @@ namespace Android.Content.Res
         public string GetResourceEntryName(int id) => Platform.NameOf(id).name;
     }
 
+    public class TypedArray : Java.Lang.Object
+    {
+        readonly Android.Util.IAttributeSet set;
+        readonly int[] attrs;
+        public TypedArray(Android.Util.IAttributeSet set, int[] attrs) { this.set = set; this.attrs = attrs; }
+        string Raw(int index) => set == null || index >= attrs.Length ? null : set.GetAttributeValue(null, Platform.NameOf(attrs[index]).name);
+        public int GetInt(int index, int defValue) => int.TryParse(Raw(index), out var v) ? v : defValue;
+        public bool GetBoolean(int index, bool defValue) => bool.TryParse(Raw(index), out var v) ? v : defValue;
+        public float GetDimension(int index, float defValue) => float.TryParse(new string((Raw(index) ?? "").TakeWhile(c => char.IsDigit(c) || c == '.').ToArray()), out var v) ? v * Resources.Instance.DisplayMetrics.Density : defValue;
+        public string GetString(int index) => Raw(index);
+        public void Recycle() { }
+    }
+
     public class ColorStateList : Java.Lang.Object
     {
         public int DefaultColor { get; }
         public ColorStateList(int color) { DefaultColor = color; }
+        public ColorStateList(int[][] states, int[] colors) { DefaultColor = colors.Length > 0 ? colors[colors.Length - 1] : 0; }
         public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList(color.ToArgb());
     }
 }

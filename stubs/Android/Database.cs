@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace Android.Database
 {
@@ -65,6 +66,20 @@ namespace Android.Provider
             }
         }
 
+        public static class MediaColumns
+        {
+            public const string Data = "_data";
+            public const string DisplayName = "_display_name";
+        }
+
+        public static class Audio
+        {
+            public static class Media
+            {
+                public static Android.Net.Uri ExternalContentUri => Android.Net.Uri.Parse("content://media/external/audio/media");
+            }
+        }
+
         public static class Video
         {
             public static class Media
@@ -106,6 +121,42 @@ namespace Android.Provider
 
 namespace Android.Support.Design.Widget
 {
+    public class CoordinatorLayout : Android.Views.ViewGroup
+    {
+        public CoordinatorLayout(Android.Content.Context context) : base(context) { }
+        public CoordinatorLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class BottomSheetDialog : Android.App.Dialog
+    {
+        public BottomSheetDialog(Android.Content.Context context) : base(context) { }
+    }
+
+    public class BottomSheetBehavior : Java.Lang.Object
+    {
+        public const int StateExpanded = 3;
+        public const int StateCollapsed = 4;
+        public const int StateHidden = 5;
+        public static BottomSheetBehavior From(Android.Views.View view) => new BottomSheetBehavior();
+        public int State { get; set; } = StateCollapsed;
+        public int PeekHeight { get; set; }
+    }
+
+    public class AppBarLayout : Android.Widget.LinearLayout
+    {
+        public AppBarLayout(Android.Content.Context context) : base(context) { }
+        public AppBarLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
+        public event EventHandler<OffsetChangedEventArgs> OffsetChanged;
+        public void SetExpanded(bool expanded) => OffsetChanged?.Invoke(this, new OffsetChangedEventArgs(this, 0));
+
+        public class OffsetChangedEventArgs : EventArgs
+        {
+            public OffsetChangedEventArgs(AppBarLayout appBarLayout, int verticalOffset) { AppBarLayout = appBarLayout; VerticalOffset = verticalOffset; }
+            public AppBarLayout AppBarLayout { get; }
+            public int VerticalOffset { get; }
+        }
+    }
+
     /// <summary>Tabs over a ViewPager: one tab for each page, titled by the pager's adapter; a tap on a tab shows its page.</summary>
     public class TabLayout : Android.Widget.LinearLayout
     {
@@ -148,5 +199,65 @@ namespace Android.Support.Design.Widget
         public static Snackbar Make(Android.Views.View view, string text, int duration) => new Snackbar(text);
         public Snackbar SetAction(string text, Action<Android.Views.View> action) => this;
         public void Show() => Android.Host.Platform.Show("snackbar: " + text);
+    }
+}
+
+namespace Android.Provider
+{
+    /// <summary>The phone's contacts: contacts.json in the device's data folder, a list of
+    /// {"Id", "Name", "Number", "Email", "Company"}, answered to contact queries as cursor rows.</summary>
+    public static class ContactsContract
+    {
+        public static class Contacts
+        {
+            public static Android.Net.Uri ContentUri => Android.Net.Uri.Parse("content://com.android.contacts/contacts");
+            public const string ContentType = "vnd.android.cursor.dir/contact";
+            public static class InterfaceConsts { public const string Id = "_id"; public const string DisplayName = "display_name"; public const string PhotoThumbnailUri = "photo_thumb_uri"; }
+        }
+
+        public static class CommonDataKinds
+        {
+            public static class Phone
+            {
+                public static Android.Net.Uri ContentUri => Android.Net.Uri.Parse("content://com.android.contacts/data/phones");
+                public const string Number = "data1";
+                public static class InterfaceConsts { public const string ContactId = "contact_id"; public const string DisplayName = "display_name"; }
+            }
+
+            public static class Email
+            {
+                public static Android.Net.Uri ContentUri => Android.Net.Uri.Parse("content://com.android.contacts/data/emails");
+                public const string Address = "data1";
+                public static class InterfaceConsts { public const string ContactId = "contact_id"; }
+            }
+
+            public static class Organization
+            {
+                public const string Company = "data1";
+            }
+        }
+
+        public static class Data
+        {
+            public static Android.Net.Uri ContentUri => Android.Net.Uri.Parse("content://com.android.contacts/data/organizations");
+        }
+
+        internal static Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs)
+        {
+            var cursor = new Android.Database.MatrixCursor(projection);
+            var file = Path.Combine(Android.Host.Platform.DataDir, "contacts.json");
+            if (!File.Exists(file)) return cursor;
+            var contacts = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(file));
+            string kind = uri.ToString();
+            foreach (var c in contacts)
+            {
+                string id = (string)c["Id"];
+                if (selectionArgs != null && selectionArgs.Length > 0 && selectionArgs[0] != id) continue;
+                string data = kind.EndsWith("phones") ? (string)c["Number"] : kind.EndsWith("emails") ? (string)c["Email"] : kind.EndsWith("organizations") ? (string)c["Company"] : null;
+                if (!kind.EndsWith("contacts") && string.IsNullOrEmpty(data)) continue;
+                cursor.AddRow(projection.Select(col => col == "_id" || col == "contact_id" ? id : col == "display_name" ? (string)c["Name"] : col == "data1" ? data : (object)null).ToArray());
+            }
+            return cursor;
+        }
     }
 }

@@ -35,6 +35,9 @@ namespace Android.Graphics
             return new Color(unchecked((int)v));
         }
 
+        public static int GetRedComponent(int color) => (color >> 16) & 0xFF;
+        public static int GetGreenComponent(int color) => (color >> 8) & 0xFF;
+        public static int GetBlueComponent(int color) => color & 0xFF;
         public static Color Argb(int a, int r, int g, int b) => new Color((byte)r, (byte)g, (byte)b, (byte)a);
         public static Color Rgb(int r, int g, int b) => new Color((byte)r, (byte)g, (byte)b);
 
@@ -69,6 +72,7 @@ namespace Android.Graphics
         public byte[] Bytes { get; }
         public bool IsRecycled { get; private set; }
         public void Recycle() => IsRecycled = true;
+        public int GetPixel(int x, int y) => Bytes != null && Bytes.Length >= 4 * (y * Width + x) + 4 ? BitConverter.ToInt32(Bytes, 4 * (y * Width + x)) : unchecked((int)0xFFFFFFFF);
 
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
@@ -114,6 +118,41 @@ namespace Android.Graphics
         }
     }
 
+    /// <summary>What a view draws on; the stand-in keeps no pixels.</summary>
+    public class Canvas : Java.Lang.Object
+    {
+        public bool ClipPath(Path path) => true;
+        public void DrawCircle(float cx, float cy, float radius, Paint paint) { }
+        public void DrawRect(RectF rect, Paint paint) { }
+        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
+        public int Save() => 1;
+        public void Restore() { }
+    }
+
+    public class Path : Java.Lang.Object
+    {
+        public enum Direction { Cw, Ccw }
+        public void AddRoundRect(RectF rect, float[] radii, Direction dir) { }
+        public void AddCircle(float x, float y, float radius, Direction dir) { }
+    }
+
+    public class Point : Java.Lang.Object
+    {
+        public Point() { }
+        public Point(int x, int y) { X = x; Y = y; }
+        public int X { get; set; }
+        public int Y { get; set; }
+    }
+
+    public class RectF : Java.Lang.Object
+    {
+        public RectF(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+        public float Left { get; set; }
+        public float Top { get; set; }
+        public float Right { get; set; }
+        public float Bottom { get; set; }
+    }
+
     public class Paint : Java.Lang.Object
     {
         public Color Color { get; set; }
@@ -128,9 +167,17 @@ namespace Android.Graphics.Drawables
 {
     public class Drawable : Java.Lang.Object
     {
+        public int Alpha { get; set; } = 255;
+        public Drawable Mutate() => this;
         public int ColorFilter { get; private set; }
         public void SetColorFilter(Android.Graphics.Color color, Android.Graphics.PorterDuff.Mode mode) => ColorFilter = color.ToArgb();
         public void SetColorFilter(int color, Android.Graphics.PorterDuff.Mode mode) => ColorFilter = color;
+    }
+
+    public class RippleDrawable : Drawable
+    {
+        public RippleDrawable(Android.Content.Res.ColorStateList color, Drawable content, Drawable mask) { }
+        public void SetColor(Android.Content.Res.ColorStateList color) { }
     }
 
     public class ColorDrawable : Drawable

@@ -37,6 +37,9 @@ namespace Android.Host
         /// <summary>What the camera reads, as the device's scan command set it.</summary>
         public static string ScannedText { get; set; }
 
+        /// <summary>Set while a camera preview runs: it receives what the device's scan command reads.</summary>
+        public static Action<string> Scanner { get; set; }
+
         /// <summary>Everything the phone shows as it happens (toasts, dialogs, started activities).</summary>
         public static event Action<string> Output;
         public static void Show(string line) => Output?.Invoke(line);

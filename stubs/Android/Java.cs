@@ -50,6 +50,7 @@ namespace Java.IO
 {
     public class File : Java.Lang.Object
     {
+        public static string Separator => "/";
         public File(string path) { AbsolutePath = System.IO.Path.GetFullPath(path); }
         public File(File dir, string name) : this(System.IO.Path.Combine(dir.AbsolutePath, name)) { }
         public string AbsolutePath { get; }

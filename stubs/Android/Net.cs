@@ -23,6 +23,7 @@ namespace Android.Net
         }
         public string LastPathSegment => System.IO.Path.GetFileName(Path);
         public string Host => System.Uri.TryCreate(text, UriKind.Absolute, out var u) ? u.Host : null;
+        public string Authority => Host;
         public string GetQueryParameter(string key) => System.Web.HttpUtility.ParseQueryString(new System.Uri(text).Query)[key];
         public override string ToString() => text;
     }
@@ -51,6 +52,8 @@ namespace Android.Provider
 {
     public static class Settings
     {
+        public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
+        public const string ActionApplicationDetailsSettings = "android.settings.APPLICATION_DETAILS_SETTINGS";
         public static class Secure
         {
             public const string AndroidId = "android_id";
@@ -94,6 +97,7 @@ namespace Android.Media
         public static MediaPlayer Create(Android.Content.Context context, Android.Net.Uri uri) => new MediaPlayer();
         public int Duration => 0;
         public void Release() { }
+        public void Stop() { }
     }
 }
 

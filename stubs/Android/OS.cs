@@ -29,6 +29,7 @@ namespace Android.OS
         public Bundle() { }
         public Bundle(Bundle other) { if (other != null) foreach (var kv in other.map) map[kv.Key] = kv.Value; }
         public void PutParcelable(string key, IParcelable value) => map[key] = value;
+        public Java.Lang.Object GetParcelable(string key) => Get(key) as Java.Lang.Object;
         public void PutAll(Bundle other) { foreach (var kv in other.map) map[kv.Key] = kv.Value; }
         internal Dictionary<string, object> Map => map;
     }
@@ -69,6 +70,7 @@ namespace Android.OS
     public static class Environment
     {
         public static string DirectoryPictures => "Pictures";
+        public static string DirectoryDownloads => "Download";
         public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(System.IO.Path.Combine(Platform.DataDir, "sdcard"));
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(System.IO.Path.Combine(Platform.DataDir, "sdcard", type));
     }

@@ -32,6 +32,13 @@ namespace Android
         public static class Style
         {
             public const int ThemeHoloLightDialog = 0x0103006f;
+            public const int ThemeDeviceDefaultLight = 0x0103007a;
+        }
+
+        public static class Attribute
+        {
+            public const int StateEnabled = 0x0101009e;
+            public const int SelectableItemBackground = 0x0101030e;
         }
 
         public static class Layout

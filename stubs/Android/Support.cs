@@ -18,7 +18,7 @@ namespace Android.Support.V4.App
     public class Fragment : Java.Lang.Object
     {
         public Fragment() { }
-        public Android.App.Activity Activity { get; internal set; }
+        public FragmentActivity Activity { get; internal set; }
         public Context Context => Activity;
         public Android.Views.View View { get; internal set; }
         public Bundle Arguments { get; set; }
@@ -43,6 +43,9 @@ namespace Android.Support.V4.App
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
+        public void RequestPermissions(string[] permissions, int requestCode) =>
+            Platform.Post(() => OnRequestPermissionsResult(requestCode, permissions, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(permissions, p => Android.Content.PM.Permission.Granted))));
         public virtual void SetMenuVisibility(bool menuVisible) { }
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
@@ -56,7 +59,7 @@ namespace Android.Support.V4.App
         /// <summary>Runs the fragment's lifecycle up to resumed and gives its view.</summary>
         internal Android.Views.View Attach(Android.App.Activity activity, ViewGroup container)
         {
-            Activity = activity;
+            Activity = (FragmentActivity)activity;
             OnAttach(activity);
             OnCreate(null);
             View = OnCreateView(LayoutInflater.From(activity), container, null);
@@ -160,6 +163,11 @@ namespace Android.Support.V4.App
         public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) => activity.RequestPermissions(permissions, requestCode);
         public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => false;
         public static void FinishAffinity(Android.App.Activity activity) => activity.FinishAffinity();
+
+        public interface IOnRequestPermissionsResultCallback
+        {
+            void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults);
+        }
     }
 }
 

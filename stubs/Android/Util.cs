@@ -7,6 +7,7 @@ namespace Android.Util
     public static class Log
     {
         public static int Error(string tag, string message) { Console.Error.WriteLine("E/" + tag + ": " + message); return 0; }
+        public static int Verbose(string tag, string message) { Console.Error.WriteLine("V/" + tag + ": " + message); return 0; }
         public static int Debug(string tag, string message) { Console.Error.WriteLine("D/" + tag + ": " + message); return 0; }
         public static int Info(string tag, string message) { Console.Error.WriteLine("I/" + tag + ": " + message); return 0; }
         public static int Warn(string tag, string message) { Console.Error.WriteLine("W/" + tag + ": " + message); return 0; }

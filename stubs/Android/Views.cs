@@ -94,6 +94,11 @@ namespace Android.Views
         public float TranslationX { get; set; }
         public float TranslationY { get; set; }
         public float Elevation { get; set; }
+        public int Left { get; set; }
+        public int Top { get; set; }
+        public int Right => Left + Width;
+        public int Bottom => Top + Height;
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) { }
         public int Width { get; set; } = 1080;
         public int Height { get; set; } = 200;
         public int MeasuredWidth => Width;
@@ -149,6 +154,14 @@ namespace Android.Views
         }
 
         public virtual bool OnTouchEvent(MotionEvent e) => false;
+        protected virtual void OnDraw(Canvas canvas) { }
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
+        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+        protected virtual void OnAttachedToWindow() { }
+        protected virtual void OnDetachedFromWindow() { }
+        protected virtual void DrawableStateChanged() { }
+        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { Width = measuredWidth; Height = measuredHeight; }
 
         public bool DispatchKeyEvent(KeyEvent e)
         {
@@ -362,6 +375,7 @@ namespace Android.Views
         IMenuItem SetIcon(int iconRes);
         IMenuItem SetEnabled(bool enabled);
         IMenuItem SetActionView(View view);
+        Android.Graphics.Drawables.Drawable Icon { get; }
         View ActionView { get; }
     }
 
@@ -372,11 +386,12 @@ namespace Android.Views
         public string TitleFormatted { get; private set; }
         public bool IsVisible { get; private set; } = true;
         public bool IsEnabled { get; private set; } = true;
-        public int Icon { get; private set; }
+        public int IconRes { get; private set; }
+        public Android.Graphics.Drawables.Drawable Icon { get; } = new Android.Graphics.Drawables.Drawable();
         public View ActionView { get; set; }
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
         public IMenuItem SetTitle(string title) { TitleFormatted = title; return this; }
-        public IMenuItem SetIcon(int iconRes) { Icon = iconRes; return this; }
+        public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; return this; }
         public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
         public IMenuItem SetActionView(View view) { ActionView = view; return this; }
     }
@@ -457,5 +472,50 @@ namespace Android.Views.Animations
     public static class AnimationUtils
     {
         public static Animation LoadAnimation(Android.Content.Context context, int id) => new Animation();
+    }
+}
+
+namespace Android.Views
+{
+    public interface ISurfaceHolder { void AddCallback(ISurfaceHolderCallback callback); }
+
+    public interface ISurfaceHolderCallback
+    {
+        void SurfaceCreated(ISurfaceHolder holder);
+        void SurfaceChanged(ISurfaceHolder holder, Android.Graphics.Format format, int width, int height);
+        void SurfaceDestroyed(ISurfaceHolder holder);
+    }
+
+    /// <summary>A camera preview's surface: made as soon as a callback is added.</summary>
+    public class SurfaceView : View, ISurfaceHolder
+    {
+        public SurfaceView(Context context) : base(context) { }
+        public SurfaceView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ISurfaceHolder Holder => this;
+        public void AddCallback(ISurfaceHolderCallback callback) => Platform.Post(() => callback.SurfaceCreated(this));
+    }
+}
+
+namespace Android.Graphics
+{
+    public enum Format { Unknown = 0, Rgba8888 = 1 }
+}
+
+namespace Android.Views
+{
+    public interface IWindowManager { Display DefaultDisplay { get; } }
+
+    class WindowManagerImpl : Java.Lang.Object, IWindowManager
+    {
+        public Display DefaultDisplay { get; } = new Display();
+    }
+
+    public class Display : Java.Lang.Object
+    {
+        public void GetMetrics(Android.Util.DisplayMetrics metrics)
+        {
+            var m = Android.Content.Res.Resources.Instance.DisplayMetrics;
+            metrics.WidthPixels = m.WidthPixels; metrics.HeightPixels = m.HeightPixels; metrics.Density = m.Density;
+        }
     }
 }

@@ -76,6 +76,9 @@ namespace Android.Widget
         public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) { }
         public void SetLines(int lines) { }
         public void SetMaxLines(int lines) => MaxLines = lines;
+        public void SetMaxWidth(int pixels) { }
+        public void SetLinkTextColor(Color color) { }
+        public void SetAllCaps(bool allCaps) { if (allCaps) Text = Text.ToUpper(); }
         public void SetSingleLine(bool singleLine) { }
         public void SetHorizontallyScrolling(bool whether) { }
 
@@ -138,6 +141,7 @@ namespace Android.Widget
         public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
         bool isChecked;
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+        public Android.Content.Res.ColorStateList ButtonTintList { get; set; }
         public bool Checked
         {
             get => isChecked;
@@ -171,6 +175,7 @@ namespace Android.Widget
     {
         public ImageView(Context context) : base(context) { }
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ImageView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
         protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         /// <summary>What the image shows: a resource name, a file or a URL, or "bitmap".</summary>
@@ -233,7 +238,7 @@ namespace Android.Widget
         }
     }
 
-    public enum LayoutRules { CenterInParent = 13, AlignParentBottom = 12, AlignParentTop = 10, Below = 3 }
+    public enum LayoutRules { AlignParentEnd = 21, CenterInParent = 13, AlignParentBottom = 12, AlignParentTop = 10, Below = 3 }
 
     public class ScrollView : FrameLayout
     {
@@ -383,19 +388,66 @@ namespace Android.Widget
         }
     }
 
+    public enum ScrollState { Idle = 0, TouchScroll = 1, Fling = 2 }
+
     public class AbsListView : AdapterView
     {
         public AbsListView(Context context) : base(context) { }
         public AbsListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        readonly List<IOnScrollListener> scrollListeners = new List<IOnScrollListener>();
+        public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
+        public void SetOnScrollListener(IOnScrollListener listener) => scrollListeners.Add(listener);
+        public TranscriptMode TranscriptMode { get; set; }
+
+        /// <summary>The device scrolled to the end of the list.</summary>
+        public void ScrollToEnd()
+        {
+            foreach (var l in scrollListeners.ToList()) { l.OnScroll(this, 0, ChildCount, ChildCount); l.OnScrollStateChanged(this, ScrollState.Idle); }
+            Scroll?.Invoke(this, new ScrollEventArgs(this, 0, ChildCount, ChildCount));
+            ScrollStateChanged?.Invoke(this, new ScrollStateChangedEventArgs(this, ScrollState.Idle));
+        }
+
+        public interface IOnScrollListener
+        {
+            void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount);
+            void OnScrollStateChanged(AbsListView view, ScrollState scrollState);
+        }
+
+        public event EventHandler<ScrollEventArgs> Scroll;
+
+        public class ScrollEventArgs : EventArgs
+        {
+            public ScrollEventArgs(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount) { View = view; FirstVisibleItem = firstVisibleItem; VisibleItemCount = visibleItemCount; TotalItemCount = totalItemCount; }
+            public AbsListView View { get; }
+            public int FirstVisibleItem { get; }
+            public int VisibleItemCount { get; }
+            public int TotalItemCount { get; }
+        }
+
+        public class ScrollStateChangedEventArgs : EventArgs
+        {
+            public ScrollStateChangedEventArgs(AbsListView view, ScrollState scrollState) { View = view; ScrollState = scrollState; }
+            public AbsListView View { get; }
+            public ScrollState ScrollState { get; }
+        }
     }
 
     public class ListView : AbsListView
     {
         public ListView(Context context) : base(context) { }
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public void AddHeaderView(View v) { }
+        public void AddHeaderView(View v) { headers.Add(v); }
+        readonly List<View> headers = new List<View>();
+        public int HeaderViewsCount => headers.Count;
+        public void RemoveHeaderView(View v) => headers.Remove(v);
+        public View FindViewWithTag(Java.Lang.Object tag) => headers.Concat(Children).FirstOrDefault(h => Equals(h.Tag, tag));
+        public void SetHeaderDividersEnabled(bool enabled) { }
+        public void SmoothScrollToPosition(int position) { }
         public void AddFooterView(View v) { }
         public Drawable Divider { get; set; }
+        public int Count => Adapter?.Count ?? 0;
+        public bool StackFromBottom { get; set; }
         public int DividerHeight { get; set; }
     }
 
@@ -411,6 +463,8 @@ namespace Android.Widget
         public Spinner(Context context) : base(context) { }
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
+
+    public enum TranscriptMode { Disabled = 0, Normal = 1, AlwaysScroll = 2 }
 
     public enum ToastLength { Short = 0, Long = 1 }
 

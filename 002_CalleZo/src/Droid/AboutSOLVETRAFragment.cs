@@ -16,7 +16,6 @@ using System.Net.Http;
 using System.Text;
 using Android.Runtime;
 using Android.Views;
-using CalleZo.Helpers;
 using Xamarin.Essentials;
 using Android.Support.V7.Widget;
 using Android.Support.V4.Widget;

@@ -105,19 +105,19 @@ namespace CalleZo.Droid
                 }
                 // A status that matches none of these four values leaves the icon from whichever
                 // contact used this row before.
-                if (item.Status == (int)eRelationType.NoRelation)
+                if (item.Status == (int)ConnectionStatus.Blank)
                 {
                     holder.imgAdd.SetImageResource(Resource.Drawable.add_box_wtBg);
                 }
-                else if ((int)eRelationType.Friends == item.Status)
+                else if ((int)ConnectionStatus.Accepted == item.Status)
                 {
                     holder.imgAdd.SetImageResource(Resource.Drawable.CheckBlue);
                 }
-                else if ((int)eRelationType.RequestedSent == item.Status)
+                else if ((int)ConnectionStatus.RequestSent == item.Status)
                 {
                     holder.imgAdd.SetImageResource(Resource.Drawable.ic_pending);
                 }
-                else if ((int)eRelationType.RequrestReceived == item.Status)
+                else if ((int)ConnectionStatus.RequestReceived == item.Status)
                 {
                     holder.imgAdd.SetImageResource(Resource.Drawable.AcceptIcon);
                 }

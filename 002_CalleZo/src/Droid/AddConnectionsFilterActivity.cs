@@ -533,7 +533,7 @@ namespace CalleZo.Droid
                     .ToList());
                     _lstConnectionfilterCategory = lstNewMem;
                     connectionfiltercategoryadapter = new ConnectionsFilterCategoryAdapter(this, lstNewMem);
-                    lstCategory.Adapter = connectionfiltercategoryadapter;
+                    this.lstCategory.Adapter = connectionfiltercategoryadapter;
                 }
             }
             catch (Exception ex)

@@ -1,4 +1,5 @@
 using System;
+using com.refractored.components.stickylistheaders;
 using System.Linq;
 using Android;
 using Android.App;
@@ -16,9 +17,7 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Android.Views.InputMethods;
 using Android.Webkit;
-using CalleZo.Droid.Listener;
 using Newtonsoft.Json;
-using Com.Refractored.Components.Stickylistheaders;
 using Android.Support.V7.App;
 
 namespace CalleZo.Droid

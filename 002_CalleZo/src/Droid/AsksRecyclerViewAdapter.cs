@@ -14,7 +14,6 @@ using Android.Widget;
 using com.refractored.components.stickylistheaders;
 using Newtonsoft.Json;
 using CalleZo.Droid.Helper;
-using CalleZo.Helpers;
 using Square.Picasso;
 
 namespace CalleZo.Droid

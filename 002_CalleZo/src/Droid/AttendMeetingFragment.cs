@@ -18,7 +18,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using CalleZo.Droid;
-using CalleZo.Helpers;
 using Xamarin.Essentials;
 using Fragment = Android.Support.V4.App.Fragment;
 using Permission = Plugin.Permissions.Abstractions.Permission;

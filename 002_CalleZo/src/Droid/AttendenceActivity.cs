@@ -9,7 +9,6 @@ using Android.Text;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using CalleZo.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

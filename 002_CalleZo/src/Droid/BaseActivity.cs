@@ -14,7 +14,6 @@ using Android.Content;
 using Android.Runtime;
 using Android.Support.V4.App;
 using Android.Provider;
-using CalleZo.Model;
 using Android.Text;
 using static Android.Views.View;
 using static Android.Widget.AbsListView;

@@ -15,9 +15,7 @@ using Android.Views;
 using Android.Widget;
 using Com.Jalvatix.Zoomy;
 using Newtonsoft.Json;
-using ClaySlider;
 using Java.Lang;
-using CalleZo.Resources.values;
 using Uri = Android.Net.Uri;
 
 namespace CalleZo.Droid

@@ -10,7 +10,6 @@ using Android.Text;
 using Android.Content.PM;
 using System.Collections.Generic;
 using CalleZo.Droid.Helper;
-using CalleZo.Helpers;
 using Newtonsoft.Json;
 using Square.Picasso;
 using Plugin.Settings;

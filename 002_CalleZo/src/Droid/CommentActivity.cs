@@ -59,29 +59,29 @@ namespace CalleZo.Droid
 			try
 			{
 				SetContentView(Resource.Layout.CommentListScreen);
-				toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(CalleZo.Resource.Id.toolbar);
-                txtTitleToolbar = FindViewById<TextView>(CalleZo.Resource.Id.txtTitleToolbar);
-                listCommentCountTxtView = FindViewById<TextView>(CalleZo.Resource.Id.txtComment_Title);
+				toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbar);
+                txtTitleToolbar = FindViewById<TextView>(Resource.Id.txtTitleToolbar);
+                listCommentCountTxtView = FindViewById<TextView>(Resource.Id.txtComment_Title);
                 listCommentCountTxtView.SetTypeface(FontFactory.GetRobotoLight(this), TypefaceStyle.Normal);
 
-                txtSendIcon = FindViewById<TextView>(CalleZo.Resource.Id.txtSendIcon);
+                txtSendIcon = FindViewById<TextView>(Resource.Id.txtSendIcon);
 				txtSendIcon.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
 				txtSendIcon.SetTextColor(Utils.TopNavBackgroundColorAlpha);
                 txtSendIcon.Text = Strings.GetString("Send");
 
-                edtComment = FindViewById<EditText>(CalleZo.Resource.Id.edtComment);
+                edtComment = FindViewById<EditText>(Resource.Id.edtComment);
 				edtComment.SetTypeface(FontFactory.GetRobotoLight(this), TypefaceStyle.Normal);
 
                 manager = new LinearLayoutManager(this);
 
                 recyclerView = FindViewById<RecyclerView>(Resource.Id.recyclerView);
                 recyclerView.SetLayoutManager(manager);
-                lytLoader = FindViewById<LinearLayout>(CalleZo.Resource.Id.lytLoader);
+                lytLoader = FindViewById<LinearLayout>(Resource.Id.lytLoader);
                 lytLoader.Visibility = ViewStates.Visible;
 
-                lyt_EmptyView = FindViewById<LinearLayout>(CalleZo.Resource.Id.lyt_EmptyView);
-                txt_EmptyView = FindViewById<TextView>(CalleZo.Resource.Id.txt_EmptyView);
-                txt_EmptyViewIcon = FindViewById<TextView>(CalleZo.Resource.Id.txt_EmptyViewIcon);
+                lyt_EmptyView = FindViewById<LinearLayout>(Resource.Id.lyt_EmptyView);
+                txt_EmptyView = FindViewById<TextView>(Resource.Id.txt_EmptyView);
+                txt_EmptyViewIcon = FindViewById<TextView>(Resource.Id.txt_EmptyViewIcon);
                 txtTitleToolbar.SetTypeface(FontFactory.GetRobotoMedium(this), TypefaceStyle.Normal);
                 txt_EmptyView.SetTypeface(FontFactory.GetRobotoLight(this), TypefaceStyle.Normal);
                 txt_EmptyViewIcon.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);

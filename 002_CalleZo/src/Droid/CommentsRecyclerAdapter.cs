@@ -1,4 +1,5 @@
 using System;
+using Android.Text.Util;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -10,11 +11,9 @@ using Android.Support.V7.Widget;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Android.Text.Util;
 using Android.Webkit;
 using Newtonsoft.Json;
 using Android.Support.V4.Content;
-using Android.Support.V7.Widget.Helper;
 using Android.Text;
 
 namespace CalleZo.Droid

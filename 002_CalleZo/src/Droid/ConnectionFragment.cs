@@ -14,7 +14,6 @@ using Android.Text;
 using Android.Runtime;
 using Android.Support.Design.Widget;
 using Android.Views.InputMethods;
-using Android.Support.Design.Card;
 
 namespace CalleZo.Droid
 {

@@ -7,7 +7,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
-using CalleZo.Droid.Helpers;
 using System;
 using System.Linq;
 

@@ -237,7 +237,7 @@ namespace CalleZo.Droid
                 // The document path is the server's image base joined with PDFUrl as it stands.
                 // The viewer title is only the file name, so "docs/a.pdf" shows "a.pdf".
                 intent.PutExtra("Path", "http://api.network-portal.example/images/" + objTestimonial.PDFUrl);
-                intent.PutExtra("Title", Path.GetFileName(objTestimonial.PDFUrl));
+                intent.PutExtra("Title", System.IO.Path.GetFileName(objTestimonial.PDFUrl));
                 intent.PutExtra("IsPdf", true);
                 StartActivity(intent);
                 Utils.EnterAnim(this);
@@ -491,7 +491,7 @@ namespace CalleZo.Droid
                                     txtDocument.Visibility = ViewStates.Visible;
                                     txtDocumentValue.Visibility = ViewStates.Visible;
                                     viewDocument.Visibility = ViewStates.Visible;
-                                    txtDocumentValue.Text = Path.GetFileName(objTestimonial.PDFUrl);
+                                    txtDocumentValue.Text = System.IO.Path.GetFileName(objTestimonial.PDFUrl);
                                 }
                                 else
                                 {

@@ -6,10 +6,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.Support.V7.Widget;
-using CalleZo.Droid.Utilities;
-using CalleZo.BLogic.Common;
 using Newtonsoft.Json;
-using CalleZo.BLogic.Services;
 using System.Collections.Generic;
 using System;
 
@@ -199,7 +196,7 @@ namespace CalleZo.Droid
                     // it, after the toast.
                     if (response != null)
                     {
-                        if (response.Status == BLogic.Common.StatusType.Success)
+                        if (response.Status == StatusType.Success)
                         {
                             Utils.ToastMessage(this, Resources.GetString(Resource.String.item_deleted));
                             OnBackPressed();
@@ -240,7 +237,7 @@ namespace CalleZo.Droid
                     LoadingIndicator.Instance.Dismiss();
                     if (response != null)
                     {
-                        if (response.Status == BLogic.Common.StatusType.Success)
+                        if (response.Status == StatusType.Success)
                         {
                             // The result is a list, and only its first element is shown. An empty
                             // list leads to the "not found" alert below.
@@ -266,7 +263,7 @@ namespace CalleZo.Droid
                                 txtMemberNameValue.Text = Buisnessslip.MemberUserName;
                                 txtAmountValue.Text = Buisnessslip.Amount.ToString();
                                 // Any BusinessType other than New is shown as repeat.
-                                if (Buisnessslip.BusinessType == BLogic.Common.BusinessType.New)
+                                if (Buisnessslip.BusinessType == BusinessType.New)
                                 {
                                     txtBusinessTypeValue.Text = Resources.GetString(Resource.String.text_new);
                                 }
@@ -274,11 +271,11 @@ namespace CalleZo.Droid
                                 {
                                     txtBusinessTypeValue.Text = Resources.GetString(Resource.String.text_repeat);
                                 }
-                                if (Buisnessslip.ReferenceType == BLogic.Common.ReferenceType.Inside)
+                                if (Buisnessslip.ReferenceType == ReferenceType.Inside)
                                 {
                                     txtReferenceTypeValue.Text = Resources.GetString(Resource.String.text_inside);
                                 }
-                                else if (Buisnessslip.ReferenceType == BLogic.Common.ReferenceType.Outsite)
+                                else if (Buisnessslip.ReferenceType == ReferenceType.Outsite)
                                 {
                                     txtReferenceTypeValue.Text = Resources.GetString(Resource.String.text_outside);
 

@@ -154,7 +154,7 @@ namespace CalleZo.Droid
             int width = displayMetrics.WidthPixels;
             int height = displayMetrics.HeightPixels;
 
-            if (imageModeType == ImageModeType.FULL)
+            if (imageModeType == ImageModeType.SINGLE)
             {
                 // Multiplies before dividing so integer division loses little. For example, a 1080
                 // px screen and an 800x600 image give 1080*600/800 = 810 px.
@@ -334,7 +334,7 @@ namespace CalleZo.Droid
             }
             catch (Exception e)
             {
-                CalleZo.Droid.Utility.LogException(e);
+                Utility.LogException(e);
             }
         }
 

@@ -6,12 +6,9 @@ using Android.OS;
 using Android.Runtime;
 using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
-using Android.Support.V7.Widget.Helper;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
-using CalleZo.Droid.DataAccess;
-using CalleZo.Droid.DataAccess.Service;
 using System.Collections.Generic;
 
 namespace CalleZo.Droid

@@ -42,7 +42,7 @@ namespace CalleZo.Droid
         Dictionary<string, List<ContactUs>> _dicHelpdesk = new Dictionary<string, List<ContactUs>>();
         List<HelpDeskHeaderItems> _HelpDeskHeaderItems;
 
-        HelpDeskAdapter helpdeskadapter;
+        OpenCloseAdapter helpdeskadapter;
 
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
@@ -311,7 +311,7 @@ namespace CalleZo.Droid
                         // scroll position on refresh.
                         if (helpdeskadapter == null)
                         {
-                            helpdeskadapter = new HelpDeskAdapter(Activity, _HelpDeskHeaderItems);
+                            helpdeskadapter = new OpenCloseAdapter(Activity, _HelpDeskHeaderItems);
                             listviewHelpDesk.Adapter = helpdeskadapter;
                         }
                         else

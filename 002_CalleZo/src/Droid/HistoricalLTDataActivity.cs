@@ -7,7 +7,6 @@ using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleZo.Droid.DataAccess;
 
 namespace CalleZo.Droid
 {

@@ -108,7 +108,7 @@ namespace CalleZo.Droid
             }
             catch (Exception ex)
             {
-                CalleZo.Droid.Utility.LogException(ex);
+                Utility.LogException(ex);
             }
         }
 
@@ -134,7 +134,7 @@ namespace CalleZo.Droid
             }
             catch (Exception ex)
             {
-                CalleZo.Droid.Utility.LogException(ex);
+                Utility.LogException(ex);
             }
         }
 

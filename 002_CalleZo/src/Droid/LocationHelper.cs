@@ -56,7 +56,7 @@ namespace CalleZo.Droid
             }
             catch (Exception ex)
             {
-                CalleZo.Droid.Utility.LogException(ex);
+                Utility.LogException(ex);
             }
             return permissionStatus;
         }
@@ -93,7 +93,7 @@ namespace CalleZo.Droid
 
             catch (Exception ex)
             {
-                CalleZo.Droid.Utility.LogException(ex);
+                Utility.LogException(ex);
             }
 
             return location;

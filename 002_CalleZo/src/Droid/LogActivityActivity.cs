@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleZo.Droid.Utilities;
 using System;
 
 namespace CalleZo.Droid

@@ -9,11 +9,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using AndroidHUD;
-using CalleZo.BLogic.Common;
-using CalleZo.BLogic.Common.Cache;
-using CalleZo.BLogic.Model;
-using CalleZo.BLogic.Services;
-using CalleZo.Droid.Utilities;
 
 namespace CalleZo.Droid
 {

@@ -14,9 +14,6 @@ using Android.Widget;
 using Android.Support.V4.Widget;
 using Newtonsoft.Json;
 using Plugin.Settings;
-using SOLVETRA.Models.Request;
-using SOLVETRA.Models.Response;
-using CalleZo.Core;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace CalleZo.Droid

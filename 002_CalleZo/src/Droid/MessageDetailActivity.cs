@@ -18,6 +18,7 @@ using Android.Support.V4.Content;
 using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 using Android.Text;
+using Android.Runtime;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
@@ -667,7 +668,7 @@ namespace CalleZo.Droid
                 {
                     // The text box content is sent with every message, including image messages.
                     // An image therefore carries whatever text is currently typed.
-                    await objChatService.SaveMessage(strMessage: edtMsg.Text.ToString().Trim(), toid: objUser.Id, MessageThreadId: MessageThreadId, type: (int)messagetype, attachement: MediaUrl).ContinueWith((t) =>
+                    await objChatService.SaveMessage(edtMsg.Text.ToString().Trim(), objUser.Id, MessageThreadId, (int)messagetype, MediaUrl).ContinueWith((t) =>
                     {
                        RunOnUiThread(() =>
                        {

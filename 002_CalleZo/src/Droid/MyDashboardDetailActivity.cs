@@ -11,7 +11,6 @@ using CalleZo.Droid.Adapter;
 using CalleZo.Models;
 using Android.Support.V4.Widget;
 using System.Threading.Tasks;
-using CalleZo.Library;
 using System.Net.Http;
 
 namespace CalleZo.Droid

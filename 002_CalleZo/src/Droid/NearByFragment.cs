@@ -22,8 +22,6 @@ using Android.Gms.Maps.Model;
 using Android.Gms.Maps;
 using Android.Runtime;
 using CalleZo.Droid;
-using Android.Gms.Common.Apis;
-using Android.Gms.Maps.Utils.Clustering.Algo;
 using Android.Support.V4.View;
 using Java.Lang;
 using Android.Gms.Common;
@@ -32,16 +30,11 @@ using System.Linq.Expressions;
 using Android.Text;
 using static Android.Gms.Maps.GoogleMap;
 using Exception = System.Exception;
-using Android.Gms.Maps.Utils.clustering.view;
 using Com.Google.Maps.Android.Clustering;
 using Android.Gms.Location;
 using Com.Google.Maps;
-using CalleZo.Droid.Clustering;
 using Square.Picasso;
 using Com.Google.Maps.Android;
-using Android.Gms.Maps.Utils.clustering;
-using Android.Gms.Maps.Utils.clustering.algo;
-using Android.Gms.Maps.Utils.Clustering.View;
 
 namespace CalleZo.Droid
 {

@@ -12,7 +12,6 @@ using CalleZo.Models;
 using Xamarin.Essentials;
 using Android.OS;
 using Android.Support.V4.Content;
-using Android.Support.V4.Content.PM;
 using Plugin.Permissions;
 using Android.Views;
 using Android.Views.Animations;
@@ -20,7 +19,6 @@ using Android.Graphics;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using Android.Runtime;
-using CalleZo.DataBaseHelper;
 using Android.Gms.Common;
 
 namespace CalleZo.Droid

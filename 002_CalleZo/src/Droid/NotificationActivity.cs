@@ -15,7 +15,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
-using CalleZo.Web_services;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace CalleZo.Droid

@@ -7,7 +7,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using Android.Support.V4.Content;
-using static Android.Widget.ExpandableListView;
 
 namespace CalleZo.Droid
 {

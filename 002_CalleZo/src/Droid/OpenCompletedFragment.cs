@@ -10,7 +10,6 @@ using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Support.Design.Widget;
 using Android.Support.V4.Widget;
-using Android.Support.V7.Widget.Helper;
 using Android.Util;
 using Android.Views;
 using Android.Widget;

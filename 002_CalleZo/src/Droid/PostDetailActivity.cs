@@ -9,7 +9,6 @@ using Android.Content;
 using Android.OS;
 using Android.Widget;
 using Newtonsoft.Json;
-using CalleZo.Helpers;
 using Android.Views;
 using Android.Text;
 using Android.Graphics;

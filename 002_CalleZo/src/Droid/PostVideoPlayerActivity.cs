@@ -5,7 +5,6 @@ using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
 using CalleZo.Droid.Helper;
-using CalleZo.Helpers;
 using System;
 using System.Collections.Generic;
 

@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using Newtonsoft.Json;
-using CalleZo.Helpers;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace CalleZo.Droid

@@ -5,7 +5,6 @@ using PushSharp.Client;
 using Android.Util;
 using Android.Support.V4.App;
 using Newtonsoft.Json;
-using CalleZo.Extention;
 
 namespace CalleZo.Droid
 {
@@ -75,7 +74,7 @@ namespace CalleZo.Droid
             }
             catch (Exception ex)
             {
-                CalleZo.Droid.Utility.LogException(ex);
+                Utility.LogException(ex);
             }
         }
 
@@ -145,7 +144,7 @@ namespace CalleZo.Droid
             }
             catch (Exception e)
             {
-                CalleZo.Droid.Utility.LogException(e);
+                Utility.LogException(e);
             }
 
 

@@ -9,7 +9,6 @@ using Android.Views;
 using AndroidHUD;
 using Android.Views.InputMethods;
 using Android.Widget;
-using ZoomyLibrary;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Plugin.Settings;
@@ -24,18 +23,10 @@ using System.Net.Http;
 using Android.Content;
 using Android.Support.V4.App;
 using Java.Util;
-using Refractored.Controls;
-using CalleZo.Droid.Api;
 using Android.Support.V4.Content;
-using Android.Support.V4.Print;
 using Android.Content.PM;
-using Android.Graphics.Drawables.Shapes;
 using Android.Media;
-using MaterialDateTimePickerBinding;
 using Android.Provider;
-using Android.Support.V7.Widget.Helper;
-using Com.Daimajia.Swipe;
-using CalleZo.Droid.NotificationCenter;
 using Android.Net;
 
 namespace CalleZo.Droid

@@ -5,8 +5,6 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleZo.Helpers;
-using CalleZo.ServiceClasses.Chapter;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace CalleZo.Droid

@@ -10,14 +10,11 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Clans.Fab;
-using CalleZo.Droid.NotificationCenter;
 using Plugin.Settings;
 using Android.App;
-using Utility = CalleZo.Droid.Utility;
 using Android.Support.V4.Content;
 using Android.Graphics.Drawables;
 using Android.Support.V7.App;
-using Android.Support.V4.Print;
 using Android.Content.PM;
 using Newtonsoft.Json;
 
@@ -155,7 +152,7 @@ namespace CalleZo.Droid
             }
             catch (Exception ex)
             {
-                CalleZo.Droid.Utility.LogException(ex);
+                Utility.LogException(ex);
             }
         }
 

@@ -17,20 +17,14 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using System.Collections.Generic;
-using CalleZo.WebAPICall;
-using DC___Versioning.Droid.CustomControls;
-using CalleZo.ModelClasses;
 using System.Net.Http;
 using Android.Net;
 using Android.Runtime;
 using CalleZo.Droid.Helper;
 using Android.Support.Design.Widget;
-using Android.Telephony;
 using Plugin.CurrentActivity;
 using Plugin.Permissions;
 
-using ZXing;
-using ZXing.Mobile;
 namespace CalleZo.Droid
 {
     /// <summary>

@@ -37,7 +37,7 @@ namespace CalleZo.Droid
     /// <summary>
     /// The form opens as a specific ask, so all contact fields start out required.
     /// </summary>
-    int _SpecificType = (int)SpecificAskConstant.SpecifingAsk;
+    int _SpecificType = (int)SpecificAskType.SpecificAsk;
     #endregion--------------------------------------------------------------
 
     #region FunctionalBehaviour
@@ -198,7 +198,7 @@ namespace CalleZo.Droid
         }
         // Name, designation, company and location are required only for a specific ask. Offering
         // and general ask hide these fields and skip the checks.
-        if (_SpecificType == (int)SpecificAskConstant.SpecifingAsk)
+        if (_SpecificType == (int)SpecificAskType.SpecificAsk)
         {
           // IsNullOrEmpty treats whitespace as filled in, so a single space passes.
           if (string.IsNullOrEmpty(edtName.Text))
@@ -234,7 +234,7 @@ namespace CalleZo.Droid
         SpecifyAsk objSpecifyAsk = new SpecifyAsk();
         // For an offer or a general ask the contact properties are left unset even if the hidden
         // fields still hold text.
-        if (_SpecificType == (int)SpecificAskConstant.SpecifingAsk)
+        if (_SpecificType == (int)SpecificAskType.SpecificAsk)
         {
           objSpecifyAsk.Name = edtName.Text;
           objSpecifyAsk.Designation = edtDesignation.Text;
@@ -301,13 +301,13 @@ namespace CalleZo.Droid
         imgOfferingTik.Visibility = ViewStates.Gone;
         lnrOffering.Visibility = ViewStates.Visible;
         LnrGeneralAsk.Visibility = ViewStates.Visible;
-        _SpecificType = (int)SpecificAskConstant.SpecifingAsk;
+        _SpecificType = (int)SpecificAskType.SpecificAsk;
         // This reapplies the stored checkbox state, because Offering hides the contact fields no
         // matter what the checkbox says.
         if (IsMark)
         {
           GeneralAskMark();
-          _SpecificType = (int)SpecificAskConstant.GeneralAsk;
+          _SpecificType = (int)SpecificAskType.GeneralAsk;
         }
         else
         {
@@ -337,7 +337,7 @@ namespace CalleZo.Droid
         // The checkbox icon does show as marked.
         LnrGeneralAsk.Visibility = ViewStates.Gone;
         GeneralAskMark();
-        _SpecificType = (int)SpecificAskConstant.Offering;
+        _SpecificType = (int)SpecificAskType.Offering;
 
       }
       catch (System.Exception ex)
@@ -361,14 +361,14 @@ namespace CalleZo.Droid
         {
           GeneralAskUnMark();
 
-          _SpecificType = (int)SpecificAskConstant.SpecifingAsk;
+          _SpecificType = (int)SpecificAskType.SpecificAsk;
 
           IsMark = false;
         }
         else
         {
           GeneralAskMark();
-          _SpecificType = (int)SpecificAskConstant.GeneralAsk;
+          _SpecificType = (int)SpecificAskType.GeneralAsk;
           IsMark = true;
         }
       }

@@ -1,7 +1,6 @@
 using Android.App;
 using Newtonsoft.Json;
 using CalleZo.Droid;
-using CalleZo.Model;
 using System;
 using System.Collections.Generic;
 using Android.Content;

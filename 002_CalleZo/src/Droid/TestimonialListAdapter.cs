@@ -174,7 +174,7 @@ namespace CalleZo.Droid
                             i.PutExtra("Received", true);
                         }
 
-                        if (_items[position].TestimonialItem.IsConfirmed == TestimonialState.None)
+                        if (_items[position].TestimonialItem.IsConfirmed == TestimonialState.WaitingforApprove)
                         {
                         i.PutExtra("TestimonialList", true);
                         }

@@ -9,9 +9,7 @@ using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CalleZo.Droid.NotificationCenter;
 using Android.Support.V4.Widget;
-using ZoomyLibrary;
 using System.Windows.Input;
 using Android.Graphics;
 using Android.Content;
@@ -231,10 +229,10 @@ namespace CalleZo.Droid
         {
             try
             {
-                // All and Given both keep items created by the user. MyReceive and Receive both
+                // MyGiven and Given both keep items created by the user. MyReceive and Receive both
                 // keep approved items addressed to the user. Any other type passes through
                 // unfiltered.
-                if (testimonialtype == TestimonialType.All)
+                if (testimonialtype == TestimonialType.MyGiven)
                 {
                     lstTestimonial = lstTestimonial.Where(x => x.CreatedBy == Settings.User.Id).ToList();
 

@@ -2,7 +2,6 @@ using Android.Support.V4.App;
 namespace CalleZo.Droid
 {
     using Android.OS;
-    using CalleZo.Droid.Fragment;
 
     public class TestimonialTabPagerAdapter : FragmentStatePagerAdapter
     {

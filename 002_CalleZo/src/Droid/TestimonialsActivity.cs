@@ -9,13 +9,10 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using Newtonsoft.Json;
-using CalleZo.Droid.Async_Task;
 using System;
 using System.IO;
 using Java.Util;
 using Android.Net;
-using CalleZo.CommonClasses;
-using CalleZo.CustomMethod;
 using TypefaceStyle = Android.Graphics.TypefaceStyle;
 
 namespace CalleZo.Droid

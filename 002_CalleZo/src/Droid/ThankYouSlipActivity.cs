@@ -9,9 +9,7 @@ using Android.Views;
 using Android.Widget;
 
 using Newtonsoft.Json;
-using Android.Accounts;
 using Android.Graphics;
-using Android.Gms.Tasks;
 using Android.Text.Style;
 using Java.Lang;
 using Plugin.Permissions;

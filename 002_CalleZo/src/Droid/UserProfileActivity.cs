@@ -12,9 +12,6 @@ using Android.Widget;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using CalleZo.SocialCalls;
-using CalleZo.Helpers;
-using CalleZo.Ads;
 
 using Java.Util;
 using Java.Text;

@@ -634,7 +634,7 @@ namespace CalleZo.Droid
             {
                 try
                 {
-                    if (adapter._user.Status == ConnectionStatus.NotConnected)
+                    if (adapter._user.Status == ConnectionStatus.Blank)
                     {
                         using (var objConnectionRequest = new UserService())
                         {
@@ -946,7 +946,7 @@ namespace CalleZo.Droid
 
                     // A status not listed here leaves the status text from this holder's previous
                     // bind.
-                    if (_user.Status == ConnectionStatus.NotConnected)
+                    if (_user.Status == ConnectionStatus.Blank)
                     {
                         txtTitleStatus.Text = activity.Resources.GetString(Resource.String.lbl_status_connect);
                     }

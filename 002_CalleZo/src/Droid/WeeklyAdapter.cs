@@ -16,7 +16,6 @@ using Square.Picasso;
 using UniversalImageLoader.Core;
 using UniversalImageLoader.Core.Assist;
 using UniversalImageLoader.Core.Listener;
-using static CalleZo.Droid.AddCommentFragment;
 
 namespace CalleZo.Droid
 {

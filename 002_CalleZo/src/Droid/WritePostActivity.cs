@@ -16,8 +16,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
-using CalleZo.Api_Service;
-using CalleZo.Droid.Activity;
 using Square.Picasso;
 using System;
 using System.Collections.Generic;
@@ -232,7 +230,7 @@ namespace CalleZo.Droid
                                         var postmediaResult = await objUploadMedia.UploadMedia(uploadMedia);
                                         if (postmediaResult != null)
                                         {
-                                            if (postmediaResult.Status == Api_Service.StatusType.Success && postmediaResult.Result != null)
+                                            if (postmediaResult.Status == StatusType.Success && postmediaResult.Result != null)
                                             {
                                                 // The upload result is a JSON string; U holds the
                                                 // stored file URL. If the upload fails, url stays
@@ -285,7 +283,7 @@ namespace CalleZo.Droid
                                         var postmediaResult = await objUploadMedia.UploadMedia(uploadMedia);
                                         if (postmediaResult != null)
                                         {
-                                            if (postmediaResult.Status == Api_Service.StatusType.Success && postmediaResult.Result != null)
+                                            if (postmediaResult.Status == StatusType.Success && postmediaResult.Result != null)
                                             {
                                                 // For a video the response JSON is parsed twice: U
                                                 // is the video URL and T its thumbnail. A failed
@@ -355,7 +353,7 @@ namespace CalleZo.Droid
                         LoadingIndicator.Instance.Dismiss();
                         // On success the screen closes through OnBackPressed on the UI thread. On
                         // failure an alert shows the server's message and the screen stays open.
-                        if (result.Status == Api_Service.StatusType.Success)
+                        if (result.Status == StatusType.Success)
                         {
                             RunOnUiThread(() => { OnBackPressed(); });
                         }

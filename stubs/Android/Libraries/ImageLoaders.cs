@@ -123,6 +123,12 @@ namespace Square.Picasso
         public RequestCreator Load(int resourceId) => new RequestCreator(null) { Resource = resourceId };
     }
 
+    public interface ITransformation
+    {
+        Android.Graphics.Bitmap Transform(Android.Graphics.Bitmap source);
+        string Key { get; }
+    }
+
     public class RequestCreator
     {
         readonly string path;
@@ -135,6 +141,8 @@ namespace Square.Picasso
         public RequestCreator CenterCrop() => this;
         public RequestCreator CenterInside() => this;
         public RequestCreator Fit() => this;
+        public RequestCreator Transform(ITransformation transformation) => this;
+        public RequestCreator SkipMemoryCache() => this;
         public void Into(ImageView view)
         {
             if (Resource != 0) view.SetImageResource(Resource);

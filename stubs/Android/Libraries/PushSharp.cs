@@ -37,7 +37,7 @@ namespace PushSharp.Client
         }
     }
 
-    public abstract class PushHandlerServiceBase : Java.Lang.Object
+    public abstract class PushHandlerServiceBase : ContextWrapper
     {
         protected PushHandlerServiceBase(params string[] senderIds) { }
         protected internal abstract void OnRegistered(Context context, string registrationId);

@@ -59,6 +59,9 @@ namespace Clans.Fab
         public void Open(bool animate) => IsOpened = true;
         public void Close(bool animate) => IsOpened = false;
         public void Toggle(bool animate) => IsOpened = !IsOpened;
+        public void ShowMenuButton(bool animate) => Visibility = ViewStates.Visible;
+        public void HideMenuButton(bool animate) => Visibility = ViewStates.Gone;
+        public void SetClosedOnTouchOutside(bool close) { }
     }
 
     public class FloatingActionButton : ImageButton

@@ -1,5 +1,3 @@
-using CalleZo.Droid.Fragments.Testimonial;
-using CalleZo.DataClass;
 
 namespace CalleZo.Droid.Adapter.Testimonial
 {

@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleZo.Api;
 using CalleZo.Droid.Helper;
 
 namespace CalleZo.Droid.Fragments.Connection

@@ -1,0 +1,7 @@
+namespace CalleZo
+{
+    public class BadgeMenu
+    {
+        public string Url { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalleZo
+{
+    public class Likers
+    {
+        public By By { get; set; }
+    }
+}

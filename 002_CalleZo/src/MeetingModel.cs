@@ -1,0 +1,6 @@
+namespace CalleZo
+{
+    public class MeetingModel
+    {
+    }
+}
