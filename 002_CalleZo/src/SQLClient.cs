@@ -1,18 +1,40 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using SQLite;
 
 namespace CalleZo
 {
     /// <summary>
-    /// Typed access to the local table of T, made on first use.
+    /// Typed access to the local rows of T, made on first use. A model of plain values has a table
+    /// of its own; a model that holds other models (a post's author, its images) is kept as JSON,
+    /// one row per item, found by its id.
     /// </summary>
     public class SQLClient<T> where T : new()
     {
         private static SQLClient<T> _instance;
+        private readonly bool plain;
+        private readonly PropertyInfo key;
 
         private SQLClient()
         {
-            DataBase.Instance.Conn.CreateTable<T>();
+            var properties = typeof(T).GetProperties().Where(p => p.GetCustomAttribute<IgnoreAttribute>() == null).ToList();
+            plain = properties.All(p => IsPlain(p.PropertyType));
+            key = properties.FirstOrDefault(p => p.GetCustomAttribute<PrimaryKeyAttribute>() != null)
+                ?? properties.FirstOrDefault(p => string.Equals(p.Name, typeof(T).Name + "Id", StringComparison.OrdinalIgnoreCase))
+                ?? properties.FirstOrDefault(p => p.Name == "Id");
+            if (plain)
+                DataBase.Instance.Conn.CreateTable<T>();
+            else
+                DataBase.Instance.Conn.CreateTable<StoredRow>();
+        }
+
+        private static bool IsPlain(Type type)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(DateTime) || type == typeof(decimal) || type == typeof(Guid);
         }
 
         public static SQLClient<T> Instance
@@ -25,52 +47,77 @@ namespace CalleZo
             }
         }
 
+        private string KeyOf(T item) => typeof(T).Name + ":" + (key?.GetValue(item)?.ToString() ?? Guid.NewGuid().ToString("N"));
+
+        private StoredRow RowOf(T item) => new StoredRow { Key = KeyOf(item), Type = typeof(T).Name, Json = JsonConvert.SerializeObject(item) };
+
         public List<T> GetAll()
         {
-            return DataBase.Instance.Conn.Table<T>().ToList();
+            if (plain)
+                return DataBase.Instance.Conn.Table<T>().ToList();
+            return DataBase.Instance.Conn.Query<StoredRow>("SELECT * FROM StoredRow WHERE Type = ?", typeof(T).Name)
+                .Select(r => JsonConvert.DeserializeObject<T>(r.Json)).ToList();
         }
 
         public T GetById(object id)
         {
-            return DataBase.Instance.Conn.Find<T>(id);
+            if (plain)
+                return DataBase.Instance.Conn.Find<T>(id);
+            var row = DataBase.Instance.Conn.Find<StoredRow>(typeof(T).Name + ":" + id);
+            return row == null ? default(T) : JsonConvert.DeserializeObject<T>(row.Json);
         }
 
         public int DeleteById(object id)
         {
-            return DataBase.Instance.Conn.Delete<T>(id);
+            if (plain)
+                return DataBase.Instance.Conn.Delete<T>(id);
+            return DataBase.Instance.Conn.Delete<StoredRow>(typeof(T).Name + ":" + id);
         }
 
         public int Update(T item)
         {
-            return DataBase.Instance.Conn.Update(item);
+            return plain ? DataBase.Instance.Conn.Update(item) : DataBase.Instance.Conn.Update(RowOf(item));
         }
 
         public int Insert(T item)
         {
-            return DataBase.Instance.Conn.Insert(item);
+            return plain ? DataBase.Instance.Conn.Insert(item) : DataBase.Instance.Conn.InsertOrReplace(RowOf(item));
         }
 
         public int InsertOrReplace(T item)
         {
-            return DataBase.Instance.Conn.InsertOrReplace(item);
+            return plain ? DataBase.Instance.Conn.InsertOrReplace(item) : DataBase.Instance.Conn.InsertOrReplace(RowOf(item));
         }
 
         public int InsertAll(IEnumerable<T> items)
         {
-            return DataBase.Instance.Conn.InsertAll(items);
+            return plain ? DataBase.Instance.Conn.InsertAll(items) : items.Sum(InsertOrReplace);
         }
 
         public int InsertOrReplaceAll(IEnumerable<T> items)
         {
-            int count = 0;
-            foreach (var item in items)
-                count += DataBase.Instance.Conn.InsertOrReplace(item);
-            return count;
+            return items.Sum(InsertOrReplace);
         }
 
         public int DeleteAll()
         {
-            return DataBase.Instance.Conn.DeleteAll<T>();
+            if (plain)
+                return DataBase.Instance.Conn.DeleteAll<T>();
+            return DataBase.Instance.Conn.Execute("DELETE FROM StoredRow WHERE Type = ?", typeof(T).Name);
         }
+    }
+
+    /// <summary>
+    /// One item of a model kept as JSON.
+    /// </summary>
+    public class StoredRow
+    {
+        [PrimaryKey]
+        public string Key { get; set; }
+
+        [Indexed]
+        public string Type { get; set; }
+
+        public string Json { get; set; }
     }
 }

@@ -141,9 +141,10 @@ namespace Android.Support.V4.App
         public FragmentTransaction AddToBackStack(string name) => this;
         public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
         public FragmentTransaction SetTransition(int transit) => this;
-        public int Commit() { foreach (var s in steps) s(); return 0; }
+        /// <summary>Runs on the main loop after the current work, as on Android.</summary>
+        public int Commit() { Platform.Post(CommitNow); return 0; }
         public int CommitAllowingStateLoss() => Commit();
-        public void CommitNow() => Commit();
+        public void CommitNow() { foreach (var s in steps) s(); }
     }
 
     public abstract class FragmentPagerAdapter : Android.Support.V4.View.PagerAdapter

@@ -345,7 +345,8 @@ namespace Android.Views
                 if (types.TryGetValue(tag, out var t)) return t;
                 var stubs = typeof(View).Assembly;
                 if (!tag.Contains('.'))
-                    t = androidPackages.Select(p => stubs.GetType(p + tag)).FirstOrDefault(x => x != null);
+                    t = androidPackages.Select(p => stubs.GetType(p + tag)).FirstOrDefault(x => x != null)
+                        ?? SafeTypes(stubs).FirstOrDefault(x => x.Name == tag && typeof(View).IsAssignableFrom(x));
                 else
                 {
                     // android.support.v7.widget.Toolbar -> Android.Support.V7.Widget.Toolbar; the app's own views by full name.

@@ -151,8 +151,8 @@ static class Program
             int row = 0;
             foreach (var c in g.Children.ToList())
             {
-                if (v is AdapterView) Console.WriteLine(new string(' ', depth * 2 + 2) + "[" + ++row + "]");
-                Print(c, depth + (line != null ? 1 : 0) + (v is AdapterView ? 1 : 0));
+                if (v is AdapterView || v is Android.Support.V7.Widget.RecyclerView) Console.WriteLine(new string(' ', depth * 2 + 2) + "[" + ++row + "]");
+                Print(c, depth + (line != null ? 1 : 0) + (v is AdapterView || v is Android.Support.V7.Widget.RecyclerView ? 1 : 0));
             }
         }
     }
@@ -167,6 +167,7 @@ static class Program
             ImageView i => i.ImageSource == null ? (id == "" ? null : "") : "image=" + i.ImageSource,
             Android.Webkit.WebView w => "url=" + w.Url,
             AdapterView a => "(" + a.ChildCount + " items)",
+            Android.Support.V7.Widget.RecyclerView r => "(" + r.ChildCount + " items)",
             CalleZo.Droid.CirclePageIndicator p => "page " + (p.CurrentPage + 1) + "/" + p.PageCount,
             _ => id == "" ? null : ""
         };

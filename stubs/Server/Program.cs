@@ -4,8 +4,9 @@
 // (default seed: seed.json next to Server.dll). Every answer is the app's JResponse:
 // { "Status": 1 (Success) | 0 (Failed), "ErrorMessage": string|null, "Result": any|null }, HTTP 200.
 // Routes need "Authorization: Bearer <token>" (from /Token or /User/Register), else HTTP 401; open routes are
-// listed in OpenPaths below. GET /Sms/Outbox?since=N is the SMS gateway stand-in: a plain JSON array (no envelope)
-// of the texts sent after Index N; verification and password codes are only readable there.
+// listed in OpenPaths below, plus GET /media/NAME (uploaded files). GET /Sms/Outbox?since=N is the SMS gateway
+// stand-in: a plain JSON array (no envelope) of the texts sent after Index N; verification and password codes are
+// only readable there. The activity feed routes (/Post..., /UploadMedia, /media) are in Feed.cs.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
@@ -42,7 +43,7 @@ var openPaths = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
 app.Use(async (ctx, next) =>
 {
     string path = (ctx.Request.Path.Value ?? "").TrimEnd('/');
-    if (!openPaths.Contains(path))
+    if (!openPaths.Contains(path) && !path.StartsWith("/media/", StringComparison.OrdinalIgnoreCase))
     {
         string auth = ctx.Request.Headers.Authorization.ToString();
         string userId = null;
@@ -216,6 +217,8 @@ app.MapDelete("/User/RegisterDevice", (HttpContext ctx) =>
         return removed > 0 ? Api.Ok(null) : Api.Fail("Device not registered.");
     }
 });
+
+Feed.Map(app, store);
 
 app.Run();
 

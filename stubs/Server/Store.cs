@@ -79,6 +79,61 @@ namespace Server
         public string Value { get; set; }
     }
 
+    /// <summary>A post of the activity feed. LikedBy, HiddenBy and ReportedBy hold user ids; UpdatedDate is UTC, whole seconds.</summary>
+    public class Post
+    {
+        public int PostId { get; set; }
+        public string UserId { get; set; }
+        public string Description { get; set; }
+        public List<PostImage> Images { get; set; } = new List<PostImage>();
+        public List<PostVideo> Videos { get; set; } = new List<PostVideo>();
+        public int PostType { get; set; } = 1;
+        public DateTime UpdatedDate { get; set; }
+        public List<PostComment> Comments { get; set; } = new List<PostComment>();
+        public List<string> LikedBy { get; set; } = new List<string>();
+        public List<string> HiddenBy { get; set; } = new List<string>();
+        public List<string> ReportedBy { get; set; } = new List<string>();
+    }
+
+    /// <summary>The app's ImagesPost (lower-case names as the app has them).</summary>
+    public class PostImage
+    {
+        public string color { get; set; }
+        public string url { get; set; }
+        public int w { get; set; }
+        public int h { get; set; }
+    }
+
+    public class PostVideo
+    {
+        public string VideoUrl { get; set; }
+        public string VideoThumbnail { get; set; }
+    }
+
+    public class PostComment
+    {
+        public int PostCommentId { get; set; }
+        public string UserId { get; set; }
+        public string Comment { get; set; }
+        public DateTime UpdatedDate { get; set; }
+    }
+
+    /// <summary>A deleted post, kept so GET /Post?since= can list it in DeletedIds.</summary>
+    public class DeletedPost
+    {
+        public int PostId { get; set; }
+        public DateTime DeletedDate { get; set; }
+    }
+
+    /// <summary>A file sent to POST /UploadMedia, served back by GET /media/{Name}.</summary>
+    public class MediaFile
+    {
+        public string Name { get; set; }
+        public string DirToSave { get; set; }
+        public string UserId { get; set; }
+        public byte[] Bytes { get; set; }
+    }
+
     /// <summary>All data. The seed file has this shape; lists not in the seed start empty.</summary>
     public class Store
     {
@@ -102,6 +157,10 @@ namespace Server
         public Dictionary<string, string> Tokens { get; set; } = new Dictionary<string, string>();
         public List<Sms> Outbox { get; set; } = new List<Sms>();
         public List<Code> Codes { get; set; } = new List<Code>();
+        public List<Post> Posts { get; set; } = new List<Post>();
+        public List<DeletedPost> DeletedPosts { get; set; } = new List<DeletedPost>();
+        /// <summary>Uploaded files by name.</summary>
+        public Dictionary<string, MediaFile> Media { get; set; } = new Dictionary<string, MediaFile>();
 
         public static Store Load(string path)
         {
@@ -118,6 +177,66 @@ namespace Server
             string token = Guid.NewGuid().ToString("N");
             Tokens[token] = userId;
             return token;
+        }
+
+        /// <summary>Now in UTC, cut to whole seconds (the app sends times as yyyy-MM-ddTHH:mm:ss).</summary>
+        public static DateTime Now()
+        {
+            var now = DateTime.UtcNow;
+            return new DateTime(now.Ticks - now.Ticks % TimeSpan.TicksPerSecond, DateTimeKind.Utc);
+        }
+
+        /// <summary>Id for a new post: one more than any post id so far, deleted ones included.</summary>
+        public int NewPostId()
+        {
+            return Math.Max(Posts.Select(p => p.PostId).DefaultIfEmpty(0).Max(), DeletedPosts.Select(p => p.PostId).DefaultIfEmpty(0).Max()) + 1;
+        }
+
+        /// <summary>UpdatedDate for a new post: now, but at least one second after the newest post, so no two posts
+        /// share a time and the app's since/earlierThan paging (whole seconds) neither skips nor repeats a post.</summary>
+        public DateTime NewPostDate()
+        {
+            var now = Now();
+            var newest = Posts.Select(p => p.UpdatedDate.ToUniversalTime()).DefaultIfEmpty(DateTime.MinValue).Max();
+            return newest >= now ? DateTime.SpecifyKind(newest.AddSeconds(1), DateTimeKind.Utc) : now;
+        }
+
+        public int NewCommentId()
+        {
+            return Posts.SelectMany(p => p.Comments).Select(c => c.PostCommentId).DefaultIfEmpty(0).Max() + 1;
+        }
+
+        /// <summary>The app's By: who wrote a post or comment, or liked a post.</summary>
+        public object By(string userId)
+        {
+            var u = UserById(userId);
+            return new { Id = userId, Name = u?.Name ?? "", ProfileUrl = u?.ProfileImage ?? "", Company = u?.CompanyName ?? "", LocalProfileUrl = u?.ProfileImage ?? "" };
+        }
+
+        /// <summary>The app's CommentModel.</summary>
+        public object CommentFor(Post p, PostComment c)
+        {
+            return new { c.PostCommentId, p.PostId, c.Comment, c.UpdatedDate, By = By(c.UserId) };
+        }
+
+        /// <summary>The app's Post as the member userId sees it (IsLike and Commands are his).</summary>
+        public object PostFor(Post p, string userId)
+        {
+            bool own = p.UserId == userId;
+            return new
+            {
+                By = By(p.UserId),
+                p.UpdatedDate,
+                p.Description,
+                Commands = new { CanLike = true, CanComment = true, CanHide = own, CanDelete = own, CanBeFlagged = !own },
+                LikeCount = p.LikedBy.Count,
+                CommentCount = p.Comments.Count,
+                IsLike = p.LikedBy.Contains(userId),
+                p.PostId,
+                CommentList = p.Comments.OrderBy(c => c.UpdatedDate).ThenBy(c => c.PostCommentId).Select(c => CommentFor(p, c)).ToList(),
+                p.Images,
+                p.Videos
+            };
         }
 
         public User UserByNumber(string number)

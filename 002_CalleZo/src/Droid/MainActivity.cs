@@ -6,6 +6,7 @@ using Android.OS;
 using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
+using Newtonsoft.Json;
 
 namespace CalleZo.Droid
 {
@@ -138,7 +139,20 @@ namespace CalleZo.Droid
                 Android.Support.V4.App.Fragment fragment;
                 switch (item.MenuName)
                 {
-                    // Each screen joins here when it comes into the build.
+                    case LeftMenuName.ActivityFeed:
+                        if (Intent.GetBooleanExtra("IsAnotherApp", false))
+                        {
+                            // Media shared into the app from another one open a new post, once.
+                            var gallery = JsonConvert.DeserializeObject<List<CustomGallery>>(Intent.GetStringExtra("StrUploadVideoPhotoFile"));
+                            Intent.PutExtra("IsAnotherApp", false);
+                            fragment = new SOLVETRASocialFragment(item, gallery, true);
+                        }
+                        else
+                        {
+                            fragment = new SOLVETRASocialFragment(item, Intent.GetBooleanExtra("IsFromNotification", false));
+                        }
+                        break;
+                    // Each other screen joins here when its issue makes it work.
                     default:
                         fragment = null;
                         break;
