@@ -106,6 +106,8 @@ namespace Android.Content
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraInitialIntents = "android.intent.extra.INITIAL_INTENTS";
+        public const string ExtraIntent = "android.intent.extra.INTENT";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ExtraMimeTypes = "android.intent.extra.MIME_TYPES";
         public const string ExtraAllowMultiple = "android.intent.extra.ALLOW_MULTIPLE";
         public const string CategoryOpenable = "android.intent.category.OPENABLE";
@@ -113,7 +115,8 @@ namespace Android.Content
         readonly Bundle extras = new Bundle();
 
         public Intent() { }
-        public static Intent CreateChooser(Intent target, string title) => target;
+        /// <summary>A chooser: the phone asks which app handles the target intent.</summary>
+        public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraIntent, target);
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context context, Type type) { ComponentType = type; }
@@ -291,12 +294,14 @@ namespace Android.Content.PM
     public class PackageManager : Java.Lang.Object
     {
         public PackageInfo GetPackageInfo(string packageName, int flags) => new PackageInfo();
-        public IList<Android.Content.ResolveInfo> QueryIntentActivities(Intent intent, int flags) => new List<Android.Content.ResolveInfo>();
+        /// <summary>The phone's one app for choosing content: its documents app.</summary>
+        public IList<Android.Content.ResolveInfo> QueryIntentActivities(Intent intent, int flags) =>
+            intent.Action == Intent.ActionGetContent || intent.Action == Intent.ActionPick ? new List<Android.Content.ResolveInfo> { new Android.Content.ResolveInfo() } : new List<Android.Content.ResolveInfo>();
     }
 
     public class ActivityInfo : Java.Lang.Object
     {
-        public string PackageName { get; set; } = "com.callezo.droid";
+        public string PackageName { get; set; } = "com.android.documentsui";
         public string Name { get; set; }
     }
 
@@ -331,7 +336,13 @@ namespace Android.Content.Res
 
         struct XElementValue { public string Text; public XElementValue(string t) { Text = t; } }
 
-        public string GetString(int id) => Find("string", id).Text;
+        /// <summary>A string; any other value (a colour, a dimension) as its text, as Android coerces it.</summary>
+        public string GetString(int id)
+        {
+            var (kind, name) = Platform.NameOf(id);
+            string element = kind == "Color" ? "color" : kind == "Dimension" ? "dimen" : "string";
+            return Find(element, id).Text;
+        }
         public string GetString(int id, params object[] args) => string.Format(GetString(id), args);
         public string[] GetStringArray(int id)
         {

@@ -108,8 +108,42 @@ namespace Android.Graphics
         }
 
         public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) => new Bitmap(1, 1, Android.Host.Platform.NameOf(id).name);
-        public static Bitmap DecodeFile(string path) => File.Exists(path) ? new Bitmap(1, 1, path, File.ReadAllBytes(path)) : null;
-        public static Bitmap DecodeFile(string path, Options options) => DecodeFile(path);
+        public static Bitmap DecodeFile(string path) => DecodeFile(path, null);
+
+        /// <summary>Reads the picture's size from its PNG, GIF or JPEG header; with InJustDecodeBounds only the size.</summary>
+        public static Bitmap DecodeFile(string path, Options options)
+        {
+            if (!File.Exists(path)) return null;
+            var bytes = File.ReadAllBytes(path);
+            var (w, h) = Size(bytes);
+            if (options != null) { options.OutWidth = w; options.OutHeight = h; if (options.InJustDecodeBounds) return null; }
+            return new Bitmap(w, h, path, bytes);
+        }
+
+        public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options options)
+        {
+            using var ms = new MemoryStream();
+            stream.CopyTo(ms);
+            var (w, h) = Size(ms.ToArray());
+            if (options != null) { options.OutWidth = w; options.OutHeight = h; if (options.InJustDecodeBounds) return null; }
+            return new Bitmap(w, h, null, ms.ToArray());
+        }
+
+        static (int, int) Size(byte[] b)
+        {
+            int Be(int i, int n) { int v = 0; for (int k = 0; k < n; k++) v = (v << 8) | b[i + k]; return v; }
+            if (b.Length > 24 && b[0] == 0x89 && b[1] == (byte)'P') return (Be(16, 4), Be(20, 4));
+            if (b.Length > 10 && b[0] == (byte)'G' && b[1] == (byte)'I') return (b[6] | b[7] << 8, b[8] | b[9] << 8);
+            if (b.Length > 4 && b[0] == 0xFF && b[1] == 0xD8)
+                for (int i = 2; i + 9 < b.Length;)
+                {
+                    if (b[i] != 0xFF) { i++; continue; }
+                    byte marker = b[i + 1];
+                    if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC) return (Be(i + 7, 2), Be(i + 5, 2));
+                    i += 2 + Be(i + 2, 2);
+                }
+            return (0, 0);
+        }
         public static Bitmap DecodeStream(Stream stream)
         {
             using var ms = new MemoryStream();

@@ -47,7 +47,7 @@ namespace Android.Host
 
         #region Start
 
-        public static void Start(Assembly app, string dataDir)
+        public static void Start(Assembly app, string dataDir, Intent launch = null)
         {
             AppAssembly = app;
             DataDir = Path.GetFullPath(dataDir);
@@ -61,7 +61,9 @@ namespace Android.Host
             Application.Context = App;
             App.OnCreate();
             var launcher = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            StartActivity(new Intent(App, launcher));
+            launch ??= new Intent(Intent.ActionMain);
+            launch.ComponentType = launcher;
+            StartActivity(launch);
             Settle();
         }
 
@@ -122,9 +124,11 @@ namespace Android.Host
 
         static bool HasDue() { lock (gate) return queue.Any(q => q.due <= Now); }
 
-        /// <summary>The device waits: the clock moves on by ms, running the delayed posts as they fall due.</summary>
+        /// <summary>The device waits: the clock moves on by ms, running the delayed posts as they fall due, and that
+        /// much real time passes too, for the app's own timers.</summary>
         public static void Wait(long ms)
         {
+            var realEnd = DateTime.UtcNow.AddMilliseconds(ms);
             long until = Now + ms;
             while (true)
             {
@@ -135,6 +139,12 @@ namespace Android.Host
                 Now = next.Value.due;
             }
             Now = until;
+            Settle();
+            while (DateTime.UtcNow < realEnd)
+            {
+                signal.WaitOne(realEnd - DateTime.UtcNow < TimeSpan.FromMilliseconds(50) ? realEnd - DateTime.UtcNow : TimeSpan.FromMilliseconds(50));
+                RunDue(Now);
+            }
             Settle();
         }
 
@@ -155,7 +165,8 @@ namespace Android.Host
         {
             Post(() =>
             {
-                var type = intent.ComponentType ?? throw new InvalidOperationException("No activity for " + intent.Action);
+                if (intent.ComponentType == null) { OtherApp(intent, caller, requestCode); return; }
+                var type = intent.ComponentType;
                 var activity = (Activity)Activator.CreateInstance(type);
                 activity.Intent = intent;
                 activity.Caller = requestCode >= 0 ? caller : null;
@@ -173,6 +184,31 @@ namespace Android.Host
                     if (below.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true) Destroy(below);
                 }
             });
+        }
+
+        /// <summary>
+        /// An intent for another app of the phone. Its file picker (choosing content, or a chooser around it) offers the
+        /// files of the data folder's gallery/ as a dialog; any other app only shows what it was asked to open.
+        /// </summary>
+        static void OtherApp(Intent intent, Activity caller, int requestCode)
+        {
+            var target = intent.Action == Intent.ActionChooser ? (Intent)intent.GetParcelableExtra(Intent.ExtraIntent) : intent;
+            if (caller != null && requestCode >= 0 && (target?.Action == Intent.ActionGetContent || target?.Action == Intent.ActionPick))
+            {
+                var folder = Path.Combine(DataDir, "gallery");
+                var files = Directory.Exists(folder) ? Directory.GetFiles(folder).OrderBy(f => f).ToArray() : new string[0];
+                var picker = new AlertDialog.Builder(caller).SetTitle("Gallery")
+                    .SetItems(files.Select(Path.GetFileName).ToArray(), (s, e) =>
+                    {
+                        var uri = Android.Net.Uri.FromFile(new Java.IO.File(files[e.Which]));
+                        var data = new Intent { Data = uri, ClipData = new ClipData(uri) };
+                        caller.DeliverResult(requestCode, Result.Ok, data);
+                    })
+                    .SetNegativeButton("Cancel", (s, e) => caller.DeliverResult(requestCode, Result.Canceled, null));
+                picker.Show();
+                return;
+            }
+            Show("open: " + (target?.Action ?? intent.Action) + (target?.Data != null ? " " + target.Data : ""));
         }
 
         public static void Finish(Activity activity)
@@ -216,7 +252,7 @@ namespace Android.Host
             byName = new Dictionary<(string, string), int>();
             var resource = AppAssembly?.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Id") != null);
             if (resource == null) return;
-            foreach (var nested in resource.GetNestedTypes())
+            foreach (var nested in resource.GetNestedTypes().Where(t => t.Name != "Styleable"))
                 foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
                 {
                     int v = (int)f.GetValue(null);

@@ -85,7 +85,7 @@ namespace Android.Views
         public Java.Lang.Object Tag { get; set; }
         public ViewGroup Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; } = new ViewGroup.LayoutParams(-1, -2);
-        public Drawable Background { get; set; }
+        public Drawable Background { get; set; } = new Drawable();
         public ColorStateList BackgroundTintList { get; set; }
         public int BackgroundColor { get; private set; }
         public float Alpha { get; set; } = 1f;
@@ -230,10 +230,14 @@ namespace Android.Views
         {
             child.Parent?.RemoveView(child);
             child.Parent = this;
+            if (child.LayoutParameters?.GetType() == typeof(LayoutParams)) child.LayoutParameters = GenerateLayoutParams(child.LayoutParameters);
             children.Insert(Math.Min(index, children.Count), child);
         }
         public void AddView(View child, LayoutParams lp) { child.LayoutParameters = lp; AddView(child); }
         public virtual void RemoveView(View child) { if (children.Remove(child)) child.Parent = null; }
+
+        /// <summary>The layout parameters of this kind of layout, for a child that has plain ones.</summary>
+        protected virtual LayoutParams GenerateLayoutParams(LayoutParams p) => new MarginLayoutParams(p.Width, p.Height);
         public virtual void RemoveAllViews() { foreach (var c in children) c.Parent = null; children.Clear(); }
 
         public override View FindViewWithId(int id)
@@ -346,7 +350,7 @@ namespace Android.Views
                 var stubs = typeof(View).Assembly;
                 if (!tag.Contains('.'))
                     t = androidPackages.Select(p => stubs.GetType(p + tag)).FirstOrDefault(x => x != null)
-                        ?? SafeTypes(stubs).FirstOrDefault(x => x.Name == tag && typeof(View).IsAssignableFrom(x));
+                        ?? new[] { stubs, Platform.AppAssembly }.Where(a => a != null).SelectMany(SafeTypes).FirstOrDefault(x => x.Name == tag && typeof(View).IsAssignableFrom(x));
                 else
                 {
                     // android.support.v7.widget.Toolbar -> Android.Support.V7.Widget.Toolbar; the app's own views by full name.

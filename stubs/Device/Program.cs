@@ -42,12 +42,15 @@ static class Program
 {
     static int Main(string[] args)
     {
-        string data = "phone-data";
+        string data = "phone-data", share = null;
         for (int i = 0; i < args.Length - 1; i++)
+        {
             if (args[i] == "--data") data = args[i + 1];
+            if (args[i] == "--share") share = args[i + 1];
+        }
         Platform.Output += line => Console.WriteLine(line);
         Sms.Skip();
-        Platform.Start(typeof(CalleZo.Droid.AppStart).Assembly, data);
+        Platform.Start(typeof(CalleZo.Droid.AppStart).Assembly, data, share == null ? null : Share(share));
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -83,6 +86,16 @@ static class Program
             case "scan": Platform.ScannedText = line.Substring(5).Trim(); Console.WriteLine("scanned"); break;
             default: throw new ArgumentException("unknown command " + parts[0]);
         }
+    }
+
+    /// <summary>Another app shares a picture or video file into this one, which the phone starts with it.</summary>
+    static Android.Content.Intent Share(string path)
+    {
+        var file = new Java.IO.File(path);
+        var type = Android.Webkit.MimeTypeMap.Singleton.GetMimeTypeFromExtension(Android.Webkit.MimeTypeMap.GetFileExtensionFromUrl(file.AbsolutePath).ToLower());
+        var intent = new Android.Content.Intent(Android.Content.Intent.ActionSend) { Type = type };
+        intent.PutExtra(Android.Content.Intent.ExtraStream, Android.Net.Uri.FromFile(file));
+        return intent;
     }
 
     static Activity Top => Platform.Top ?? throw new InvalidOperationException("no activity");
@@ -159,13 +172,14 @@ static class Program
 
     static string Describe(View v)
     {
-        string id = v.Id != -1 ? Platform.NameOf(v.Id).name + " " : "";
+        string id = v.Id > 0 ? Platform.NameOf(v.Id).name + " " : "";
         string text = v switch
         {
             EditText e => "\"" + e.Text + "\"" + (string.IsNullOrEmpty(e.Hint) ? "" : " hint=\"" + e.Hint + "\""),
             TextView t => string.IsNullOrEmpty(t.Text) ? (id == "" ? null : "") : "\"" + t.Text.Replace("\n", " ") + "\"",
             ImageView i => i.ImageSource == null ? (id == "" ? null : "") : "image=" + i.ImageSource,
             Android.Webkit.WebView w => "url=" + w.Url,
+            Com.UniversalVideoViewLib.UniversalVideoView vv => "video=" + vv.VideoPath + (vv.IsPlaying ? " playing" : ""),
             AdapterView a => "(" + a.ChildCount + " items)",
             Android.Support.V7.Widget.RecyclerView r => "(" + r.ChildCount + " items)",
             CalleZo.Droid.CirclePageIndicator p => "page " + (p.CurrentPage + 1) + "/" + p.PageCount,

@@ -68,16 +68,27 @@ namespace CalleZo.Tests
         }
 
         /// <summary>Starts the app on the phone for commands typed a few at a time.</summary>
-        public Session Start() => new Session(this);
+        public Session Start(string extraArgs = "") => new Session(this, extraArgs);
+
+        /// <summary>Puts a small picture (or any file) into the phone's gallery and gives its path.</summary>
+        public string AddToGallery(string name)
+        {
+            var folder = Path.Combine(DataDir, "gallery");
+            Directory.CreateDirectory(folder);
+            var path = Path.Combine(folder, name);
+            // A 1x1 PNG; other file types get bytes that only stand for their content.
+            File.WriteAllBytes(path, name.EndsWith(".png") ? Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==") : new byte[64]);
+            return path;
+        }
 
         public sealed class Session : IDisposable
         {
             readonly Process device;
             string startOutput = "";
 
-            internal Session(Phone phone)
+            internal Session(Phone phone, string extraArgs)
             {
-                var info = new ProcessStartInfo("dotnet", $"\"{Built("Device")}\" --data \"{phone.DataDir}\"")
+                var info = new ProcessStartInfo("dotnet", $"\"{Built("Device")}\" --data \"{phone.DataDir}\" {extraArgs}")
                 { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
                 info.Environment["CALLEZO_API_URL"] = phone.server.Url;
                 device = Process.Start(info)!;
