@@ -334,6 +334,7 @@ namespace Android.Widget
             var old = Children.ToList();
             RowClicks.Clear();
             RemoveAllViews();
+            foreach (var header in Headers) base.AddView(header);
             if (adapter == null) return;
             for (int i = 0; i < adapter.Count; i++)
             {
@@ -350,6 +351,9 @@ namespace Android.Widget
         }
 
         internal readonly Dictionary<View, int> RowClicks = new Dictionary<View, int>();
+
+        /// <summary>Views shown above the rows (a list view's headers).</summary>
+        protected virtual IEnumerable<View> Headers => Enumerable.Empty<View>();
 
         /// <summary>The row that holds the view (a view inside a row counts as the row).</summary>
         public bool PerformItemClick(View view)
@@ -439,10 +443,11 @@ namespace Android.Widget
     {
         public ListView(Context context) : base(context) { }
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public void AddHeaderView(View v) { headers.Add(v); }
+        public void AddHeaderView(View v) { headers.Add(v); Refresh(); }
         readonly List<View> headers = new List<View>();
+        protected override IEnumerable<View> Headers => headers;
         public int HeaderViewsCount => headers.Count;
-        public void RemoveHeaderView(View v) => headers.Remove(v);
+        public void RemoveHeaderView(View v) { headers.Remove(v); Refresh(); }
         public View FindViewWithTag(Java.Lang.Object tag) => headers.Concat(Children).FirstOrDefault(h => Equals(h.Tag, tag));
         public void SetHeaderDividersEnabled(bool enabled) { }
         public void SmoothScrollToPosition(int position) { }

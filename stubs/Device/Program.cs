@@ -76,6 +76,7 @@ static class Program
             case "tap": Tap(arg(1), parts.Length > 2 ? int.Parse(parts[2]) : 1); break;
             case "type": Find<TextView>(arg(1), 1).Text = parts.Length > 2 ? parts[2] : ""; break;
             case "back": Back(); break;
+            case "scroll": Scroll(Find<View>(arg(1), 1)); break;
             case "menu": Menu(arg(1)); break;
             case "dialog":
                 var dialog = Platform.Dialogs.LastOrDefault() ?? throw new InvalidOperationException("no dialog");
@@ -128,6 +129,14 @@ static class Program
             if (v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down)) | v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up))) return;
             if (v.Parent is AdapterView list && list.PerformItemClick(v)) return;
         }
+    }
+
+    /// <summary>Scrolls a list to its end: its scroll listeners are told, as when the user flings it there.</summary>
+    static void Scroll(View list)
+    {
+        if (list is Android.Support.V7.Widget.RecyclerView r) r.ScrollToEnd();
+        else if (list is AbsListView l) l.ScrollToEnd();
+        else throw new InvalidOperationException("not a list");
     }
 
     static void Back()
