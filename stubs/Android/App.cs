@@ -170,6 +170,9 @@ namespace Android.App
         public bool SelectMenuItem(int id)
         {
             var item = optionsMenu?.FindItem(id) ?? new MenuItem(id, null);
+            // An item shown as its own view (a Save button in the toolbar) is tapped as that view.
+            if (item.ActionView is ViewGroup group && group.ChildCount > 0 && group.GetChildAt(0).PerformClick()) return true;
+            if (item.ActionView != null && item.ActionView.PerformClick()) return true;
             return OnOptionsItemSelected(item);
         }
 

@@ -171,7 +171,7 @@ namespace Android.Support.Design.Widget
             for (int i = 0; i < pager.Adapter.Count; i++)
             {
                 int page = i;
-                var tab = new Android.Widget.TextView(Context) { Text = pager.Adapter.GetPageTitleFormatted(i)?.ToString() };
+                var tab = new Android.Widget.TextView(Context) { Text = pager.Adapter.GetPageTitleFormatted(i)?.ToString(), Id = Android.Resource.Id.Text1 };
                 tab.Click += (s, e) => pager.CurrentItem = page;
                 AddView(tab);
             }

@@ -85,7 +85,7 @@ namespace Android.Views
         public Java.Lang.Object Tag { get; set; }
         public ViewGroup Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; } = new ViewGroup.LayoutParams(-1, -2);
-        public Drawable Background { get; set; } = new Drawable();
+        public Drawable Background { get; set; } = new RippleDrawable(null, null, null);
         public ColorStateList BackgroundTintList { get; set; }
         public int BackgroundColor { get; private set; }
         public float Alpha { get; set; } = 1f;

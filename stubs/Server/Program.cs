@@ -6,7 +6,8 @@
 // Routes need "Authorization: Bearer <token>" (from /Token or /User/Register), else HTTP 401; open routes are
 // listed in OpenPaths below, plus GET /media/NAME (uploaded files). GET /Sms/Outbox?since=N is the SMS gateway
 // stand-in: a plain JSON array (no envelope) of the texts sent after Index N; verification and password codes are
-// only readable there. The activity feed routes (/Post..., /UploadMedia, /media) are in Feed.cs.
+// only readable there. The activity feed routes (/Post..., /UploadMedia, /media) are in Feed.cs; connections, member
+// lists, categories, profiles and addresses (/User/Connections..., /Chapter/Member, /Category, /UserProfile...) in Members.cs.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
@@ -219,6 +220,7 @@ app.MapDelete("/User/RegisterDevice", (HttpContext ctx) =>
 });
 
 Feed.Map(app, store);
+Members.Map(app, store);
 
 app.Run();
 

@@ -43,6 +43,16 @@ namespace Server
         public int ProfileCompletePerc { get; set; }
         public bool IsSoundNotification { get; set; } = true;
         public bool IsPushNotification { get; set; } = true;
+        public string AboutBusiness { get; set; } = "";
+        /// <summary>Address of the member's elevator speech video.</summary>
+        public string ElevatorSpeech { get; set; } = "";
+        public string Website { get; set; } = "";
+        public string AboutMe { get; set; } = "";
+        public string Goals { get; set; } = "";
+        public string Accomplishments { get; set; } = "";
+        public string Circle { get; set; } = "";
+        public string Keywords { get; set; } = "";
+        public string BannerUrl { get; set; } = "";
 
         /// <summary>The user as answers show it: every field but Password.</summary>
         public JsonObject Public()
@@ -51,6 +61,37 @@ namespace Server
             o.Remove("Password");
             return o;
         }
+    }
+
+    /// <summary>A connection between two members: FromUserId asked ToUserId. Status 1 = request pending,
+    /// 2 = accepted, 3 = declined by ToUserId (the app's ConnectionStatus as the asking member sees it).</summary>
+    public class Connection
+    {
+        public string FromUserId { get; set; }
+        public string ToUserId { get; set; }
+        public int Status { get; set; }
+    }
+
+    /// <summary>One of a member's addresses: the app's AddressModel.</summary>
+    public class Address
+    {
+        public int AddressId { get; set; }
+        public string UserId { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string City { get; set; }
+        public int ZipCode { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    /// <summary>A place GET /User/SearchLocation can find (seed only).</summary>
+    public class Place
+    {
+        public string FormattedAddress { get; set; }
+        public string NearByLocation { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
     }
 
     public class Device
@@ -161,6 +202,9 @@ namespace Server
         public List<DeletedPost> DeletedPosts { get; set; } = new List<DeletedPost>();
         /// <summary>Uploaded files by name.</summary>
         public Dictionary<string, MediaFile> Media { get; set; } = new Dictionary<string, MediaFile>();
+        public List<Connection> Connections { get; set; } = new List<Connection>();
+        public List<Address> Addresses { get; set; } = new List<Address>();
+        public List<Place> Places { get; set; } = new List<Place>();
 
         public static Store Load(string path)
         {

@@ -91,6 +91,12 @@ namespace CalleZo.Droid
                 drawerLayout.OpenDrawer((int)GravityFlags.Start);
                 return true;
             }
+            if (item.ItemId == Resource.Id.action_connection)
+            {
+                StartActivity(typeof(AddConnectionActivity));
+                Utils.EnterAnim(this);
+                return true;
+            }
             if (item.ItemId == Resource.Id.action_settings)
             {
                 StartActivity(typeof(SettingsActivity));
@@ -151,6 +157,9 @@ namespace CalleZo.Droid
                         {
                             fragment = new SOLVETRASocialFragment(item, Intent.GetBooleanExtra("IsFromNotification", false));
                         }
+                        break;
+                    case LeftMenuName.Connections:
+                        fragment = new ConnectionFragment(item);
                         break;
                     // Each other screen joins here when its issue makes it work.
                     default:
