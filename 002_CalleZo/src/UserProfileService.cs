@@ -23,7 +23,7 @@ namespace CalleZo
 
         public Task<JResponse> SetProfile(Users user)
         {
-            return SaveAsync(JsonConvert.SerializeObject(user));
+            return SaveAsync(JsonConvert.SerializeObject(user), string.Empty);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace CalleZo
         /// </summary>
         public Task<JResponse> Visitor(Visitor visitor)
         {
-            return SaveAsync(JsonConvert.SerializeObject(visitor));
+            return SaveAsync(JsonConvert.SerializeObject(visitor), string.Empty);
         }
 
         public Task<JResponse> DeleteVisitor(int visitorId)

@@ -146,11 +146,11 @@ namespace CalleZo.Droid
                 {
                     holder.imgAdd.SetImageResource(Resource.Drawable.ic_connect_unfilled_with_plus_sign);
                 }
-                else if (2 == dataModel.Status)
+                else if (1 == dataModel.Status)
                 {
                     holder.imgAdd.SetImageResource(Resource.Drawable.ic_connect_pending);
                 }
-                else if (1 == dataModel.Status)
+                else if (2 == dataModel.Status)
                 {
                     holder.imgAdd.SetImageResource(Resource.Drawable.ic_connect_connected);
                 }
