@@ -272,7 +272,7 @@ namespace Server
                 By = By(p.UserId),
                 p.UpdatedDate,
                 p.Description,
-                Commands = new { CanLike = true, CanComment = true, CanHide = own, CanDelete = own, CanBeFlagged = !own },
+                Commands = new { CanLike = true, CanComment = true, CanHide = !own, CanDelete = own, CanBeFlagged = !own },
                 LikeCount = p.LikedBy.Count,
                 CommentCount = p.Comments.Count,
                 IsLike = p.LikedBy.Contains(userId),

@@ -72,6 +72,16 @@ namespace CalleZo.Tests
         }
 
         [Fact]
+        public void HiddenPostsLeaveTheFeed()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do("wait 2000", "tap txtSkip", "type edtRegisterMobileNumber 9876543211", "type edtPassword secret2", "tap btnLogin");
+            var rows = Regex.Matches(phone.Do("screen"), @"txtName TextView").Count;
+            var output = phone.Do("tap imgOption 1", "tap lnr_Hide", "wait 300", "tap swipeContainer", "screen");
+            Assert.Equal(rows - 1, Regex.Matches(output, @"txtName TextView").Count);
+        }
+
+        [Fact]
         public void SharedMediaOpenANewPostAndAVideoPlays()
         {
             var phone = new Phone(server);
