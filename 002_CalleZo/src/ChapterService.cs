@@ -23,11 +23,18 @@ namespace CalleZo
         }
 
         /// <summary>
-        /// The chapter's figures between two dates.
+        /// The chapter's figures between two dates; without dates, one row a time period, which
+        /// replace the local table that the chapter screen shows.
         /// </summary>
-        public Task<JResponse> GetChapterDashboard(int chapterId, string from = null, string to = null, bool isTimeBasedAPI = false)
+        public async Task<JResponse> GetChapterDashboard(int chapterId, string from = null, string to = null, bool isTimeBasedAPI = false)
         {
-            return GetAsync(string.Format("/Dashboard?ChapterId={0}&From={1}&To={2}", chapterId, Uri.EscapeDataString(from ?? ""), Uri.EscapeDataString(to ?? "")), false, null, isTimeBasedAPI);
+            var response = await GetAsync(string.Format("/Dashboard?ChapterId={0}&From={1}&To={2}", chapterId, Uri.EscapeDataString(from ?? ""), Uri.EscapeDataString(to ?? "")), false, null, isTimeBasedAPI);
+            if (from == null && to == null && response != null && response.Status == StatusType.Success && response.Result != null)
+            {
+                SQLClient<ChapterDashboard>.Instance.DeleteAll();
+                SQLClient<ChapterDashboard>.Instance.InsertAll(response.Result.ToString().Deserialize<List<ChapterDashboard>>());
+            }
+            return response;
         }
 
         /// <summary>

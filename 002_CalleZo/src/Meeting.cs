@@ -19,6 +19,7 @@ namespace CalleZo
 
         public string QRCode { get; set; }
 
+        [SQLite.PrimaryKey]
         public int MeetingId { get; set; }
     }
 }

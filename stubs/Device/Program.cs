@@ -84,7 +84,11 @@ static class Program
                 break;
             case "wait": Platform.Wait(long.Parse(arg(1))); break;
             case "location": Platform.Location = (double.Parse(arg(1)), double.Parse(arg(2))); Console.WriteLine("location set"); break;
-            case "scan": Platform.ScannedText = line.Substring(5).Trim(); Console.WriteLine("scanned"); break;
+            case "scan":
+                Platform.ScannedText = line.Substring(5).Trim();
+                Console.WriteLine("scanned");
+                Platform.Scanner?.Invoke(Platform.ScannedText); // a running camera preview reads it
+                break;
             default: throw new ArgumentException("unknown command " + parts[0]);
         }
     }

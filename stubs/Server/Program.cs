@@ -7,12 +7,13 @@
 // listed in OpenPaths below, plus GET /media/NAME (uploaded files). GET /Sms/Outbox?since=N is the SMS gateway
 // stand-in: a plain JSON array (no envelope) of the texts sent after Index N; verification and password codes are
 // only readable there. The activity feed routes (/Post..., /UploadMedia, /media) are in Feed.cs; connections, member
-// lists, categories, profiles and addresses (/User/Connections..., /Chapter/Member, /Category, /UserProfile...) in Members.cs.
+// lists, categories, profiles and addresses (/User/Connections..., /Chapter/Member, /Category, /UserProfile...) in Members.cs;
+// chapters, meetings, attendance and week close (/Chapter..., /Meeting..., /Attendance...) in Chapters.cs.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
-//   u2 Ben Mills  9876543211 / secret2  (UserRole 2 = Member)
-//   u3 Chen Li    9876543212 / secret3  (UserRole 2 = Member)
+//   u2 Ben Mills  9876543211 / secret2  (UserRole 512 = VHL: manages attendance)
+//   u3 Chen Li    9876543212 / secret3  (UserRole 128 = VP: closes the week)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -221,6 +222,7 @@ app.MapDelete("/User/RegisterDevice", (HttpContext ctx) =>
 
 Feed.Map(app, store);
 Members.Map(app, store);
+Chapters.Map(app, store);
 
 app.Run();
 

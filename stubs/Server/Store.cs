@@ -15,6 +15,9 @@ namespace Server
         public int ChapterId { get; set; }
         public string ChapterName { get; set; }
         public string City { get; set; }
+        public int CityId { get; set; }
+        /// <summary>The charter date (UTC).</summary>
+        public DateTime ChapterStartDate { get; set; }
     }
 
     public class Category
@@ -175,6 +178,43 @@ namespace Server
         public byte[] Bytes { get; set; }
     }
 
+    /// <summary>A chapter meeting (the app's Meeting); MeetingDate is UTC.</summary>
+    public class Meeting
+    {
+        public int MeetingId { get; set; }
+        public int ChapterId { get; set; }
+        public DateTime MeetingDate { get; set; }
+        public string StreetAddress { get; set; } = "";
+        public string City { get; set; } = "";
+        public string State { get; set; } = "";
+        public bool IsFinished { get; set; }
+    }
+
+    /// <summary>A member's attendance of a meeting. Mark is the app's letter: P present, A absent, S substitute,
+    /// M medical, L late. MarkedBy is who set it (the member himself when he scanned the meeting's QR code).</summary>
+    public class Attendance
+    {
+        public int MeetingId { get; set; }
+        public string UserId { get; set; }
+        public string Mark { get; set; }
+        public string MarkedBy { get; set; }
+        public DateTime MarkedAt { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    /// <summary>A chapter's week close (UTC) with the figures it recorded for the week it ended.</summary>
+    public class WeekClose
+    {
+        public int ChapterId { get; set; }
+        public DateTime ClosedAt { get; set; }
+        public string ClosedBy { get; set; }
+        public int H2H { get; set; }
+        public int Visitor { get; set; }
+        public int BusinessPassed { get; set; }
+        public int RefferalPassed { get; set; }
+    }
+
     /// <summary>All data. The seed file has this shape; lists not in the seed start empty.</summary>
     public class Store
     {
@@ -205,6 +245,9 @@ namespace Server
         public List<Connection> Connections { get; set; } = new List<Connection>();
         public List<Address> Addresses { get; set; } = new List<Address>();
         public List<Place> Places { get; set; } = new List<Place>();
+        public List<Meeting> Meetings { get; set; } = new List<Meeting>();
+        public List<Attendance> Attendances { get; set; } = new List<Attendance>();
+        public List<WeekClose> WeekCloses { get; set; } = new List<WeekClose>();
 
         public static Store Load(string path)
         {

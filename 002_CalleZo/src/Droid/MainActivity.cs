@@ -161,6 +161,12 @@ namespace CalleZo.Droid
                     case LeftMenuName.Connections:
                         fragment = new ConnectionFragment(item);
                         break;
+                    case LeftMenuName.MyChapter:
+                        fragment = new ChapterFragment(item);
+                        break;
+                    case LeftMenuName.Meeting:
+                        fragment = new AttendMeetingFragment(item);
+                        break;
                     // Each other screen joins here when its issue makes it work.
                     default:
                         fragment = null;

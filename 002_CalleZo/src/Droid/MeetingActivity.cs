@@ -72,7 +72,7 @@ namespace CalleZo.Droid
             // Attached here and detached in OnPause, so there is one subscription per resume.
             swipeRefreshLayout.Refresh += SwipeRefreshLayout_Refresh;
 
-            if (SQLClient<MeetingModel>.Instance.GetAll() == null || SQLClient<MeetingModel>.Instance.GetAll().Count == 0)
+            if (SQLClient<Meeting>.Instance.GetAll() == null || SQLClient<Meeting>.Instance.GetAll().Count == 0)
             {
                 lnrLoader.Visibility = ViewStates.Visible;
                 await LoadApi();
