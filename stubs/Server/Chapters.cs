@@ -6,8 +6,9 @@
 // Roles are UserRole flags. Setting another member's attendance and finishing a meeting: Admin 1, President 64 or
 // VHL 512 (the app shows the meetings screen to VHL); closing the week: Admin 1, President 64 or VP 128 (the app shows
 // week close to VP). Admin acts on any chapter, the others on their own. A member may mark himself present ("P").
-// The chapter's figures (heart-to-hearts, visitors, thank-you business, referrals) count slips the store does not
-// keep yet, so they are 0.
+// The chapter's figures over a time (From, To]: ReferralsPassed (RefferalPassed) counts the referral slips its members
+// gave, BusinessClosed (BusinessPassed) sums the amounts of their thank-you slips (Slips.cs); heart-to-hearts and
+// visitors are not kept yet, so they are 0.
 //
 //   GET  /Chapter[?ChapterId=N]                      chapters as the app's Chapter rows (a list, also for one);
 //                                                    NoOfMember is the count of the chapter's members, as text
@@ -49,7 +50,7 @@ namespace Server
     }
 
     /// <summary>A chapter's figures over a time.</summary>
-    public record Figures(int H2H, int Visitor, int BusinessClosed, int ReferralsPassed);
+    public record Figures(int H2H, int Visitor, double BusinessClosed, int ReferralsPassed);
 
     public static class Chapters
     {
@@ -278,7 +279,7 @@ namespace Server
             };
         }
 
-        /// <summary>The app's ChapterDashboard for [from, to); period is its TimePeriod (none for a chosen range).</summary>
+        /// <summary>The app's ChapterDashboard for (from, to]; period is its TimePeriod (none for a chosen range).</summary>
         static object DashboardRow(Store store, Chapter c, DateTime from, DateTime to, int? period)
         {
             var f = Count(store, c.ChapterId, from, to);
@@ -301,11 +302,14 @@ namespace Server
             };
         }
 
-        /// <summary>The chapter's figures in [from, to). Heart-to-hearts, visitors, thank-you slips and referral slips are
-        /// not kept by the store yet, so each is 0; their counts belong here once they are.</summary>
+        /// <summary>The chapter's figures in (from, to]: referral slips its members gave, the amount of their thank-you
+        /// slips (a slip counts for the giver's chapter when he gave it). A time that reaches now takes in every later slip
+        /// too (one given in the second of a week close is dated a second after it). Heart-to-hearts and visitors: 0.</summary>
         public static Figures Count(Store store, int chapterId, DateTime from, DateTime to)
         {
-            return new Figures(0, 0, 0, 0);
+            if (to >= Store.Now()) to = DateTime.MaxValue;
+            bool In(Slip s) => s.ChapterId == chapterId && s.CreatedDate > from && s.CreatedDate <= to;
+            return new Figures(0, 0, store.BusinessSlips.Where(In).Sum(b => b.Amount), store.Referrals.Count(In));
         }
 
         static List<WeekClose> Closes(Store store, int chapterId)
@@ -343,7 +347,7 @@ namespace Server
         }
 
         /// <summary>Reads the day of "MM-dd-yyyy[ hh:mm:ss]" (as the app's history sends it) or of an ISO date, as UTC midnight.</summary>
-        static bool TryDay(string text, out DateTime day)
+        public static bool TryDay(string text, out DateTime day)
         {
             string[] formats = { "MM-dd-yyyy hh:mm:ss", "MM-dd-yyyy HH:mm:ss", "MM-dd-yyyy", "M-d-yyyy" };
             if (!DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out day)

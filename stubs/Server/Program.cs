@@ -8,7 +8,8 @@
 // stand-in: a plain JSON array (no envelope) of the texts sent after Index N; verification and password codes are
 // only readable there. The activity feed routes (/Post..., /UploadMedia, /media) are in Feed.cs; connections, member
 // lists, categories, profiles and addresses (/User/Connections..., /Chapter/Member, /Category, /UserProfile...) in Members.cs;
-// chapters, meetings, attendance and week close (/Chapter..., /Meeting..., /Attendance...) in Chapters.cs.
+// chapters, meetings, attendance and week close (/Chapter..., /Meeting..., /Attendance...) in Chapters.cs; referral and
+// thank-you slips (/Referral, /BusinessSlip) in Slips.cs.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
@@ -223,6 +224,7 @@ app.MapDelete("/User/RegisterDevice", (HttpContext ctx) =>
 Feed.Map(app, store);
 Members.Map(app, store);
 Chapters.Map(app, store);
+Slips.Map(app, store);
 
 app.Run();
 

@@ -211,8 +211,40 @@ namespace Server
         public string ClosedBy { get; set; }
         public int H2H { get; set; }
         public int Visitor { get; set; }
-        public int BusinessPassed { get; set; }
+        /// <summary>The amount of the week's thank-you slips.</summary>
+        public double BusinessPassed { get; set; }
         public int RefferalPassed { get; set; }
+    }
+
+    /// <summary>What referral and thank-you slips share: FromUserId gave it to ToUserId; ChapterId is the giver's chapter
+    /// when he gave it (its figures count the slip); CreatedDate is UTC, whole seconds.</summary>
+    public class Slip
+    {
+        public string FromUserId { get; set; }
+        public string ToUserId { get; set; }
+        public int ChapterId { get; set; }
+        public DateTime CreatedDate { get; set; }
+    }
+
+    /// <summary>A referral slip: a contact passed to a member. BusinessType is the app's ReferenceType (1 inside, 2 outside, 3 tier 3).</summary>
+    public class Referral : Slip
+    {
+        public int ReferralId { get; set; }
+        public string ContactName { get; set; }
+        public string ContactNo { get; set; } = "";
+        public string Email { get; set; } = "";
+        public int BusinessType { get; set; }
+        public string Address { get; set; } = "";
+        public string Description { get; set; } = "";
+    }
+
+    /// <summary>A thank-you slip for business closed. BusinessType: 1 new, 2 repeat; ReferenceType: 1 inside, 2 outside, 3 tier 3.</summary>
+    public class BusinessSlip : Slip
+    {
+        public int BusinessSlipId { get; set; }
+        public double Amount { get; set; }
+        public int BusinessType { get; set; }
+        public int ReferenceType { get; set; }
     }
 
     /// <summary>All data. The seed file has this shape; lists not in the seed start empty.</summary>
@@ -248,6 +280,8 @@ namespace Server
         public List<Meeting> Meetings { get; set; } = new List<Meeting>();
         public List<Attendance> Attendances { get; set; } = new List<Attendance>();
         public List<WeekClose> WeekCloses { get; set; } = new List<WeekClose>();
+        public List<Referral> Referrals { get; set; } = new List<Referral>();
+        public List<BusinessSlip> BusinessSlips { get; set; } = new List<BusinessSlip>();
 
         public static Store Load(string path)
         {

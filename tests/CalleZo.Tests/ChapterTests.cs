@@ -36,7 +36,7 @@ namespace CalleZo.Tests
             using var phone = new Phone(server).Start();
             phone.Do(SignIn("9876543212", "secret3"));
             phone.Do(OpenMeetings);
-            Assert.Contains("toast: Attendance not registered", phone.Do("scan not-a-code", "wait 500"));
+            Assert.Contains("toast: Your attendance was not registered.", phone.Do("scan not-a-code", "wait 500"));
             var output = phone.Do("scan Mi0x", "wait 500", "screen");
             Assert.Contains("TextView \"Your attendance is registered.\"", output);
             Assert.Contains("toast: Your attendance is already registered.", phone.Do("scan Mi0x", "wait 500"));

@@ -35,7 +35,7 @@ namespace CalleZo.Tests
             using var phone = new Phone(server).Start();
             phone.Do(SignInChen);
             var output = phone.Do("tap lnrComment 2", "tap txtSendIcon", "type edtComment Congratulations", "tap txtSendIcon", "wait 2500", "screen");
-            Assert.Contains("toast: Invalid comment", output);
+            Assert.Contains("toast: Please write a comment.", output);
             Assert.Contains("userComment TextView \"Congratulations\"", output);
         }
 
@@ -48,7 +48,7 @@ namespace CalleZo.Tests
             session.Do(SignInAsha);
             var output = session.Do("tap fabWrite", "menu action_Post", "type edDescriptionme New office", "tap imgViewAddImages",
                 "dialog Choose from gallery", "dialog office.png", "menu action_Post", "wait 500", "tap swipeContainer", "screen");
-            Assert.Contains("toast: Must post", output);
+            Assert.Contains("toast: Add some text or media to post.", output);
             var image = Regex.Match(output, @"imgFeed1 FeedImageView image=(http://127\.0\.0\.1:\d+/media/\w+\.png)").Groups[1].Value;
             Assert.NotEmpty(image);
             Assert.Contains("txtDescription TextView \"New office\"", output);
@@ -67,7 +67,7 @@ namespace CalleZo.Tests
             Assert.Contains("txtReport TextView \"Report post\"", output);
             Assert.DoesNotContain("txtDelete", output);
             output = phone.Do("tap lnr_Report", "screen");
-            Assert.Contains("toast: Report post success", output);
+            Assert.Contains("toast: The post was reported.", output);
             Assert.Equal(rows - 1, Regex.Matches(output, @"txtName TextView").Count);
         }
 

@@ -167,6 +167,9 @@ namespace CalleZo.Droid
                     case LeftMenuName.Meeting:
                         fragment = new AttendMeetingFragment(item);
                         break;
+                    case LeftMenuName.LogActivity:
+                        fragment = new LogActivityFragment();
+                        break;
                     // Each other screen joins here when its issue makes it work.
                     default:
                         fragment = null;
