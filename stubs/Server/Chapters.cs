@@ -7,8 +7,8 @@
 // VHL 512 (the app shows the meetings screen to VHL); closing the week: Admin 1, President 64 or VP 128 (the app shows
 // week close to VP). Admin acts on any chapter, the others on their own. A member may mark himself present ("P").
 // The chapter's figures over a time (From, To]: ReferralsPassed (RefferalPassed) counts the referral slips its members
-// gave, BusinessClosed (BusinessPassed) sums the amounts of their thank-you slips (Slips.cs); heart-to-hearts and
-// visitors are not kept yet, so they are 0.
+// gave, BusinessClosed (BusinessPassed) sums the amounts of their thank-you slips (Slips.cs); H2H the heart-to-hearts its
+// members recorded, Visitor its visitors confirmed as having come (Visitors.cs).
 //
 //   GET  /Chapter[?ChapterId=N]                      chapters as the app's Chapter rows (a list, also for one);
 //                                                    NoOfMember is the count of the chapter's members, as text
@@ -304,12 +304,12 @@ namespace Server
 
         /// <summary>The chapter's figures in (from, to]: referral slips its members gave, the amount of their thank-you
         /// slips (a slip counts for the giver's chapter when he gave it). A time that reaches now takes in every later slip
-        /// too (one given in the second of a week close is dated a second after it). Heart-to-hearts and visitors: 0.</summary>
+        /// too (one given in the second of a week close is dated a second after it). Heart-to-hearts and visitors: Visitors.cs.</summary>
         public static Figures Count(Store store, int chapterId, DateTime from, DateTime to)
         {
             if (to >= Store.Now()) to = DateTime.MaxValue;
             bool In(Slip s) => s.ChapterId == chapterId && s.CreatedDate > from && s.CreatedDate <= to;
-            return new Figures(0, 0, store.BusinessSlips.Where(In).Sum(b => b.Amount), store.Referrals.Count(In));
+            return new Figures(Visitors.H2hCount(store, chapterId, from, to), Visitors.VisitorCount(store, chapterId, from, to), store.BusinessSlips.Where(In).Sum(b => b.Amount), store.Referrals.Count(In));
         }
 
         static List<WeekClose> Closes(Store store, int chapterId)

@@ -9,7 +9,8 @@
 // only readable there. The activity feed routes (/Post..., /UploadMedia, /media) are in Feed.cs; connections, member
 // lists, categories, profiles and addresses (/User/Connections..., /Chapter/Member, /Category, /UserProfile...) in Members.cs;
 // chapters, meetings, attendance and week close (/Chapter..., /Meeting..., /Attendance...) in Chapters.cs; referral and
-// thank-you slips (/Referral, /BusinessSlip) in Slips.cs.
+// thank-you slips (/Referral, /BusinessSlip) in Slips.cs; testimonials (/Testimonial) in Testimonials.cs;
+// heart-to-hearts and visitors (/H2h, /Visitor...) in Visitors.cs.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
@@ -225,6 +226,8 @@ Feed.Map(app, store);
 Members.Map(app, store);
 Chapters.Map(app, store);
 Slips.Map(app, store);
+Testimonials.Map(app, store);
+Visitors.Map(app, store);
 
 app.Run();
 

@@ -248,7 +248,7 @@ namespace Server
     }
 
     /// <summary>All data. The seed file has this shape; lists not in the seed start empty.</summary>
-    public class Store
+    public partial class Store
     {
         public static readonly JsonSerializerOptions Json = new JsonSerializerOptions
         {

@@ -170,6 +170,12 @@ namespace CalleZo.Droid
                     case LeftMenuName.LogActivity:
                         fragment = new LogActivityFragment();
                         break;
+                    case LeftMenuName.Testimonial:
+                        fragment = new TestimonialTabFragment(item);
+                        break;
+                    case LeftMenuName.Visitor:
+                        fragment = new VisitorFragment(item);
+                        break;
                     // Each other screen joins here when its issue makes it work.
                     default:
                         fragment = null;

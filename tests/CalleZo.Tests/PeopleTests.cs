@@ -1,0 +1,61 @@
+using Xunit;
+
+namespace CalleZo.Tests
+{
+    [CollectionDefinition("people server")]
+    public class PeopleServerCollection : ICollectionFixture<ServerFixture> { }
+
+    /// <summary>Testimonials, heart-to-heart meetings and visitor invitations, written from the activity log.</summary>
+    [Collection("people server")]
+    public class PeopleTests
+    {
+        readonly ServerFixture server;
+        public PeopleTests(ServerFixture server) { this.server = server; }
+
+        static readonly string[] OpenLog = { "menu home", "tap lnrParent 5", "wait 1000" };
+        static readonly string[] ChooseBen = { "wait 1000", "tap txtName 2", "menu action_next", "wait 500" };
+
+        [Fact]
+        public void TestimonialNeedsTextAndWaitsForTheMember()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543212", "secret3"));
+            phone.Do(OpenLog);
+            phone.Do("tap fabTestimonials", "wait 1000", "tap rltMemberName");
+            phone.Do(ChooseBen);
+            var output = phone.Do("tap etDate", "dialog OK", "tap btnSubmit", "type etDescription Ben found us a great office.", "tap btnSubmit", "wait 500");
+            Assert.Contains("toast: The description is missing.", output);
+            Assert.Contains("toast: The testimonial was added.", output);
+            output = phone.Do("menu home", "tap lnrParent 10", "wait 1000", "screen");
+            Assert.Matches("txtFromMemberName TextView \"Ben Mills\"\\s+txtStatus TextView \"Pending\"", output);
+        }
+
+        [Fact]
+        public void HeartToHeartNeedsAMemberAndCountsForTheWeek()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543212", "secret3"));
+            phone.Do(OpenLog);
+            var output = phone.Do("tap fabH2h", "wait 1000", "tap btnSubmit", "tap rltMemberName");
+            Assert.Contains("toast: Please select the member.", output);
+            phone.Do(ChooseBen);
+            output = phone.Do("type edtTopicConversation Office leads", "type edtLocation Cafe Roma", "tap btnSubmit", "wait 500");
+            Assert.Contains("toast: The heart to heart was added.", output);
+            output = phone.Do("menu action_settings", "tap lyt_weekclose", "wait 1000", "screen");
+            Assert.Contains("txtH2hValue TextView \"2\"", output);
+        }
+
+        [Fact]
+        public void VisitorInvitationChecksThePhone()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543212", "secret3"));
+            phone.Do(OpenLog);
+            var output = phone.Do("tap fabInvitingVisitor", "wait 1000", "type edtFirstName Lena", "tap txtProfessionValue", "wait 1000",
+                "tap txtName 1", "menu menu_member_selection", "wait 500", "type edtSpeciality Payroll", "type edtContactNumber 99887", "tap btnSubmit",
+                "type edtContactNumber 9988776655", "tap btnSubmit", "wait 500");
+            Assert.Contains("toast: Please enter a valid 10 digit phone number.", output);
+            Assert.Contains("toast: The visitor was saved.", output);
+        }
+    }
+}
