@@ -165,11 +165,18 @@ namespace CalleZo
         }
 
         /// <summary>
-        /// What the member gave and received, newest first.
+        /// What the member gave and received, newest first; replaces the local table that the
+        /// activity log shows.
         /// </summary>
-        public Task<JResponse> GetLogActivity()
+        public async Task<JResponse> GetLogActivity()
         {
-            return GetAsync("/LogActivity", false);
+            var response = await GetAsync("/LogActivity", false);
+            if (response != null && response.Status == StatusType.Success && response.Result != null)
+            {
+                SQLClient<LogActivityItem>.Instance.DeleteAll();
+                SQLClient<LogActivityItem>.Instance.InsertAll(response.Result.ToString().Deserialize<List<LogActivityItem>>());
+            }
+            return response;
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
@@ -136,7 +137,8 @@ namespace CalleZo
         #region Dashboard
 
         /// <summary>
-        /// Reads the chapter's last week close and keeps its date, from which the dashboards count.
+        /// Reads the chapter's last week close and keeps its date, from which the dashboards count,
+        /// and the member's figures for each period, kept in the local table the dashboard shows.
         /// </summary>
         public static async Task GetDashboard()
         {
@@ -149,6 +151,15 @@ namespace CalleZo
                     {
                         var preview = response.Result.ToString().Deserialize<PreviewWeekClose>();
                         Settings.LastWeekClosedate = preview.WeekCloseLastTime.ToString("yyyy-MM-dd HH:mm:ss");
+                    }
+                }
+                using (var userService = new UserService())
+                {
+                    var response = await userService.GetAsync("/Dashboard", false);
+                    if (response != null && response.Status == StatusType.Success && response.Result != null)
+                    {
+                        SQLClient<UserDashboard>.Instance.DeleteAll();
+                        SQLClient<UserDashboard>.Instance.InsertAll(response.Result.ToString().Deserialize<List<UserDashboard>>());
                     }
                 }
             }

@@ -10,7 +10,8 @@
 // lists, categories, profiles and addresses (/User/Connections..., /Chapter/Member, /Category, /UserProfile...) in Members.cs;
 // chapters, meetings, attendance and week close (/Chapter..., /Meeting..., /Attendance...) in Chapters.cs; referral and
 // thank-you slips (/Referral, /BusinessSlip) in Slips.cs; testimonials (/Testimonial) in Testimonials.cs;
-// heart-to-hearts and visitors (/H2h, /Visitor...) in Visitors.cs.
+// heart-to-hearts and visitors (/H2h, /Visitor...) in Visitors.cs; specific asks (/SpecifyAsk) in Asks.cs;
+// the member's own dashboard and activity log (/User/Dashboard, /User/LogActivity) in Dashboard.cs.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
@@ -228,6 +229,8 @@ Chapters.Map(app, store);
 Slips.Map(app, store);
 Testimonials.Map(app, store);
 Visitors.Map(app, store);
+Dashboard.Map(app, store);
+Asks.Map(app, store);
 
 app.Run();
 

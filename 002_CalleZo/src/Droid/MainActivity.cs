@@ -176,6 +176,12 @@ namespace CalleZo.Droid
                     case LeftMenuName.Visitor:
                         fragment = new VisitorFragment(item);
                         break;
+                    case LeftMenuName.MySpecificAsk:
+                        fragment = new MySpecificAskFragment(item);
+                        break;
+                    case LeftMenuName.MyDashboard:
+                        fragment = new DashboardFragment(item);
+                        break;
                     // Each other screen joins here when its issue makes it work.
                     default:
                         fragment = null;
