@@ -5,7 +5,7 @@ namespace CalleZo.Tests
     [CollectionDefinition("people server")]
     public class PeopleServerCollection : ICollectionFixture<ServerFixture> { }
 
-    /// <summary>Testimonials, heart-to-heart meetings and visitor invitations, written from the activity log.</summary>
+    /// <summary>Testimonials, heart-to-heart meetings and visitor invitations, written from the activity log; specific asks.</summary>
     [Collection("people server")]
     public class PeopleTests
     {
@@ -56,6 +56,22 @@ namespace CalleZo.Tests
                 "type edtContactNumber 9988776655", "tap btnSubmit", "wait 500");
             Assert.Contains("toast: Please enter a valid 10 digit phone number.", output);
             Assert.Contains("toast: The visitor was saved.", output);
+        }
+    
+
+        [Fact]
+        public void SpecificAskNeedsACommentAndReachesTheChapter()
+        {
+            using (var phone = new Phone(server).Start())
+            {
+                phone.Do(ChapterTests.SignIn("9876543210", "secret1"));
+                var output = phone.Do("menu home", "tap lnrParent 9", "wait 1500", "tap material_design_android_floating_action_menu", "wait 1000",
+                    "tap lnrOffering", "tap btnSubmit", "type edtComment Free bookkeeping check for members.", "tap btnSubmit", "wait 1000");
+                Assert.Contains("toast: Please enter the comment.", output);
+            }
+            using var other = new Phone(server).Start();
+            other.Do(ChapterTests.SignIn("9876543211", "secret2"));
+            Assert.Contains("txtDescription TextView \"Free bookkeeping check for members.\"", other.Do("menu home", "tap lnrParent 9", "wait 1500", "screen"));
         }
     }
 }
