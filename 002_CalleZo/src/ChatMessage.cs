@@ -4,6 +4,9 @@ namespace CalleZo
 {
     public class ChatMessage
     {
+        [SQLite.PrimaryKey]
+        public int MessageId { get; set; }
+
         public int MessageThreadId { get; set; }
 
         public DateTime CreatedDate { get; set; }

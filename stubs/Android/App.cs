@@ -287,6 +287,8 @@ namespace Android.App
         internal readonly List<(string text, EventHandler<DialogClickEventArgs> handler, int which)> buttons = new List<(string, EventHandler<DialogClickEventArgs>, int)>();
         internal string[] items;
         internal EventHandler<DialogClickEventArgs> itemHandler;
+        /// <summary>Single-choice items stay open until a button is pressed; plain items close the dialog.</summary>
+        internal bool singleChoice;
 
         public AlertDialog(Context context) : base(context) { }
 
@@ -305,7 +307,7 @@ namespace Android.App
             var b = buttons.FirstOrDefault(x => string.Equals(x.text, text, StringComparison.OrdinalIgnoreCase));
             if (b.text != null) { Dismiss(); b.handler?.Invoke(this, new DialogClickEventArgs(b.which)); return true; }
             int i = items == null ? -1 : Array.FindIndex(items, x => string.Equals(x, text, StringComparison.OrdinalIgnoreCase));
-            if (i >= 0) { Dismiss(); itemHandler?.Invoke(this, new DialogClickEventArgs(i)); return true; }
+            if (i >= 0) { if (!singleChoice) Dismiss(); itemHandler?.Invoke(this, new DialogClickEventArgs(i)); return true; }
             return false;
         }
 
@@ -324,7 +326,7 @@ namespace Android.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.buttons.Add((text, handler, -2)); return this; }
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.buttons.Add((text, handler, -3)); return this; }
             public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { dialog.items = items; dialog.itemHandler = handler; return this; }
-            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) => SetItems(items, handler);
+            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) { dialog.singleChoice = true; return SetItems(items, handler); }
             public AlertDialog Create() => dialog;
             public AlertDialog Show() { dialog.Show(); return dialog; }
         }

@@ -11,7 +11,9 @@
 // chapters, meetings, attendance and week close (/Chapter..., /Meeting..., /Attendance...) in Chapters.cs; referral and
 // thank-you slips (/Referral, /BusinessSlip) in Slips.cs; testimonials (/Testimonial) in Testimonials.cs;
 // heart-to-hearts and visitors (/H2h, /Visitor...) in Visitors.cs; specific asks (/SpecifyAsk) in Asks.cs;
-// the member's own dashboard and activity log (/User/Dashboard, /User/LogActivity) in Dashboard.cs.
+// the member's own dashboard and activity log (/User/Dashboard, /User/LogActivity) in Dashboard.cs; chat and the
+// notifications list (/Thread, /Thread/Message, /Push) in Messages.cs; the help desk, about entries and the web pages
+// the app opens (/User/ContactUs, /About, /Page, /termsandcondition, /privacypolicy) in Support.cs.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
@@ -43,7 +45,8 @@ Console.WriteLine($"Seed: {seedPath} ({store.Users.Count} members)");
 // Bearer check for every route but the open ones; the signed-in user's id goes to Items["UserId"].
 var openPaths = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
 {
-    "/Token", "/health", "/Sms/Outbox", "/User/Register", "/User/ForgotPassword", "/User/ForgotPasswordVerifyOTP", "/User/ResetPassword"
+    "/Token", "/health", "/Sms/Outbox", "/User/Register", "/User/ForgotPassword", "/User/ForgotPasswordVerifyOTP", "/User/ResetPassword",
+    "/Page", "/termsandcondition", "/privacypolicy"
 };
 app.Use(async (ctx, next) =>
 {
@@ -231,6 +234,8 @@ Testimonials.Map(app, store);
 Visitors.Map(app, store);
 Dashboard.Map(app, store);
 Asks.Map(app, store);
+Messages.Map(app, store);
+Support.Map(app, store);
 
 app.Run();
 

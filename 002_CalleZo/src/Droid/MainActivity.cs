@@ -182,6 +182,12 @@ namespace CalleZo.Droid
                     case LeftMenuName.MyDashboard:
                         fragment = new DashboardFragment(item);
                         break;
+                    case LeftMenuName.Messages:
+                        fragment = new MessagesFragment(item);
+                        break;
+                    case LeftMenuName.AboutSOLVETRA:
+                        fragment = new AboutSOLVETRAFragment(item);
+                        break;
                     // Each other screen joins here when its issue makes it work.
                     default:
                         fragment = null;
