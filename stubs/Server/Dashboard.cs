@@ -133,7 +133,7 @@ namespace Server
 
         /// <summary>The time (from, to] of a DashboardType for member u, as Slips.cs has it; for Custom the days startText
         /// to endText (null: open end). An error message or null.</summary>
-        static string Period(Store store, User u, int period, string startText, string endText, out DateTime from, out DateTime to)
+        internal static string Period(Store store, User u, int period, string startText, string endText, out DateTime from, out DateTime to)
         {
             var now = Store.Now();
             from = Start;

@@ -241,35 +241,7 @@ namespace Server
         /// <summary>The time (from, to] of a DashboardType for member u (see the header); an error message or null.</summary>
         static string Period(Store store, User u, int period, IQueryCollection q, out DateTime from, out DateTime to)
         {
-            var now = Store.Now();
-            from = DateTime.MinValue;
-            to = DateTime.MaxValue;
-            var closes = store.WeekCloses.Where(w => w.ChapterId == u.ChapterId).Select(w => w.ClosedAt).OrderBy(t => t).ToList();
-            var chapter = store.Chapters.FirstOrDefault(c => c.ChapterId == u.ChapterId);
-            switch (period)
-            {
-                case CurrentWeek:
-                    from = closes.Count > 0 ? closes[^1] : chapter?.ChapterStartDate ?? DateTime.MinValue;
-                    break;
-                case LastWeek:
-                    if (closes.Count > 0) to = closes[^1];
-                    from = closes.Count > 1 ? closes[^2] : (closes.Count > 0 ? to : now).AddDays(-7);
-                    break;
-                case Month:
-                    from = new DateTime(now.Year, now.Month, 1, 0, 0, 0, DateTimeKind.Utc);
-                    break;
-                case Year:
-                    from = new DateTime(now.Year, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                    break;
-                case Custom:
-                    if (!Chapters.TryDay(q["StartDate"].ToString().Trim(), out from)) return "StartDate is not a valid date.";
-                    if (!Chapters.TryDay(q["EndDate"].ToString().Trim(), out to)) return "EndDate is not a valid date.";
-                    to = to.AddDays(1);
-                    if (to <= from) return "StartDate must not be after EndDate.";
-                    if (to >= now) to = DateTime.MaxValue;
-                    break;
-            }
-            return null;
+            return Dashboard.Period(store, u, period, q["StartDate"].ToString().Trim(), q["EndDate"].ToString().Trim(), out from, out to);
         }
 
         /// <summary>The app's Referral as member me sees it.</summary>

@@ -410,34 +410,8 @@ namespace Server
             if (periodText == "" || periodText == "-1") return null;
             if (!int.TryParse(periodText, out int period) || period < CurrentWeek || period > Custom)
                 return $"{periodKey} must be 1 (current week) to 6 (custom).";
-            var now = Store.Now();
-            var u = store.UserById(me);
-            var closes = store.WeekCloses.Where(w => w.ChapterId == u.ChapterId).Select(w => w.ClosedAt).OrderBy(t => t).ToList();
-            var chapter = store.Chapters.FirstOrDefault(c => c.ChapterId == u.ChapterId);
-            switch (period)
-            {
-                case CurrentWeek:
-                    from = closes.Count > 0 ? closes[^1] : chapter?.ChapterStartDate ?? DateTime.MinValue;
-                    break;
-                case LastWeek:
-                    if (closes.Count > 0) to = closes[^1];
-                    from = closes.Count > 1 ? closes[^2] : (closes.Count > 0 ? to : now).AddDays(-7);
-                    break;
-                case Month:
-                    from = new DateTime(now.Year, now.Month, 1, 0, 0, 0, DateTimeKind.Utc);
-                    break;
-                case Year:
-                    from = new DateTime(now.Year, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                    break;
-                case Custom:
-                    if (!Chapters.TryDay(q[startKey].ToString().Trim(), out from)) return $"{startKey} is not a valid date.";
-                    if (!Chapters.TryDay(q[endKey].ToString().Trim(), out to)) return $"{endKey} is not a valid date.";
-                    to = to.AddDays(1);
-                    if (to <= from) return $"{startKey} must not be after {endKey}.";
-                    if (to >= now) to = DateTime.MaxValue;
-                    break;
-            }
-            return null;
+            string error = Dashboard.Period(store, store.UserById(me), period, q[startKey].ToString().Trim(), q[endKey].ToString().Trim(), out from, out to);
+            return error?.Replace("StartDate", startKey).Replace("EndDate", endKey);
         }
     }
 }
