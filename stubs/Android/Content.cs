@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.Host;

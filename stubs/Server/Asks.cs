@@ -154,18 +154,8 @@ namespace Server
                 }
             });
 
-            app.MapDelete("/SpecifyAsk", (HttpContext ctx) =>
-            {
-                string me = Api.UserId(ctx);
-                lock (store.Gate)
-                {
-                    var a = int.TryParse(ctx.Request.Query["SpecifyAskId"].ToString(), out int id) ? store.Asks.FirstOrDefault(x => x.SpecifyAskId == id) : null;
-                    if (a == null) return Api.Fail("Ask not found.");
-                    if (a.UserId != me) return Api.Fail("Only the member who posted an ask can delete it.");
-                    store.Asks.Remove(a);
-                    return Api.Ok(a.SpecifyAskId);
-                }
-            });
+            Api.MapDeleteOwn(app, store, "/SpecifyAsk", s => s.Asks, "SpecifyAskId", a => a.SpecifyAskId, a => a.UserId,
+                "Ask not found.", "Only the member who posted an ask can delete it.");
         }
 
         /// <summary>The app's SpecifyAsk.</summary>

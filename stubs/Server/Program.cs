@@ -287,6 +287,25 @@ namespace Server
         public static Envelope Fail(string message) => new Envelope(0, message, null);
         public static string UserId(HttpContext ctx) => (string)ctx.Items["UserId"];
 
+        /// <summary>DELETE path?idKey=N of a stored row that only its owner may delete: answers the id, or
+        /// notFound when no row has it, or notOwner when the asker is not owner(row).</summary>
+        public static void MapDeleteOwn<T>(WebApplication app, Store store, string path, Func<Store, List<T>> rows, string idKey,
+            Func<T, int> id, Func<T, string> owner, string notFound, string notOwner) where T : class
+        {
+            app.MapDelete(path, (HttpContext ctx) =>
+            {
+                lock (store.Gate)
+                {
+                    var list = rows(store);
+                    var row = int.TryParse(ctx.Request.Query[idKey].ToString(), out int n) ? list.FirstOrDefault(x => id(x) == n) : null;
+                    if (row == null) return Fail(notFound);
+                    if (owner(row) != UserId(ctx)) return Fail(notOwner);
+                    list.Remove(row);
+                    return Ok(id(row));
+                }
+            });
+        }
+
         /// <summary>Reads the JSON body whatever its content type; an empty or unreadable body gives a blank T.</summary>
         public static async Task<T> Body<T>(HttpRequest req) where T : new()
         {

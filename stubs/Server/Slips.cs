@@ -58,7 +58,7 @@ namespace Server
     public static class Slips
     {
         const int Given = 1, Received = 2;
-        const int CurrentWeek = 1, LastWeek = 2, Month = 3, Year = 4, Custom = 6;
+        const int CurrentWeek = 1, Custom = 6;
 
         public static void Map(WebApplication app, Store store)
         {
@@ -121,18 +121,8 @@ namespace Server
                 }
             });
 
-            app.MapDelete("/Referral", (HttpContext ctx) =>
-            {
-                string me = Api.UserId(ctx);
-                lock (store.Gate)
-                {
-                    var r = int.TryParse(ctx.Request.Query["ReferralId"].ToString(), out int id) ? store.Referrals.FirstOrDefault(x => x.ReferralId == id) : null;
-                    if (r == null) return Api.Fail("Referral slip not found.");
-                    if (r.FromUserId != me) return Api.Fail("Only the member who gave a referral slip can delete it.");
-                    store.Referrals.Remove(r);
-                    return Api.Ok(r.ReferralId);
-                }
-            });
+            Api.MapDeleteOwn(app, store, "/Referral", s => s.Referrals, "ReferralId", r => r.ReferralId, r => r.FromUserId,
+                "Referral slip not found.", "Only the member who gave a referral slip can delete it.");
 
             app.MapGet("/BusinessSlip", (HttpContext ctx) =>
             {
@@ -187,18 +177,8 @@ namespace Server
                 }
             });
 
-            app.MapDelete("/BusinessSlip", (HttpContext ctx) =>
-            {
-                string me = Api.UserId(ctx);
-                lock (store.Gate)
-                {
-                    var b = int.TryParse(ctx.Request.Query["BusinessSlipId"].ToString(), out int id) ? store.BusinessSlips.FirstOrDefault(x => x.BusinessSlipId == id) : null;
-                    if (b == null) return Api.Fail("Thank-you slip not found.");
-                    if (b.FromUserId != me) return Api.Fail("Only the member who gave a thank-you slip can delete it.");
-                    store.BusinessSlips.Remove(b);
-                    return Api.Ok(b.BusinessSlipId);
-                }
-            });
+            Api.MapDeleteOwn(app, store, "/BusinessSlip", s => s.BusinessSlips, "BusinessSlipId", b => b.BusinessSlipId, b => b.FromUserId,
+                "Thank-you slip not found.", "Only the member who gave a thank-you slip can delete it.");
         }
 
         /// <summary>Why memberUserId cannot receive a slip from me, or null.</summary>

@@ -148,18 +148,8 @@ namespace Server
                 }
             });
 
-            app.MapDelete("/Testimonial", (HttpContext ctx) =>
-            {
-                string me = Api.UserId(ctx);
-                lock (store.Gate)
-                {
-                    var t = int.TryParse(ctx.Request.Query["TestimonialId"].ToString(), out int id) ? store.Testimonials.FirstOrDefault(x => x.TestimonialId == id) : null;
-                    if (t == null) return Api.Fail("Testimonial not found.");
-                    if (t.FromUserId != me) return Api.Fail("Only the member who wrote a testimonial can delete it.");
-                    store.Testimonials.Remove(t);
-                    return Api.Ok(t.TestimonialId);
-                }
-            });
+            Api.MapDeleteOwn(app, store, "/Testimonial", s => s.Testimonials, "TestimonialId", t => t.TestimonialId, t => t.FromUserId,
+                "Testimonial not found.", "Only the member who wrote a testimonial can delete it.");
         }
 
         /// <summary>The app's Testimonial as member me sees it.</summary>

@@ -115,7 +115,7 @@ namespace Server
     public static class Visitors
     {
         const int Admin = 1, President = 64, VHL = 512, Officers = Admin | President | VHL;
-        const int CurrentWeek = 1, LastWeek = 2, Month = 3, Year = 4, Custom = 6;
+        const int CurrentWeek = 1, Custom = 6;
 
         public static void Map(WebApplication app, Store store)
         {
@@ -184,18 +184,8 @@ namespace Server
                 }
             });
 
-            app.MapDelete("/H2h", (HttpContext ctx) =>
-            {
-                string me = Api.UserId(ctx);
-                lock (store.Gate)
-                {
-                    var h = int.TryParse(ctx.Request.Query["H2hId"].ToString(), out int id) ? store.HeartToHearts.FirstOrDefault(x => x.H2hId == id) : null;
-                    if (h == null) return Api.Fail("Heart-to-heart not found.");
-                    if (h.CreatedBy != me) return Api.Fail("Only the member who recorded a heart-to-heart can delete it.");
-                    store.HeartToHearts.Remove(h);
-                    return Api.Ok(h.H2hId);
-                }
-            });
+            Api.MapDeleteOwn(app, store, "/H2h", s => s.HeartToHearts, "H2hId", h => h.H2hId, h => h.CreatedBy,
+                "Heart-to-heart not found.", "Only the member who recorded a heart-to-heart can delete it.");
 
             app.MapGet("/Visitor", (HttpContext ctx) =>
             {
