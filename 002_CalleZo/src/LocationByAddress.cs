@@ -1,11 +1,9 @@
 namespace CalleZo
 {
-    public class LocationByAddress
+    /// <summary>
+    /// A nearby member's address with its position, as the nearby search returns it.
+    /// </summary>
+    public class LocationByAddress : AddressModel
     {
-        public string Latitude { get; set; }
-
-        public string Longitude { get; set; }
-
-        public int AddressId { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace CalleZo
 {
     public class LocationByNearByModel
     {
-        public List<AddressModel> Address { get; set; }
+        public List<LocationByAddress> Address { get; set; }
 
         public string Name { get; set; }
 

@@ -130,6 +130,7 @@ namespace Android.Support.Design.Widget
     public class BottomSheetDialog : Android.App.Dialog
     {
         public BottomSheetDialog(Android.Content.Context context) : base(context) { }
+        public BottomSheetDialog(Android.Content.Context context, int theme) : base(context) { }
     }
 
     public class BottomSheetBehavior : Java.Lang.Object

@@ -354,7 +354,8 @@ namespace Android.Views
                 else
                 {
                     // android.support.v7.widget.Toolbar -> Android.Support.V7.Widget.Toolbar; the app's own views by full name.
-                    var parts = tag.Split('.');
+                    // Google's libraries: com.google.android.gms.maps.MapView -> Android.Gms.Maps.MapView.
+                    var parts = (tag.StartsWith("com.google.android.") ? tag.Substring(11) : tag).Split('.');
                     var csharp = string.Join(".", parts.Take(parts.Length - 1).Select(Capitalize)) + "." + parts.Last();
                     t = stubs.GetType(csharp)
                         ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(csharp) ?? SafeTypes(a).FirstOrDefault(x => string.Equals(x.FullName, tag, StringComparison.OrdinalIgnoreCase)))

@@ -53,7 +53,7 @@ namespace Android.Widget
 
         public string Hint { get; set; }
         public int CurrentTextColor { get; private set; }
-        public Typeface Typeface { get; private set; }
+        public Typeface Typeface { get; set; }
         public TypefaceStyle TypefaceStyle { get; private set; }
         public float TextSize { get; set; } = 14;
         public GravityFlags Gravity { get; set; }

@@ -127,6 +127,8 @@ static class Program
     /// <summary>A tap: the view takes it if it has a handler, else its parent, up to a list row, which the list takes.</summary>
     static void Tap(string id, int n)
     {
+        // On a map, the N-th marker.
+        if (Find<View>(id, 1) is Android.Gms.Maps.MapView map) { map.Map.ClickMarker(map.Map.Markers[n - 1]); return; }
         for (View v = Find<View>(id, n); v != null; v = v.Parent)
         {
             if (!v.Enabled) return;
@@ -193,6 +195,7 @@ static class Program
             ImageView i => i.ImageSource == null ? (id == "" ? null : "") : "image=" + i.ImageSource,
             Android.Webkit.WebView w => "url=" + w.Url,
             Com.UniversalVideoViewLib.UniversalVideoView vv => "video=" + vv.VideoPath + (vv.IsPlaying ? " playing" : ""),
+            Android.Gms.Maps.MapView m => "camera " + m.Map.CameraPosition.Target + string.Concat(m.Map.Markers.Select((k, i) => " [" + (i + 1) + "] " + k.Position)),
             AdapterView a => "(" + a.ChildCount + " items)",
             Android.Support.V7.Widget.RecyclerView r => "(" + r.ChildCount + " items)",
             CalleZo.Droid.CirclePageIndicator p => "page " + (p.CurrentPage + 1) + "/" + p.PageCount,

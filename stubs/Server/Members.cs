@@ -19,6 +19,8 @@
 //   GET    /UserProfile/Address                  own addresses (AddressModel rows)
 //   POST   /UserProfile/Address                  AddressModel: AddressId 0 adds, else updates an own address -> the address
 //   DELETE /UserProfile/Address?AddressId=N      own addresses only
+//   GET    /User/NearBy?Latitude=A&Longitude=B   other members with an address within NearByKm of that point, nearest
+//                                                first, as the app's LocationByNearByModel (Address: his addresses, nearest first)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -269,6 +271,28 @@ namespace Server
                 }
             });
 
+            app.MapGet("/User/NearBy", (HttpContext ctx) =>
+            {
+                string me = Api.UserId(ctx);
+                var q = ctx.Request.Query;
+                if (!double.TryParse(q["Latitude"].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out double lat)
+                    || !double.TryParse(q["Longitude"].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out double lng))
+                    return Api.Fail("Latitude and Longitude are required.");
+                lock (store.Gate)
+                {
+                    var rows = store.Users.Where(u => u.Id != me)
+                        .Select(u => (u, near: store.Addresses.Where(a => a.UserId == u.Id)
+                            .Select(a => (a, km: Km(lat, lng, a.Latitude, a.Longitude))).Where(x => x.km <= NearByKm).OrderBy(x => x.km).ToList()))
+                        .Where(x => x.near.Count > 0).OrderBy(x => x.near[0].km)
+                        .Select(x => new
+                        {
+                            Address = x.near.Select(n => n.a).ToList(), x.u.Name, LocalProfileUrl = x.u.ProfileImage ?? "", UserId = x.u.Id, x.u.PhoneNumber,
+                            ChapterName = store.Chapters.FirstOrDefault(c => c.ChapterId == x.u.ChapterId)?.ChapterName ?? ""
+                        }).ToList();
+                    return Api.Ok(rows);
+                }
+            });
+
             app.MapDelete("/UserProfile/Address", (HttpContext ctx) =>
             {
                 string me = Api.UserId(ctx);
@@ -300,6 +324,17 @@ namespace Server
         }
 
         /// <summary>The app's Connections row for member u as member me sees him.</summary>
+        /// <summary>How far GET /User/NearBy looks.</summary>
+        const double NearByKm = 50;
+
+        /// <summary>Great-circle distance in km.</summary>
+        static double Km(double lat1, double lng1, double lat2, double lng2)
+        {
+            double rad(double d) => d * Math.PI / 180;
+            double a = Math.Pow(Math.Sin(rad(lat2 - lat1) / 2), 2) + Math.Cos(rad(lat1)) * Math.Cos(rad(lat2)) * Math.Pow(Math.Sin(rad(lng2 - lng1) / 2), 2);
+            return 6371 * 2 * Math.Asin(Math.Min(1, Math.Sqrt(a)));
+        }
+
         static object ConnectionRow(Store store, User u, string me)
         {
             return new { u.Id, u.AboutMe, Status = StatusOf(store, me, u.Id), LocalProfileUrl = u.ProfileImage ?? "", u.Name, u.CompanyName, u.ChapterId };

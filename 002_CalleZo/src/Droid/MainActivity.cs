@@ -188,6 +188,9 @@ namespace CalleZo.Droid
                     case LeftMenuName.AboutSOLVETRA:
                         fragment = new AboutSOLVETRAFragment(item);
                         break;
+                    case LeftMenuName.NearBy:
+                        fragment = new NearByGPSFragment();
+                        break;
                     // Each other screen joins here when its issue makes it work.
                     default:
                         fragment = null;

@@ -75,7 +75,7 @@ namespace Android.Gms.Maps.Model
 
     public class CameraPosition : Java.Lang.Object
     {
-        public LatLng Target { get; internal set; }
+        public LatLng Target { get; set; }
         public float Zoom { get; internal set; }
 
         public class Builder : Java.Lang.Object
@@ -197,6 +197,8 @@ namespace Android.Gms.Common
     {
         public const int Success = 0;
     }
+
+    public class GooglePlayServicesNotAvailableException : Java.Lang.Exception { }
 
     public class GoogleApiAvailability : Java.Lang.Object
     {
