@@ -140,9 +140,13 @@ namespace Android.App
             PerformResume();
         }
 
+        /// <summary>The support fragments shown in this activity, which pause and resume with it.</summary>
+        internal readonly List<Android.Support.V4.App.Fragment> Fragments = new List<Android.Support.V4.App.Fragment>();
+
         internal void PerformResume()
         {
             OnResume();
+            foreach (var f in Fragments.Where(f => !f.Resumed).ToList()) { f.Resumed = true; f.OnResume(); }
             OnPostResume();
             Each(c => c.OnActivityResumed(this));
             if (optionsMenu == null && content != null)
@@ -153,7 +157,12 @@ namespace Android.App
             }
         }
 
-        internal void PerformPause() { OnPause(); Each(c => c.OnActivityPaused(this)); }
+        internal void PerformPause()
+        {
+            foreach (var f in Fragments.Where(f => f.Resumed).ToList()) { f.Resumed = false; f.OnPause(); }
+            OnPause();
+            Each(c => c.OnActivityPaused(this));
+        }
         internal void PerformStop() { OnStop(); Each(c => c.OnActivityStopped(this)); }
         internal void PerformRestart() { OnRestart(); OnStart(); Each(c => c.OnActivityStarted(this)); PerformResume(); }
         internal void PerformDestroy()

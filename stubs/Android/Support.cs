@@ -66,12 +66,18 @@ namespace Android.Support.V4.App
             if (View != null) OnViewCreated(View, null);
             OnActivityCreated(null);
             OnStart();
+            activity.Fragments.Add(this);
+            Resumed = true;
             OnResume();
             return View;
         }
 
+        internal bool Resumed;
+
         internal void Detach()
         {
+            Activity?.Fragments.Remove(this);
+            Resumed = false;
             OnPause();
             OnStop();
             OnDestroyView();
@@ -151,7 +157,10 @@ namespace Android.Support.V4.App
     {
         protected FragmentPagerAdapter(FragmentManager fm) { }
         public abstract Fragment GetItem(int position);
-        public override Java.Lang.Object InstantiateItem(ViewGroup container, int position) => GetItem(position);
+        // The page a pager holds is given again until the pager lets it go.
+        readonly Dictionary<int, Fragment> held = new Dictionary<int, Fragment>();
+        public override Java.Lang.Object InstantiateItem(ViewGroup container, int position) => held.TryGetValue(position, out var f) ? f : held[position] = GetItem(position);
+        public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object obj) => held.Remove(position);
     }
 
     public abstract class FragmentStatePagerAdapter : FragmentPagerAdapter
@@ -205,6 +214,7 @@ namespace Android.Support.V4.View
         PagerAdapter adapter;
         int current;
         Java.Lang.Object page;
+        int pagePosition;
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
         public event EventHandler<PageScrolledEventArgs> PageScrolled;
@@ -234,12 +244,12 @@ namespace Android.Support.V4.View
 
         void ShowPage()
         {
-            if (page is Android.Support.V4.App.Fragment oldFragment) oldFragment.Detach();
+            if (page is Android.Support.V4.App.Fragment oldFragment) { oldFragment.Detach(); adapter?.DestroyItem(this, pagePosition, page); }
             else if (page != null) adapter?.DestroyItem(this, current, page);
             RemoveAllViews();
             page = null;
             if (adapter == null || adapter.Count == 0) return;
-            page = adapter.InstantiateItem(this, current);
+            page = adapter.InstantiateItem(this, pagePosition = current);
             if (page is Android.Support.V4.App.Fragment fragment)
             {
                 var host = (Android.App.Activity)(Context as Android.App.Activity ?? Platform.Top);

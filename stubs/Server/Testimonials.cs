@@ -1,8 +1,9 @@
 // Testimonial routes of the replacement of the app's API server (written for this project), as the app's
 // TestimonialService calls them. The writer is the signed-in member; the receiver (MemberUserId) any other member. A new
-// or changed testimonial waits for its receiver's answer (IsConfirmed, the app's TestimonialState: 0 WaitingforApprove,
-// 1 Approved, 2 Declined); only the receiver approves or declines it, once; only the writer changes it (not once
-// declined; a change asks the receiver again) or deletes it. A member sees only the testimonials he wrote or received.
+// or changed testimonial waits for approval (IsConfirmed, the app's TestimonialState: 0 WaitingforApprove, 1 Approved,
+// 2 Declined); the President 64 of the chapter it was written in (the app shows him the approve and decline buttons)
+// approves or declines it, once, unless he wrote it; only the writer changes it (not once declined; a change waits
+// again) or deletes it. A member sees the testimonials he wrote or received, a President also his chapter's.
 // In a row MemberUserId/MemberUserName/MemberProfileUrl are always the receiver, CreatedBy/FromMemberUserName/
 // MemberFromProfileUrl the writer (the app's tabs filter on CreatedBy and MemberUserId); CanEdit is true for the writer
 // unless declined; Status/StatusColor show IsConfirmed. Date is the day the writer chose, "yyyy-MM-ddT00:00:00Z";
@@ -12,12 +13,13 @@
 //   GET    /Testimonial[?IsConfirmed=True|False][&Type=T]   list of the app's Testimonial: IsConfirmed True (the
 //                                        default, what the app's list asks) every state, False only those waiting for
 //                                        approval; Type (the app's TestimonialType, not sent by the app) 0 MyGiven or
-//                                        2 Given: written by me, 1 MyReceive or 3 Receive: received, 4 Chapter or none: both
+//                                        2 Given: written by me, 1 MyReceive or 3 Receive: received, 4 Chapter or none: both,
+//                                        and for a President his chapter's
 //   GET    /Testimonial?TestimonialId=N&IsConfirmed=B   that testimonial as a one-element list (IsConfirmed is not a
 //                                        filter here); an empty list when it no longer exists
 //   POST   /Testimonial                  Testimonial {TestimonialId, MemberUserId, Date, Description, PDFUrl, IsConfirmed}:
 //                                        TestimonialId 0 writes a new one (IsConfirmed ignored: it waits); the writer's
-//                                        post of an own one changes it; the receiver's post with IsConfirmed 1 or 2
+//                                        post of an own one changes it; the President's post with IsConfirmed 1 or 2
 //                                        answers it (other fields ignored) -> the row
 //   DELETE /Testimonial?TestimonialId=N  own (written) ones only -> the id
 // PDFUrl is an address or name POST /UploadMedia (Feed.cs) gave; the member picker uses GET /Chapter/Member (Members.cs).
@@ -83,14 +85,16 @@ namespace Server
                         if (!int.TryParse(q["TestimonialId"].ToString(), out int id)) return Api.Fail("TestimonialId must be a number.");
                         var one = store.Testimonials.FirstOrDefault(t => t.TestimonialId == id);
                         if (one == null) return Api.Ok(new List<object>());
-                        if (one.FromUserId != me && one.ToUserId != me) return Api.Fail("You can see only the testimonials you wrote or received.");
+                        if (one.FromUserId != me && one.ToUserId != me && !PresidentOf(store, me, one.ChapterId))
+                            return Api.Fail("You can see only the testimonials you wrote or received.");
                         return Api.Ok(new List<object> { Row(store, one, me) });
                     }
                     if (typeText != "" && (!int.TryParse(typeText, out type) || type < 0 || type > 4))
                         return Api.Fail("Type must be 0 or 2 (given), 1 or 3 (received) or 4 (both).");
                     bool given = type != 1 && type != 3, received = type != 0 && type != 2;
                     return Api.Ok(store.Testimonials
-                        .Where(t => ((given && t.FromUserId == me) || (received && t.ToUserId == me)) && (confirmed || t.IsConfirmed == Waiting))
+                        .Where(t => ((given && t.FromUserId == me) || (received && t.ToUserId == me) || (given && received && PresidentOf(store, me, t.ChapterId)))
+                            && (confirmed || t.IsConfirmed == Waiting))
                         .OrderByDescending(t => t.Date).ThenByDescending(t => t.TestimonialId).Select(t => Row(store, t, me)).ToList());
                 }
             });
@@ -108,17 +112,16 @@ namespace Server
                     {
                         t = store.Testimonials.FirstOrDefault(x => x.TestimonialId == body.TestimonialId);
                         if (t == null) return Api.Fail("Testimonial not found.");
-                        if (t.ToUserId == me)
+                        if (t.FromUserId != me && PresidentOf(store, me, t.ChapterId) && body.IsConfirmed != Waiting)
                         {
-                            // The receiver's answer (DetailTestimonialsActivity): only IsConfirmed is read.
-                            if (body.IsConfirmed == Waiting) return Api.Fail("Only the member who wrote a testimonial can change it.");
+                            // The President's answer (DetailTestimonialsActivity): only IsConfirmed is read.
                             if (t.IsConfirmed != Waiting) return Api.Fail($"This testimonial is already {StateNames[t.IsConfirmed].ToLowerInvariant()}.");
                             t.IsConfirmed = body.IsConfirmed;
                             return Api.Ok(Row(store, t, me));
                         }
                         if (t.FromUserId != me) return Api.Fail("Only the member who wrote a testimonial can change it.");
                         if (body.IsConfirmed != Waiting && body.IsConfirmed != t.IsConfirmed)
-                            return Api.Fail("Only the member who received a testimonial can approve or decline it.");
+                            return Api.Fail("Only the chapter's President can approve or decline a testimonial.");
                         if (t.IsConfirmed == Declined) return Api.Fail("A declined testimonial can no longer be changed.");
                     }
                     // The app's own checks and wording (TestimonialsActivity.BtnSubmit_Click), and a real receiver and PDF.
@@ -150,6 +153,12 @@ namespace Server
 
             Api.MapDeleteOwn(app, store, "/Testimonial", s => s.Testimonials, "TestimonialId", t => t.TestimonialId, t => t.FromUserId,
                 "Testimonial not found.", "Only the member who wrote a testimonial can delete it.");
+        }
+
+        static bool PresidentOf(Store store, string me, int chapterId)
+        {
+            var user = store.UserById(me);
+            return user != null && user.ChapterId == chapterId && (user.UserRole & 64) != 0;
         }
 
         /// <summary>The app's Testimonial as member me sees it.</summary>

@@ -73,5 +73,19 @@ namespace CalleZo.Tests
             other.Do(ChapterTests.SignIn("9876543211", "secret2"));
             Assert.Contains("txtDescription TextView \"Free bookkeeping check for members.\"", other.Do("menu home", "tap lnrParent 9", "wait 1500", "screen"));
         }
+
+        [Fact]
+        public void CompletedAskShowsUnderTheCompletedFilter()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543210", "secret1"));
+            phone.Do("menu home", "tap lnrParent 9", "wait 1500", "tap material_design_android_floating_action_menu", "wait 1000",
+                "tap lnrOffering", "type edtComment Tax forms clinic on Friday.", "tap btnSubmit", "wait 1000", "tap Text1 2", "wait 1500");
+            var output = phone.Do("tap txtGeneralDescription 1", "wait 1000", "tap btnComplete", "wait 1000", "tap swipeRefreshLayout", "wait 1000", "screen");
+            Assert.Contains("toast: The specific ask was updated.", output);
+            Assert.DoesNotContain("Tax forms clinic on Friday.", output.Substring(output.LastIndexOf("screen:")));
+            output = phone.Do("menu action_my_specific_ask", "tap txtFulfilled", "tap btnApply", "wait 1000", "screen");
+            Assert.Contains("txtGeneralDescription TextView \"Tax forms clinic on Friday.\"", output);
+        }
     }
 }

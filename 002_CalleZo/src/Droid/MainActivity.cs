@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
+using Android.Content;
 using Android.OS;
 using Android.Support.V4.Widget;
 using Android.Views;
@@ -26,6 +27,7 @@ namespace CalleZo.Droid
         List<LeftMenu> leftMenus;
 
         public IMenuItem connectionItem, mySpecificAskItem, refreshQrItem;
+        const int FilterMySpecificAsk = 1;
 
         #region Activity Methods
 
@@ -97,6 +99,12 @@ namespace CalleZo.Droid
                 Utils.EnterAnim(this);
                 return true;
             }
+            if (item.ItemId == Resource.Id.action_my_specific_ask)
+            {
+                StartActivityForResult(new Intent(this, typeof(OpenCompletedFilterActivity)), FilterMySpecificAsk);
+                Utils.EnterAnim(this);
+                return true;
+            }
             if (item.ItemId == Resource.Id.action_settings)
             {
                 StartActivity(typeof(SettingsActivity));
@@ -104,6 +112,20 @@ namespace CalleZo.Droid
                 return true;
             }
             return base.OnOptionsItemSelected(item);
+        }
+
+        /// <summary>
+        /// A filter applied to my asks (OpenCompletedFilterActivity answers Ok): the Completed page
+        /// filters again, as when it is selected.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode == FilterMySpecificAsk && resultCode == Result.Ok && SupportFragmentManager.FindFragmentById(Resource.Id.content_frame) is MySpecificAskFragment asks)
+            {
+                asks.isFilterValue = true;
+                asks._pager_PageSelected(this, null);
+            }
         }
 
         public override void OnBackPressed()
