@@ -40,6 +40,12 @@ namespace Java.Lang
         public void Run() => action?.Invoke();
     }
 
+    public static class Math
+    {
+        public static double Abs(double a) => System.Math.Abs(a);
+        public static double Signum(double d) => double.IsNaN(d) ? d : System.Math.Sign(d);
+    }
+
     public static class StringExtensions
     {
         public static ICharSequence ToJavaString(this string s) => new String(s);

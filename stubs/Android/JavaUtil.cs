@@ -1,7 +1,9 @@
-// Stand-in of java.util and java.text as the app names them: Locale, SimpleDateFormat (Java date patterns), and
-// java.lang.System's clock.
+// Stand-in of java.util and java.text as the app names them: Locale, SimpleDateFormat (Java date patterns),
+// Collections.Sort with a Comparator, and java.lang.System's clock.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace Java.Util
 {
@@ -39,6 +41,21 @@ namespace Java.Util
         internal Date(DateTime value) { Value = value; }
         internal DateTime Value { get; }
         public long Time => new DateTimeOffset(Value).ToUnixTimeMilliseconds();
+    }
+
+    public interface IComparator
+    {
+        int Compare(Java.Lang.Object lhs, Java.Lang.Object rhs);
+    }
+
+    public static class Collections
+    {
+        /// <summary>Orders the list in place by the comparator; equal elements keep their order, as in Java.</summary>
+        public static void Sort(System.Collections.IList list, IComparator comparator)
+        {
+            var sorted = list.Cast<Java.Lang.Object>().OrderBy(x => x, Comparer<Java.Lang.Object>.Create(comparator.Compare)).ToList();
+            for (int i = 0; i < sorted.Count; i++) list[i] = sorted[i];
+        }
     }
 }
 

@@ -220,19 +220,59 @@ namespace Com.Google.Maps.Android.Clustering
         string Snippet { get; }
     }
 
-    /// <summary>Markers grouped by the clustering library; here each item is its own marker.</summary>
+    public interface ICluster
+    {
+        LatLng Position { get; }
+    }
+
+    /// <summary>Where the cluster manager keeps its items. The app names it from this namespace (the library has it in
+    /// Clustering.Algo).</summary>
+    public interface IAlgorithm
+    {
+        System.Collections.IList Items { get; }
+    }
+
+    public class NonHierarchicalDistanceBasedAlgorithm : Java.Lang.Object, IAlgorithm
+    {
+        public System.Collections.IList Items { get; } = new List<IClusterItem>();
+    }
+
+    /// <summary>Markers grouped by the clustering library; here each item is its own marker, so no cluster forms and a
+    /// tap on an item's marker goes to the item-click listener.</summary>
     public class ClusterManager : Java.Lang.Object, GoogleMap.IOnCameraIdleListener, GoogleMap.IOnMarkerClickListener
     {
         readonly GoogleMap map;
-        public readonly List<IClusterItem> Items = new List<IClusterItem>();
+        readonly Dictionary<Marker, IClusterItem> itemMarkers = new Dictionary<Marker, IClusterItem>();
+        IOnClusterItemClickListener itemClickListener;
         public ClusterManager(Context context, GoogleMap map) { this.map = map; }
-        public void AddItem(IClusterItem item) { Items.Add(item); map.AddMarker(new MarkerOptions().SetPosition(item.Position).SetTitle(item.Title).SetSnippet(item.Snippet)); }
+        public IAlgorithm Algorithm { get; private set; } = new NonHierarchicalDistanceBasedAlgorithm();
+        public View.DefaultClusterRenderer Renderer { get; set; }
+        public void AddItem(IClusterItem item) { Algorithm.Items.Add(item); itemMarkers[map.AddMarker(new MarkerOptions().SetPosition(item.Position).SetTitle(item.Title).SetSnippet(item.Snippet))] = item; }
         public void AddItems(IEnumerable<IClusterItem> items) { foreach (var i in items) AddItem(i); }
-        public void ClearItems() { Items.Clear(); map.Clear(); }
+        public void ClearItems() { Algorithm.Items.Clear(); itemMarkers.Clear(); map.Clear(); }
         public Marker AddMarker(MarkerOptions options) => map.AddMarker(options);
+        /// <summary>The new algorithm takes over the items, as in the library.</summary>
+        public void SetAlgorithm(IAlgorithm algorithm) { foreach (var i in Algorithm.Items) algorithm.Items.Add(i); Algorithm = algorithm; }
+        /// <summary>No cluster forms here, so this listener is never called.</summary>
+        public void SetOnClusterClickListener(IOnClusterClickListener listener) { }
+        public void SetOnClusterItemClickListener(IOnClusterItemClickListener listener) => itemClickListener = listener;
         public void Cluster() { }
         public void OnCameraIdle() { }
-        public bool OnMarkerClick(Marker marker) => false;
+        public bool OnMarkerClick(Marker marker) => itemMarkers.TryGetValue(marker, out var item) && itemClickListener != null && itemClickListener.OnClusterItemClick(item);
+
+        public interface IOnClusterClickListener { bool OnClusterClick(ICluster cluster); }
+        public interface IOnClusterItemClickListener { bool OnClusterItemClick(IClusterItem item); }
+    }
+}
+
+namespace Com.Google.Maps.Android.Clustering.View
+{
+    using global::Android.Gms.Maps;
+
+    /// <summary>Draws the cluster manager's markers; the map stand-in draws none, so it has nothing to do here.</summary>
+    public class DefaultClusterRenderer : Java.Lang.Object
+    {
+        public DefaultClusterRenderer(Context context, GoogleMap map, ClusterManager clusterManager) { }
     }
 }
 
