@@ -249,11 +249,14 @@ namespace Android.Provider
             var file = Path.Combine(Android.Host.Platform.DataDir, "contacts.json");
             if (!File.Exists(file)) return cursor;
             var contacts = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(file));
-            string kind = uri.ToString();
+            string kind = uri.ToString(), only = null;
+            // One picked contact: content://com.android.contacts/contacts/ID
+            if (kind.StartsWith(Contacts.ContentUri + "/")) { only = kind.Substring(kind.LastIndexOf('/') + 1); kind = Contacts.ContentUri.ToString(); }
             foreach (var c in contacts)
             {
                 string id = (string)c["Id"];
                 if (selectionArgs != null && selectionArgs.Length > 0 && selectionArgs[0] != id) continue;
+                if (only != null && only != id) continue;
                 string data = kind.EndsWith("phones") ? (string)c["Number"] : kind.EndsWith("emails") ? (string)c["Email"] : kind.EndsWith("organizations") ? (string)c["Company"] : null;
                 if (!kind.EndsWith("contacts") && string.IsNullOrEmpty(data)) continue;
                 cursor.AddRow(projection.Select(col => col == "_id" || col == "contact_id" ? id : col == "display_name" ? (string)c["Name"] : col == "data1" ? data : (object)null).ToArray());

@@ -188,11 +188,24 @@ namespace Android.Host
 
         /// <summary>
         /// An intent for another app of the phone. Its file picker (choosing content, or a chooser around it) offers the
-        /// files of the data folder's gallery/ as a dialog; any other app only shows what it was asked to open.
+        /// files of the data folder's gallery/ as a dialog, its contacts picker the phone's contacts; any other app only
+        /// shows what it was asked to open.
         /// </summary>
         static void OtherApp(Intent intent, Activity caller, int requestCode)
         {
             var target = intent.Action == Intent.ActionChooser ? (Intent)intent.GetParcelableExtra(Intent.ExtraIntent) : intent;
+            if (caller != null && requestCode >= 0 && target?.Action == Intent.ActionPick && target.Type == Android.Provider.ContactsContract.Contacts.ContentType)
+            {
+                var contacts = Android.Provider.ContactsContract.Query(Android.Provider.ContactsContract.Contacts.ContentUri, new[] { "_id", "display_name" }, null, null);
+                var rows = new List<(string id, string name)>();
+                while (contacts.MoveToNext()) rows.Add((contacts.GetString(0), contacts.GetString(1)));
+                new AlertDialog.Builder(caller).SetTitle("Contacts")
+                    .SetItems(rows.Select(r => r.name).ToArray(), (s, e) =>
+                        caller.DeliverResult(requestCode, Result.Ok, new Intent { Data = Android.Net.Uri.Parse("content://com.android.contacts/contacts/" + rows[e.Which].id) }))
+                    .SetNegativeButton("Cancel", (s, e) => caller.DeliverResult(requestCode, Result.Canceled, null))
+                    .Show();
+                return;
+            }
             if (caller != null && requestCode >= 0 && (target?.Action == Intent.ActionGetContent || target?.Action == Intent.ActionPick))
             {
                 var folder = Path.Combine(DataDir, "gallery");

@@ -84,4 +84,23 @@ namespace CalleZo.Tests
             Assert.DoesNotContain("txtLastWeekcloseValue TextView \"05/06/2025", output);
         }
     }
+
+    /// <summary>Finishing a meeting, on a server where no other test uses the meetings.</summary>
+    [Collection("messages server")]
+    public class MeetingFinishTests
+    {
+        readonly ServerFixture server;
+        public MeetingFinishTests(ServerFixture server) { this.server = server; }
+
+        [Fact]
+        public void FinishedMeetingLosesItsFinishAndQrCode()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543211", "secret2"));
+            phone.Do("location 39.80 -89.64", "menu home", "tap lnrParent 11", "wait 1000", "tap btnManageAttendance", "wait 1000");
+            var output = phone.Do("tap txtFinish 1", "wait 1000", "screen");
+            Assert.Contains("txtMeeting TextView \"04 Jun 2099\"", output);
+            Assert.DoesNotContain("txtFinish", output.Substring(output.LastIndexOf("screen:")));
+        }
+    }
 }

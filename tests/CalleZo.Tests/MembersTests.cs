@@ -94,5 +94,19 @@ namespace CalleZo.Tests
             output = phone.Do("type edtCity Shelbyville", "type edtZipCode 62565", "tap btnUpdate", "wait 500", "screen");
             Assert.Contains("txt_address TextView \"9 Elm Court, Shelbyville, IL 62565, Lake Shelbyville, Shelbyville, 62565\"", output);
         }
+
+        [Fact]
+        public void PhoneContactFillsTheVisitorInvitation()
+        {
+            var phone = new Phone(server);
+            System.IO.Directory.CreateDirectory(phone.DataDir);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(phone.DataDir, "contacts.json"),
+                "[{\"Id\": \"7\", \"Name\": \"Lena Park\", \"Number\": \"+1 (217) 555-0142\", \"Email\": \"lena@park.example\", \"Company\": \"Park Printing\"}]");
+            using var session = phone.Start();
+            session.Do(SignIn("9876543212", "secret3"));
+            var output = session.Do("menu home", "tap lnrParent 5", "wait 1000", "tap fabInvitingVisitor", "wait 1000", "tap imgContacts", "dialog Lena Park", "wait 500", "screen");
+            Assert.Contains("edtCompanyName EditText \"Park Printing\"", output);
+            Assert.Contains("edtContactNumber EditText \"2175550142\"", output);
+        }
     }
 }

@@ -303,6 +303,7 @@ namespace CalleZo.Droid
 
                             contact = new Contacts();
                             contact.Name = cursor.GetString(cursor.GetColumnIndex(ContactsContract.Contacts.InterfaceConsts.DisplayName));
+                            contact.Company = CompanyName;
                             // A contact with no phone numbers fills no fields at all, even if it
                             // has an email. With several numbers, the user chooses one in a dialog
                             // first.
