@@ -31,6 +31,15 @@ namespace CalleZo.Tests
         }
 
         [Fact]
+        public void WriterDeletesHisPendingTestimonial()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543212", "secret3"));
+            var output = phone.Do("menu home", "tap lnrParent 10", "wait 1000", "tap txtUserName 1", "wait 1000", "tap btnDelete", "wait 1000");
+            Assert.Contains("toast: The testimonial was deleted.", output);
+        }
+
+        [Fact]
         public void HeartToHeartNeedsAMemberAndCountsForTheWeek()
         {
             using var phone = new Phone(server).Start();
