@@ -96,5 +96,15 @@ namespace CalleZo.Tests
             output = phone.Do("menu action_my_specific_ask", "tap txtFulfilled", "tap btnApply", "wait 1000", "screen");
             Assert.Contains("txtGeneralDescription TextView \"Tax forms clinic on Friday.\"", output);
         }
+
+        [Fact]
+        public void AnsweringAnAskOpensAChatWithTheAsker()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543210", "secret1"));
+            var output = phone.Do("menu home", "tap lnrParent 9", "wait 1500", "tap btnInterested 1", "wait 1000", "screen");
+            Assert.Contains("activity: MessageDetailActivity", output);
+            Assert.Contains("toolbar_title TextView \"Chen Li\"", output);
+        }
     }
 }
