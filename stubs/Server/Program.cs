@@ -13,7 +13,8 @@
 // heart-to-hearts and visitors (/H2h, /Visitor...) in Visitors.cs; specific asks (/SpecifyAsk) in Asks.cs;
 // the member's own dashboard and activity log (/User/Dashboard, /User/LogActivity) in Dashboard.cs; chat and the
 // notifications list (/Thread, /Thread/Message, /Push) in Messages.cs; the help desk, about entries and the web pages
-// the app opens (/User/ContactUs, /About, /Page, /termsandcondition, /privacypolicy) in Support.cs.
+// the app opens (/User/ContactUs, /About, /Page, /termsandcondition, /privacypolicy) in Support.cs; the chapter
+// reports (/Chapter/AllReport, /Chapter/SendDashboardReport) in Reports.cs.
 //
 // Seeded members (chapter 1 "Central Chapter"), phone number / password:
 //   u1 Asha Rao   9876543210 / secret1  (UserRole 64 = President)
@@ -236,6 +237,7 @@ Dashboard.Map(app, store);
 Asks.Map(app, store);
 Messages.Map(app, store);
 Support.Map(app, store);
+Reports.Map(app, store);
 
 app.Run();
 

@@ -4,12 +4,14 @@
 // deletes one. In a row, MemberUserId/MemberUserName is the other member (the giver sees the receiver, the receiver
 // the giver), CanEdit is true for the giver, FromUserId/ToUserId say who gave it to whom. Times are UTC
 // "yyyy-MM-ddTHH:mm:ssZ"; a new slip is dated now, but after its chapter's last week close (it falls in the open week).
-// List filters: Type 1 given (the app's TypeDashboardThankYou.MyAllThankYou / TypeDashboardBusinessRefferal.MyBusiness),
-// 2 received (AllThankYouCreatedForMe / CreatedForMe), none both; UserDashboardTimePeriod (the app's DashboardType),
-// slips dated in (From, To]: 1 CurrentWeek since the member's chapter's last week close (none: its charter date),
-// 2 LastWeek the last closed week as /Chapter/Dashboard has it (none closed: the last 7 days), 3 Month and 4 Year this
-// calendar month and year, 5 LifeTime, 6 Custom from StartDate's day to the end of EndDate's day (MM-dd-yyyy[ hh:mm:ss]
-// or ISO). A time that reaches now takes in every later slip, as Chapters.Count does. Lists are newest first.
+// List filters (only the dashboard's detail lists send Type, MyDashboardDetailActivity): Type 1 received (the app's
+// TypeDashboardThankYou.MyAllThankYou / TypeDashboardBusinessRefferal.MyBusiness, sent for the Referral received and
+// Business received tiles), 2 given (AllThankYouCreatedForMe / CreatedForMe, sent for the given tiles), none both;
+// UserDashboardTimePeriod (the app's DashboardType), slips dated in (From, To]: 1 CurrentWeek since the member's
+// chapter's last week close (none: its charter date), 2 LastWeek the last closed week as /Chapter/Dashboard has it (none
+// closed: the last 7 days), 3 Month and 4 Year this calendar month and year, 5 LifeTime, 6 Custom from StartDate's day
+// to the end of EndDate's day (MM-dd-yyyy[ hh:mm:ss] or ISO). A time that reaches now takes in every later slip, as
+// Chapters.Count does. Lists are newest first.
 //
 //   GET    /Referral[?Type=T][&UserDashboardTimePeriod=P[&StartDate=D&EndDate=D]]   list of the app's Referral
 //   GET    /Referral?ReferralId=N        that slip as a one-element list (other filters are ignored)
@@ -57,7 +59,7 @@ namespace Server
 
     public static class Slips
     {
-        const int Given = 1, Received = 2;
+        const int Received = 1, Given = 2;
         const int CurrentWeek = 1, Custom = 6;
 
         public static void Map(WebApplication app, Store store)
@@ -208,7 +210,7 @@ namespace Server
             string typeText = q["Type"].ToString().Trim(), periodText = q["UserDashboardTimePeriod"].ToString().Trim();
             int type = 0, period = 0;
             if (typeText != "" && (!int.TryParse(typeText, out type) || (type != Given && type != Received)))
-                error = "Type must be 1 (given) or 2 (received).";
+                error = "Type must be 1 (received) or 2 (given).";
             else if (periodText != "" && (!int.TryParse(periodText, out period) || period < CurrentWeek || period > Custom))
                 error = "UserDashboardTimePeriod must be 1 (current week) to 6 (custom).";
             DateTime from = DateTime.MinValue, to = DateTime.MaxValue;

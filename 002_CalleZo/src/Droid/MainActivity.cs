@@ -14,7 +14,8 @@ namespace CalleZo.Droid
     /// <summary>
     /// The main screen once signed in: the toolbar, the left menu with one entry for each
     /// LeftMenuName, and the container where the chosen entry's screen is shown. The menu items
-    /// that the screens turn on and off (connectionItem, mySpecificAskItem, refreshQrItem) live here.
+    /// that the screens turn on and off (connectionItem, mySpecificAskItem, refreshQrItem) live here,
+    /// and the dashboard's Custom item (FilterMyDashboardActivity), shown while My Dashboard is.
     /// </summary>
     [Activity(Theme = "@style/AppTheme", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
     public class MainActivity : BaseActivity
@@ -27,6 +28,8 @@ namespace CalleZo.Droid
         List<LeftMenu> leftMenus;
 
         public IMenuItem connectionItem, mySpecificAskItem, refreshQrItem;
+        IMenuItem dashboardFilterItem;
+        bool dashboardShown;
         const int FilterMySpecificAsk = 1;
 
         #region Activity Methods
@@ -78,6 +81,8 @@ namespace CalleZo.Droid
                 connectionItem = menu.FindItem(Resource.Id.action_connection);
                 mySpecificAskItem = menu.FindItem(Resource.Id.action_my_specific_ask);
                 refreshQrItem = menu.FindItem(Resource.Id.action_refresh_qr);
+                dashboardFilterItem = menu.FindItem(Resource.Id.action_dashboard_filter);
+                dashboardFilterItem.SetVisible(dashboardShown);
             }
             catch (Exception ex)
             {
@@ -102,6 +107,12 @@ namespace CalleZo.Droid
             if (item.ItemId == Resource.Id.action_my_specific_ask)
             {
                 StartActivityForResult(new Intent(this, typeof(OpenCompletedFilterActivity)), FilterMySpecificAsk);
+                Utils.EnterAnim(this);
+                return true;
+            }
+            if (item.ItemId == Resource.Id.action_dashboard_filter)
+            {
+                StartActivity(typeof(FilterMyDashboardActivity));
                 Utils.EnterAnim(this);
                 return true;
             }
@@ -164,6 +175,8 @@ namespace CalleZo.Droid
                 leftNavigationAdapter.SetSelection(item.Name);
                 txtTitle.Text = item.Name;
                 drawerLayout.CloseDrawer((int)GravityFlags.Start);
+                dashboardShown = item.MenuName == LeftMenuName.MyDashboard;
+                dashboardFilterItem?.SetVisible(dashboardShown);
                 Android.Support.V4.App.Fragment fragment;
                 switch (item.MenuName)
                 {
