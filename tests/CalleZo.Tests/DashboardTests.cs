@@ -35,6 +35,16 @@ namespace CalleZo.Tests
         }
 
         [Fact]
+        public void ViewHistoryLogOpensLastWeeksActivity()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543210", "secret1"));
+            var output = phone.Do("menu home", "tap lnrParent 1", "wait 1500", "tap txtViewhistorylogs 1", "wait 1500", "tap Text1 2", "wait 1000", "screen");
+            Assert.Contains("screen: LogActivityActivity", output);
+            Assert.Matches("txtName TextView \"Chen Li\"\\s+imgIcon ImageView image=ic_log_thankyouslip", output);
+        }
+
+        [Fact]
         public void BusinessReceivedTileListsTheSlip()
         {
             using var phone = new Phone(server).Start();
