@@ -33,5 +33,15 @@ namespace CalleZo.Tests
             Assert.Contains("mapView MapView camera 0,0", output);
             Assert.DoesNotContain("[1] ", output);
         }
+
+        [Fact]
+        public void WithoutALocationTheMapAsksForTheLocationSettings()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543211", "secret2"));
+            var output = phone.Do("menu home", "tap lnrParent 12", "wait 1500", "screen");
+            Assert.Contains("dialog: Location Permission | To use the plugin the Location permission is required. {Settings}", output);
+            Assert.DoesNotContain("mapView", output);
+        }
     }
 }
