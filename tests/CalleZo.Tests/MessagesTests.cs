@@ -38,6 +38,17 @@ namespace CalleZo.Tests
         }
 
         [Fact]
+        public void ClosedSupportRequestOpensItsDetail()
+        {
+            using var phone = new Phone(server).Start();
+            phone.Do(ChapterTests.SignIn("9876543210", "secret1"));
+            var output = phone.Do("menu action_settings", "tap lyt_Helpdesk", "wait 1500", "tap Text1 2", "wait 1000", "tap txtName 1", "wait 500", "screen");
+            Assert.Contains("activity: DetailsHelpDeskActivity", output);
+            Assert.Contains("txtPurposeText TextView \"Demo was helpful\"", output);
+            Assert.Contains("txtDescriptionValue TextView \"The demo covered everything I needed for the referral slips.\"", output);
+        }
+
+        [Fact]
         public void AboutEntriesOpenTheirPages()
         {
             using var phone = new Phone(server).Start();

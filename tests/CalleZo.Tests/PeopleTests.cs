@@ -106,5 +106,20 @@ namespace CalleZo.Tests
             Assert.Contains("activity: MessageDetailActivity", output);
             Assert.Contains("toolbar_title TextView \"Chen Li\"", output);
         }
+
+        [Fact]
+        public void TestimonialDocumentOpensInThePdfViewer()
+        {
+            var phone = new Phone(server);
+            phone.AddToGallery("letter.pdf");
+            using var session = phone.Start();
+            session.Do(ChapterTests.SignIn("9876543211", "secret2"));
+            session.Do(OpenLog);
+            session.Do("tap fabTestimonials", "wait 1000", "tap rltMemberName", "wait 1000", "tap txtName 1", "menu action_next", "wait 500", "tap etDate", "dialog OK",
+                "type etDescription Asha keeps our books in order.", "tap btnUploadPdf", "dialog letter.pdf", "tap btnSubmit", "wait 1500");
+            var output = session.Do("menu home", "tap lnrParent 10", "wait 1000", "tap txtUserName 1", "wait 1000", "tap txtDocumentValue", "wait 500", "screen");
+            Assert.Contains("activity: PdfLoadActivity", output);
+            Assert.Matches("WebView url=https://docs\\.google\\.com/gview\\?embedded=true&url=http%3A%2F%2F\\S+\\.pdf", output);
+        }
     }
 }
