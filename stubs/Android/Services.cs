@@ -1,5 +1,5 @@
 // Stand-in of the platform services the app asks for by name and of a few framework helpers: notifications (shown
-// on the device as they are posted; tapping one is the device's `notify` step of a later issue), downloads,
+// on the device as they are posted; the device's `notify N` taps one, starting its content intent), downloads,
 // the vibrator, document and content URIs, cursor loaders and the recycler view helpers.
 using System;
 using System.Collections.Generic;

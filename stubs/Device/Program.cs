@@ -38,6 +38,49 @@ static class Sms
     }
 }
 
+/// <summary>
+/// The phone's push: the server replacement stands for the push service too. The phone reads the pushes sent to its
+/// push token and shows each as the system does a push's notification; tapping it (`notify N`) starts the app's
+/// launcher activity with the push's data as extras, in a new task.
+/// </summary>
+static class Push
+{
+    static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+    static readonly string url = Environment.GetEnvironmentVariable("CALLEZO_API_URL");
+
+    public static void Show()
+    {
+        if (string.IsNullOrEmpty(url)) return;
+        List<Dictionary<string, string>> pushes;
+        try
+        {
+            pushes = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(http.GetStringAsync(url + "Push/Outbox?RegistrationId="
+                + Uri.EscapeDataString(Firebase.Iid.FirebaseInstanceId.Instance.Token)).Result);
+        }
+        catch (Exception) { return; }
+        var launcher = Platform.AppAssembly.GetTypes().First(t => System.Reflection.CustomAttributeExtensions.GetCustomAttribute<ActivityAttribute>(t)?.MainLauncher == true);
+        foreach (var data in pushes)
+        {
+            var intent = new Android.Content.Intent(Platform.App, launcher);
+            foreach (var kv in data) intent.PutExtra(kv.Key, kv.Value);
+            intent.SetFlags(Android.Content.ActivityFlags.NewTask | Android.Content.ActivityFlags.ClearTask);
+            data.TryGetValue("title", out var title);
+            data.TryGetValue("Description", out var text);
+            var notification = new Android.Support.V4.App.NotificationCompat.Builder(Platform.App).SetContentTitle(title).SetContentText(text)
+                .SetContentIntent(PendingIntent.GetActivity(Platform.App, 0, intent, PendingIntentFlags.UpdateCurrent)).SetAutoCancel(true).Build();
+            new NotificationManager().Notify(0, notification);
+        }
+    }
+
+    /// <summary>Taps the N-th notification the phone has shown.</summary>
+    public static void Tap(int n)
+    {
+        if (NotificationManager.Posted.Count < n) throw new InvalidOperationException("no notification " + n);
+        var intent = NotificationManager.Posted[n - 1].ContentIntent?.Intent ?? throw new InvalidOperationException("the notification opens nothing");
+        Platform.StartActivity(intent);
+    }
+}
+
 static class Program
 {
     static int Main(string[] args)
@@ -62,6 +105,7 @@ static class Program
             catch (Exception ex) { Console.WriteLine("error: " + ex.Message); }
             Platform.Settle();
             Sms.Show();
+            Push.Show();
         }
         return 0;
     }
@@ -83,6 +127,7 @@ static class Program
                 if (!dialog.Press(line.Substring(7).Trim())) throw new InvalidOperationException("no such button or item");
                 break;
             case "wait": Platform.Wait(long.Parse(arg(1))); break;
+            case "notify": Push.Tap(parts.Length > 1 ? int.Parse(parts[1]) : 1); break;
             case "location": Platform.Location = (double.Parse(arg(1)), double.Parse(arg(2))); Console.WriteLine("location set"); break;
             case "scan":
                 Platform.ScannedText = line.Substring(5).Trim();

@@ -8,11 +8,17 @@
 // message; LastMessage.FromUserId is its writer, Member the other member again, UnreadCount his messages I did not read.
 // In a conversation By is each message's writer (the app puts mine on the right).
 // Notifications are not stored: they are made on each call from what other members gave the signed-in member: chat
-// messages, referral slips, thank-you slips, testimonials and heart-to-hearts (as their partner). A row is the app's
-// Notification: Type is the app's PushNotificationType that NotificationAdapter routes on, OPID the id it opens:
-// 3 Referral (ReferralId), 2 BusinessSlip (BusinessSlipId), 1 UserDetail for a message (MessageThreadId), a testimonial
-// (TestimonialId) and a heart-to-heart (H2hId), the app opening the giver's profile. FromId (an int in the app) is 0: member
-// ids are text, given in FromUserId; LocalProfileUrl is the giver's photo. Newest first.
+// messages, referral slips, thank-you slips, testimonials and heart-to-hearts (as their partner), and the specific asks
+// other members of his chapter posted. A row is the app's Notification: NotificationId names what it tells of (its key in
+// the app's cache), Type is the app's PushNotificationType that NotificationAdapter routes on, OPID the id it opens:
+// 3 Referral (ReferralId), 2 BusinessSlip (BusinessSlipId), 5 SpecificAsk (SpecifyAskId), 1 UserDetail for a message
+// (MessageThreadId), a testimonial (TestimonialId) and a heart-to-heart (H2hId), the app opening the giver's profile
+// (FromId, the giver's member id); LocalProfileUrl is the giver's photo. Newest first.
+// Push (the push service stand-in, as the SMS outbox stands for the SMS gateway): a phone registered at sign-in
+// (POST /User/RegisterDevice, Program.cs) is sent its member's notifications dated from then on, each once, as the data
+// message of a push: the extras SplashActivity reads when the notification is tapped (title, OPID, apps-collapse-id = the
+// giver, Description, badge = pushes sent to that phone so far, Type = the PushNotificationType's name); for UserDetail
+// OPID is the giver's member id (NotificationActivity opens that profile). The phone reads its pushes by its token.
 //
 //   GET  /Thread                         my conversations, newest last message first: [{MessageThreadId, LastMessage
 //                                        {MessageThreadId, MessageId, CreatedDate, Type, Message, Media, By, FromUserId},
@@ -27,6 +33,8 @@
 //                                        sends a 12-hour clock without AM/PM: the PM reading is taken when one of my
 //                                        notifications is dated exactly then (the app sends its newest), else the AM one;
 //                                        read as UTC (ISO yyyy-MM-ddTHH:mm:ss[Z] is read as is)
+//   GET  /Push/Outbox?RegistrationId=T   (no token) the pushes not yet sent to the phone of that push token, oldest
+//                                        first: [{title, OPID, apps-collapse-id, Description, badge, Type}] (a plain array)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -55,6 +63,8 @@ namespace Server
     public partial class Store
     {
         public List<ChatMessage> ChatMessages { get; set; } = new List<ChatMessage>();
+        /// <summary>Push token -> the NotificationIds already pushed to that phone.</summary>
+        public Dictionary<string, HashSet<string>> Pushed { get; set; } = new Dictionary<string, HashSet<string>>();
     }
 
     /// <summary>Body of POST /Thread/Message, as ChatService.SaveMessage sends it.</summary>
@@ -70,7 +80,8 @@ namespace Server
     public static class Messages
     {
         const int Text = 0, ImageWithText = 4;
-        const int UserDetail = 1, BusinessSlipType = 2, ReferralType = 3;
+        const int UserDetail = 1, BusinessSlipType = 2, ReferralType = 3, SpecificAskType = 5;
+        static readonly string[] TypeNames = { "None", "UserDetail", "BusinessSlip", "Referral", "Feed", "SpecificAsk", "WeekClose" };
         static readonly string[] Media = { "", "a photo", "an audio message", "a video" };
 
         public static void Map(WebApplication app, Store store)
@@ -164,6 +175,28 @@ namespace Server
                     return Api.Ok(all.Where(n => n.CreatedDate > since).ToList());
                 }
             });
+
+            app.MapGet("/Push/Outbox", (HttpContext ctx) =>
+            {
+                string token = ctx.Request.Query["RegistrationId"].ToString().Trim();
+                lock (store.Gate)
+                {
+                    var device = store.Devices.LastOrDefault(d => token != "" && d.RegistrationId == token);
+                    if (device == null) return Results.Json(new List<object>());
+                    if (!store.Pushed.TryGetValue(token, out var pushed)) store.Pushed[token] = pushed = new HashSet<string>();
+                    var due = Notifications(store, device.UserId).Where(n => n.CreatedDate >= device.RegisteredAt && !pushed.Contains(n.NotificationId))
+                        .OrderBy(n => n.CreatedDate).ToList();
+                    return Results.Json(due.Select(n =>
+                    {
+                        pushed.Add(n.NotificationId);
+                        return new Dictionary<string, string>
+                        {
+                            ["title"] = "CalleZo", ["OPID"] = n.Type == UserDetail ? n.FromId : n.OPID.ToString(), ["apps-collapse-id"] = n.FromId,
+                            ["Description"] = n.Desc, ["badge"] = pushed.Count.ToString(), ["Type"] = TypeNames[n.Type]
+                        };
+                    }).ToList());
+                }
+            });
         }
 
         /// <summary>The app's ChatMessage, By being member by (the writer, or the other member in a thread row).</summary>
@@ -173,25 +206,28 @@ namespace Server
         };
 
         /// <summary>One of the app's Notification rows.</summary>
-        public record Notification(DateTime CreatedDate, string Desc, int Type, string LocalProfileUrl, int FromId, int OPID, string FromUserId);
+        public record Notification(string NotificationId, DateTime CreatedDate, string Desc, int Type, string LocalProfileUrl, string FromId, int OPID);
 
         /// <summary>What other members gave member me, as notifications, newest first.</summary>
         static List<Notification> Notifications(Store store, string me)
         {
-            Notification N(DateTime at, string from, int type, int id, string what) =>
-                new Notification(Utc(at), $"{store.UserById(from)?.Name ?? "A member"} {what}", type, store.UserById(from)?.ProfileImage ?? "", 0, id, from);
+            Notification N(string key, DateTime at, string from, int type, int id, string what) =>
+                new Notification(key, Utc(at), $"{store.UserById(from)?.Name ?? "A member"} {what}", type, store.UserById(from)?.ProfileImage ?? "", from, id);
+            int chapter = store.UserById(me)?.ChapterId ?? 0;
             return store.ChatMessages.Where(m => m.ToUserId == me && m.FromUserId != me)
-                    .Select(m => N(m.CreatedDate, m.FromUserId, UserDetail, m.MessageThreadId,
+                    .Select(m => N("message-" + m.MessageId, m.CreatedDate, m.FromUserId, UserDetail, m.MessageThreadId,
                         m.Type == Text || m.Type == ImageWithText ? $"sent you a message: {m.Message}" : $"sent you {Media[m.Type]}."))
                 .Concat(store.Referrals.Where(r => r.ToUserId == me && r.FromUserId != me)
-                    .Select(r => N(r.CreatedDate, r.FromUserId, ReferralType, r.ReferralId, $"gave you a referral: {r.ContactName}.")))
+                    .Select(r => N("referral-" + r.ReferralId, r.CreatedDate, r.FromUserId, ReferralType, r.ReferralId, $"gave you a referral: {r.ContactName}.")))
                 .Concat(store.BusinessSlips.Where(b => b.ToUserId == me && b.FromUserId != me)
-                    .Select(b => N(b.CreatedDate, b.FromUserId, BusinessSlipType, b.BusinessSlipId,
+                    .Select(b => N("slip-" + b.BusinessSlipId, b.CreatedDate, b.FromUserId, BusinessSlipType, b.BusinessSlipId,
                         $"thanked you for business of {b.Amount.ToString("0.##", CultureInfo.InvariantCulture)}.")))
                 .Concat(store.Testimonials.Where(t => t.ToUserId == me && t.FromUserId != me)
-                    .Select(t => N(t.CreatedDate, t.FromUserId, UserDetail, t.TestimonialId, "wrote you a testimonial.")))
+                    .Select(t => N("testimonial-" + t.TestimonialId, t.CreatedDate, t.FromUserId, UserDetail, t.TestimonialId, "wrote you a testimonial.")))
                 .Concat(store.HeartToHearts.Where(h => h.MemberUserId == me && h.CreatedBy != me)
-                    .Select(h => N(h.CreatedDate, h.CreatedBy, UserDetail, h.H2hId, $"recorded a heart-to-heart with you: {h.Topic}.")))
+                    .Select(h => N("h2h-" + h.H2hId, h.CreatedDate, h.CreatedBy, UserDetail, h.H2hId, $"recorded a heart-to-heart with you: {h.Topic}.")))
+                .Concat(store.Asks.Where(a => a.UserId != me && chapter != 0 && a.ChapterId == chapter)
+                    .Select(a => N("ask-" + a.SpecifyAskId, a.CreatedDate, a.UserId, SpecificAskType, a.SpecifyAskId, $"posted a specific ask: {a.Comment}")))
                 .OrderByDescending(n => n.CreatedDate).ToList();
         }
 

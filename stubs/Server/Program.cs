@@ -6,7 +6,8 @@
 // Routes need "Authorization: Bearer <token>" (from /Token or /User/Register), else HTTP 401; open routes are
 // listed in OpenPaths below, plus GET /media/NAME (uploaded files). GET /Sms/Outbox?since=N is the SMS gateway
 // stand-in: a plain JSON array (no envelope) of the texts sent after Index N; verification and password codes are
-// only readable there. The activity feed routes (/Post..., /UploadMedia, /media) are in Feed.cs; connections, member
+// only readable there. GET /Push/Outbox?RegistrationId=T (Messages.cs) is the push service stand-in, as plain: the
+// pushes for the phone of that token. The activity feed routes (/Post..., /UploadMedia, /media) are in Feed.cs; connections, member
 // lists, categories, profiles and addresses (/User/Connections..., /Chapter/Member, /Category, /UserProfile...) in Members.cs;
 // chapters, meetings, attendance and week close (/Chapter..., /Meeting..., /Attendance...) in Chapters.cs; referral and
 // thank-you slips (/Referral, /BusinessSlip) in Slips.cs; testimonials (/Testimonial) in Testimonials.cs;
@@ -47,7 +48,7 @@ Console.WriteLine($"Seed: {seedPath} ({store.Users.Count} members)");
 var openPaths = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
 {
     "/Token", "/health", "/Sms/Outbox", "/User/Register", "/User/ForgotPassword", "/User/ForgotPasswordVerifyOTP", "/User/ResetPassword",
-    "/Page", "/termsandcondition", "/privacypolicy"
+    "/Page", "/termsandcondition", "/privacypolicy", "/Push/Outbox"
 };
 app.Use(async (ctx, next) =>
 {
@@ -208,9 +209,12 @@ app.MapPost("/User/RegisterDevice", async (HttpContext ctx) =>
     var body = await Api.Body<Device>(ctx.Request);
     if (string.IsNullOrWhiteSpace(body.DeviceId)) return Api.Fail("DeviceId is required.");
     body.UserId = Api.UserId(ctx);
+    body.RegisteredAt = Store.Now();
     lock (store.Gate)
     {
-        store.Devices.RemoveAll(d => d.UserId == body.UserId && d.DeviceId == body.DeviceId);
+        // A push token is one phone's: the member signed in there last is the one it reaches.
+        store.Devices.RemoveAll(d => (d.UserId == body.UserId && d.DeviceId == body.DeviceId)
+            || (!string.IsNullOrEmpty(body.RegistrationId) && d.RegistrationId == body.RegistrationId));
         store.Devices.Add(body);
     }
     return Api.Ok(body);

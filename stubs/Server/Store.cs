@@ -103,6 +103,8 @@ namespace Server
         public string RegistrationId { get; set; }
         public int DeviceType { get; set; }
         public string UserId { get; set; }
+        /// <summary>When it was registered (UTC, whole seconds): pushes tell of what happened from then on.</summary>
+        public DateTime RegisteredAt { get; set; }
     }
 
     /// <summary>A text message the server "sent"; GET /Sms/Outbox lists them for the phone stand-in.</summary>

@@ -59,7 +59,21 @@ namespace CalleZo.Droid
                 lstLeftMenu.Adapter = leftNavigationAdapter;
                 lstLeftMenu.ItemClick += LstLeftMenu_ItemClick;
 
-                SetDefaultFeed();
+                // A specific ask's row in the notifications list opens the asks (NotificationAdapter).
+                if (Intent.GetBooleanExtra("IsNotificationList", false))
+                    ShowMenu(leftMenus.First(x => x.MenuName == LeftMenuName.MySpecificAsk));
+                else
+                    SetDefaultFeed();
+
+                // A tapped push notification, as SplashActivity hands it on: the notifications screen opens
+                // the screen that it points to.
+                if (Intent.GetBooleanExtra("IsFromNotification", false))
+                {
+                    var notification = new Intent(this, typeof(NotificationActivity));
+                    notification.PutExtra("IsFromNotification", true);
+                    notification.PutExtra("PushnotificationAlert", Intent.GetStringExtra("PushnotificationAlert"));
+                    StartActivity(notification);
+                }
 
                 // The member chose, after confirming the mobile number, to complete the profile now.
                 if (Intent.GetBooleanExtra("IsFromVerification", false))
