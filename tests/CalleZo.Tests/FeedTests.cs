@@ -14,8 +14,8 @@ namespace CalleZo.Tests
         readonly ServerFixture server;
         public FeedTests(ServerFixture server) { this.server = server; }
 
-        static readonly string[] SignInChen = { "wait 2000", "tap txtSkip", "type edtRegisterMobileNumber 9876543212", "type edtPassword secret3", "tap btnLogin" };
-        static readonly string[] SignInAsha = { "wait 2000", "tap txtSkip", "type edtRegisterMobileNumber 9876543210", "type edtPassword secret1", "tap btnLogin" };
+        static readonly string[] SignInChen = { "wait 2000", "tap txtSkip", "type edtRegisterMobileNumber 9876543212", "type edtPassword secret3", "tap btnLogin", "wait 1000" };
+        static readonly string[] SignInAsha = { "wait 2000", "tap txtSkip", "type edtRegisterMobileNumber 9876543210", "type edtPassword secret1", "tap btnLogin", "wait 1000" };
 
         [Fact]
         public void FeedShowsPostsAndALikeReachesTheLikers()
