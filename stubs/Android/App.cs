@@ -143,9 +143,17 @@ namespace Android.App
         /// <summary>The support fragments shown in this activity, which pause and resume with it.</summary>
         internal readonly List<Android.Support.V4.App.Fragment> Fragments = new List<Android.Support.V4.App.Fragment>();
 
+        /// <summary>A fragment whose view is still in this activity's views (not one left behind in a replaced screen).</summary>
+        bool Shows(Android.Support.V4.App.Fragment f)
+        {
+            for (var v = f.View; v != null; v = v.Parent) if (v == content) return true;
+            return false;
+        }
+
         internal void PerformResume()
         {
             OnResume();
+            Fragments.RemoveAll(f => !Shows(f));
             foreach (var f in Fragments.Where(f => !f.Resumed).ToList()) { f.Resumed = true; f.OnResume(); }
             OnPostResume();
             Each(c => c.OnActivityResumed(this));
@@ -159,7 +167,7 @@ namespace Android.App
 
         internal void PerformPause()
         {
-            foreach (var f in Fragments.Where(f => f.Resumed).ToList()) { f.Resumed = false; f.OnPause(); }
+            foreach (var f in Fragments.Where(f => f.Resumed && Shows(f)).ToList()) { f.Resumed = false; f.OnPause(); }
             OnPause();
             Each(c => c.OnActivityPaused(this));
         }
