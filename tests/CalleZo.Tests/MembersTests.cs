@@ -89,9 +89,9 @@ namespace CalleZo.Tests
             using var phone = new Phone(server).Start();
             phone.Do(SignIn("9876543210", "secret1"));
             var output = phone.Do("menu action_settings", "tap lytEditProfile", "wait 500", "tap rlt_address", "wait 500",
-                "tap lnrSearchView", "type edtSearchView elm", "wait 1500", "tap txtLocation 2", "tap btnUpdate");
+                "tap lnrSearchView", "type edtSearchView elm", "wait 1500", "tap txtLocation 2", "tap btnSave");
             Assert.Contains("toast: Please enter the city.", output);
-            output = phone.Do("type edtCity Shelbyville", "type edtZipCode 62565", "tap btnUpdate", "wait 500", "screen");
+            output = phone.Do("type edtCity Shelbyville", "type edtZipCode 62565", "tap btnSave", "wait 500", "screen");
             Assert.Contains("txt_address TextView \"9 Elm Court, Shelbyville, IL 62565, Lake Shelbyville, Shelbyville, 62565\"", output);
         }
 
