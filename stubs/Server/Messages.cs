@@ -33,7 +33,8 @@
 //                                        sends a 12-hour clock without AM/PM: the PM reading is taken when one of my
 //                                        notifications is dated exactly then (the app sends its newest), else the AM one;
 //                                        read as UTC (ISO yyyy-MM-ddTHH:mm:ss[Z] is read as is)
-//   GET  /Push/Outbox?RegistrationId=T   (no token) the pushes not yet sent to the phone of that push token, oldest
+//   GET  /Push/Outbox?RegistrationId=T   (no token) the pushes not yet sent to the phone of that push token (none while
+//                                        its member has push notifications off), oldest
 //                                        first: [{title, OPID, apps-collapse-id, Description, badge, Type}] (a plain array)
 using System;
 using System.Collections.Generic;
@@ -184,8 +185,12 @@ namespace Server
                     var device = store.Devices.LastOrDefault(d => token != "" && d.RegistrationId == token);
                     if (device == null) return Results.Json(new List<object>());
                     if (!store.Pushed.TryGetValue(token, out var pushed)) store.Pushed[token] = pushed = new HashSet<string>();
+                    // A member who switched push notifications off (NotificationSettingsActivity) is sent none; what
+                    // happened meanwhile is not sent later either.
+                    bool on = store.UserById(device.UserId)?.IsPushNotification ?? false;
                     var due = Notifications(store, device.UserId).Where(n => n.CreatedDate >= device.RegisteredAt && !pushed.Contains(n.NotificationId))
                         .OrderBy(n => n.CreatedDate).ToList();
+                    if (!on) { pushed.UnionWith(due.Select(n => n.NotificationId)); due.Clear(); }
                     return Results.Json(due.Select(n =>
                     {
                         pushed.Add(n.NotificationId);

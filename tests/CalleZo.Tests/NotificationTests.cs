@@ -50,5 +50,21 @@ namespace CalleZo.Tests
             Assert.Contains("txtTitleToolbar TextView \"My Specific Asks\"", output);
             Assert.Contains("txtDescription TextView \"Spare desk for a member this month.\"", output);
         }
+
+        [Fact]
+        // Leaves Asha's push notifications off on this server.
+        public void NoPushWhilePushNotificationsAreOff()
+        {
+            using var asha = new Phone(server).Start();
+            asha.Do(ChapterTests.SignIn("9876543210", "secret1"));
+            asha.Do("menu action_settings", "tap lyt_NotificationFeed", "wait 1000", "tap switchNotify", "wait 1000");
+            using (var chen = new Phone(server).Start())
+            {
+                chen.Do(ChapterTests.SignIn("9876543212", "secret3"));
+                chen.Do("menu home", "tap lnrParent 5", "wait 1000", "tap fabH2h", "wait 1000", "tap rltMemberName", "wait 1000", "tap txtName 1",
+                    "menu action_next", "wait 500", "type edtTopicConversation Payroll tips", "type edtLocation Cafe Roma", "tap btnSubmit", "wait 500");
+            }
+            Assert.DoesNotContain("notification:", asha.Do("wait 100"));
+        }
     }
 }
