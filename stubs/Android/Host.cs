@@ -27,6 +27,8 @@ namespace Android.Host
         public static Assembly AppAssembly { get; private set; }
         public static string DataDir { get; private set; }
         public static Application App { get; private set; }
+        /// <summary>The app's MainLauncher activity, which the phone starts.</summary>
+        public static Type Launcher { get; private set; }
         public static readonly List<Activity> Stack = new List<Activity>();
         public static Activity Top => Stack.LastOrDefault();
         public static readonly List<Dialog> Dialogs = new List<Dialog>();
@@ -60,9 +62,9 @@ namespace Android.Host
                 : new Application();
             Application.Context = App;
             App.OnCreate();
-            var launcher = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            Launcher = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             launch ??= new Intent(Intent.ActionMain);
-            launch.ComponentType = launcher;
+            launch.ComponentType = Launcher;
             StartActivity(launch);
             Settle();
         }

@@ -58,10 +58,9 @@ static class Push
                 + Uri.EscapeDataString(Firebase.Iid.FirebaseInstanceId.Instance.Token)).Result);
         }
         catch (Exception) { return; }
-        var launcher = Platform.AppAssembly.GetTypes().First(t => System.Reflection.CustomAttributeExtensions.GetCustomAttribute<ActivityAttribute>(t)?.MainLauncher == true);
         foreach (var data in pushes)
         {
-            var intent = new Android.Content.Intent(Platform.App, launcher);
+            var intent = new Android.Content.Intent(Platform.App, Platform.Launcher);
             foreach (var kv in data) intent.PutExtra(kv.Key, kv.Value);
             intent.SetFlags(Android.Content.ActivityFlags.NewTask | Android.Content.ActivityFlags.ClearTask);
             data.TryGetValue("title", out var title);

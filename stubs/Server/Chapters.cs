@@ -54,7 +54,7 @@ namespace Server
 
     public static class Chapters
     {
-        const int Admin = 1, President = 64, VP = 128, VHL = 512;
+        internal const int Admin = 1, President = 64, VP = 128, VHL = 512;
         const int AttendanceRoles = Admin | President | VHL, WeekCloseRoles = Admin | President | VP;
         const string Marks = "PASML";
 
@@ -336,7 +336,7 @@ namespace Server
         }
 
         /// <summary>True if user has one of the roles (flags) for chapterId: Admin for any chapter, the others for their own.</summary>
-        static bool Allowed(User user, int chapterId, int roles)
+        internal static bool Allowed(User user, int chapterId, int roles)
         {
             return user != null && ((user.UserRole & Admin) != 0 || (user.ChapterId == chapterId && (user.UserRole & roles) != 0));
         }

@@ -20,8 +20,6 @@ namespace Server
 {
     public static class Reports
     {
-        const int Admin = 1;
-
         public static void Map(WebApplication app, Store store)
         {
             app.MapGet("/Chapter/AllReport", () =>
@@ -50,7 +48,7 @@ namespace Server
                     var chapter = int.TryParse(q["ChapterId"].ToString(), out int id) ? store.Chapters.FirstOrDefault(c => c.ChapterId == id) : null;
                     if (chapter == null) return Api.Fail("Chapter not found.");
                     var asker = store.UserById(Api.UserId(ctx));
-                    if (asker.ChapterId != chapter.ChapterId && (asker.UserRole & Admin) == 0)
+                    if (asker.ChapterId != chapter.ChapterId && (asker.UserRole & Chapters.Admin) == 0)
                         return Api.Fail("You can mail the report of your own chapter only.");
                     if (string.IsNullOrWhiteSpace(asker.Email)) return Api.Fail("Your profile has no email address to mail the report to.");
                     var f = Chapters.Count(store, chapter.ChapterId, from, to.AddDays(1));

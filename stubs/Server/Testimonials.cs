@@ -158,7 +158,7 @@ namespace Server
         static bool PresidentOf(Store store, string me, int chapterId)
         {
             var user = store.UserById(me);
-            return user != null && user.ChapterId == chapterId && (user.UserRole & 64) != 0;
+            return user != null && user.ChapterId == chapterId && (user.UserRole & Chapters.President) != 0;
         }
 
         /// <summary>The app's Testimonial as member me sees it.</summary>

@@ -114,7 +114,7 @@ namespace Server
 
     public static class Visitors
     {
-        const int Admin = 1, President = 64, VHL = 512, Officers = Admin | President | VHL;
+        const int Officers = Chapters.Admin | Chapters.President | Chapters.VHL;
         const int CurrentWeek = 1, Custom = 6;
 
         public static void Map(WebApplication app, Store store)
@@ -233,7 +233,7 @@ namespace Server
                     string inviterId = string.IsNullOrWhiteSpace(body.InvitedById) ? me : body.InvitedById.Trim();
                     var inviter = store.UserById(inviterId);
                     if (inviter == null) return Api.Fail("The inviting member was not found.");
-                    if (inviterId != me && !Allowed(user, inviter.ChapterId, Officers))
+                    if (inviterId != me && !Chapters.Allowed(user, inviter.ChapterId, Officers))
                         return Api.Fail("Only the chapter's president or VHL can invite a visitor for another member.");
                     Visitor v = null;
                     if (body.VisitorId != 0)
@@ -296,7 +296,7 @@ namespace Server
                     var chapter = int.TryParse(q["ChapterId"].ToString(), out int chapterId) ? store.Chapters.FirstOrDefault(c => c.ChapterId == chapterId) : null;
                     if (chapter == null) return Api.Fail("Chapter not found.");
                     var user = store.UserById(Api.UserId(ctx));
-                    if (!Allowed(user, chapterId, Officers)) return Api.Fail("Only the chapter's president or VHL can confirm that visitors came.");
+                    if (!Chapters.Allowed(user, chapterId, Officers)) return Api.Fail("Only the chapter's president or VHL can confirm that visitors came.");
                     var visitors = new List<Visitor>();
                     foreach (int id in ids)
                     {
@@ -356,7 +356,7 @@ namespace Server
         /// <summary>True if user invited or saved the visitor, or is an officer of its chapter.</summary>
         static bool Sees(User user, Visitor v)
         {
-            return v.InvitedById == user.Id || v.CreatedBy == user.Id || Allowed(user, v.ChapterId, Officers);
+            return v.InvitedById == user.Id || v.CreatedBy == user.Id || Chapters.Allowed(user, v.ChapterId, Officers);
         }
 
         /// <summary>Why user cannot change (verb "change") or delete ("delete") the visitor, or null.</summary>
@@ -366,11 +366,6 @@ namespace Server
             return v.IsVisited ? $"This visitor has already come to the chapter and can no longer be {verb}d." : null;
         }
 
-        /// <summary>True if user has one of the roles (flags) for chapterId: Admin for any chapter, the others for their own.</summary>
-        static bool Allowed(User user, int chapterId, int roles)
-        {
-            return user != null && ((user.UserRole & Admin) != 0 || (user.ChapterId == chapterId && (user.UserRole & roles) != 0));
-        }
 
         /// <summary>Date of a new record of chapterId: now, but after that chapter's last week close.</summary>
         static DateTime NewDate(Store store, int chapterId)
