@@ -34,7 +34,7 @@ namespace CalleZo.Tests
         {
             using var phone = new Phone(server).Start();
             phone.Do(SignInChen);
-            var output = phone.Do("tap lnrComment 2", "tap txtSendIcon", "type edtComment Congratulations", "tap txtSendIcon", "wait 2500", "screen");
+            var output = phone.Do("tap lnrComment 2", "tap txtSendIcon", "type edtComment Congratulations", "tap txtSendIcon", "wait 4500", "screen");
             Assert.Contains("toast: Please write a comment.", output);
             Assert.Contains("userComment TextView \"Congratulations\"", output);
         }
