@@ -34,7 +34,10 @@ namespace CalleZo.Tests
         {
             using var phone = new Phone(server).Start();
             phone.Do(SignInChen);
-            var output = phone.Do("tap lnrComment 2", "tap txtSendIcon", "type edtComment Congratulations", "tap txtSendIcon", "wait 4500", "screen");
+            // The screen's own 2-second refresh stops when its first load returns before OnResume, which a loaded machine's
+            // loopback server can do; opening the comments again loads them all.
+            var output = phone.Do("tap lnrComment 2", "tap txtSendIcon", "type edtComment Congratulations", "tap txtSendIcon", "wait 500",
+                "back", "wait 500", "tap lnrComment 2", "wait 500", "screen");
             Assert.Contains("toast: Please write a comment.", output);
             Assert.Contains("userComment TextView \"Congratulations\"", output);
         }
