@@ -324,13 +324,14 @@ namespace Server
         }
 
         /// <summary>The chapter's current meeting: its earliest unfinished one, or null.</summary>
-        static Meeting Current(Store store, int chapterId)
+        internal static Meeting Current(Store store, int chapterId)
         {
             return store.Meetings.Where(m => m.ChapterId == chapterId && !m.IsFinished)
                 .OrderBy(m => m.MeetingDate).ThenBy(m => m.MeetingId).FirstOrDefault();
         }
 
-        static Chapter Find(Store store, string chapterIdText)
+        /// <summary>The chapter of that id (as query text), or null.</summary>
+        internal static Chapter Find(Store store, string chapterIdText)
         {
             return int.TryParse(chapterIdText, out int chapterId) ? store.Chapters.FirstOrDefault(c => c.ChapterId == chapterId) : null;
         }

@@ -45,7 +45,7 @@ namespace Server
                 if (to < from) return Api.Fail("From must not be after To.");
                 lock (store.Gate)
                 {
-                    var chapter = int.TryParse(q["ChapterId"].ToString(), out int id) ? store.Chapters.FirstOrDefault(c => c.ChapterId == id) : null;
+                    var chapter = Chapters.Find(store, q["ChapterId"].ToString());
                     if (chapter == null) return Api.Fail("Chapter not found.");
                     var asker = store.UserById(Api.UserId(ctx));
                     if (asker.ChapterId != chapter.ChapterId && (asker.UserRole & Chapters.Admin) == 0)

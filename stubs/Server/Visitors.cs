@@ -293,8 +293,9 @@ namespace Server
                 if (ids.Count == 0) return Api.Fail("Please choose the visitors who came.");
                 lock (store.Gate)
                 {
-                    var chapter = int.TryParse(q["ChapterId"].ToString(), out int chapterId) ? store.Chapters.FirstOrDefault(c => c.ChapterId == chapterId) : null;
+                    var chapter = Chapters.Find(store, q["ChapterId"].ToString());
                     if (chapter == null) return Api.Fail("Chapter not found.");
+                    int chapterId = chapter.ChapterId;
                     var user = store.UserById(Api.UserId(ctx));
                     if (!Chapters.Allowed(user, chapterId, Officers)) return Api.Fail("Only the chapter's president or VHL can confirm that visitors came.");
                     var visitors = new List<Visitor>();
@@ -306,8 +307,7 @@ namespace Server
                         visitors.Add(v);
                     }
                     var date = NewDate(store, chapterId);
-                    int? meetingId = store.Meetings.Where(m => m.ChapterId == chapterId && !m.IsFinished)
-                        .OrderBy(m => m.MeetingDate).ThenBy(m => m.MeetingId).FirstOrDefault()?.MeetingId;
+                    int? meetingId = Chapters.Current(store, chapterId)?.MeetingId;
                     foreach (var v in visitors.Where(v => !v.IsVisited))
                     {
                         v.IsVisited = true;
