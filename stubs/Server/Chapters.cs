@@ -238,7 +238,7 @@ namespace Server
                     if (chapter == null) return Api.Fail("Chapter not found.");
                     if (meeting.ChapterId != chapter.ChapterId) return Api.Fail("This meeting is not of that chapter.");
                     var asker = store.UserById(Api.UserId(ctx));
-                    if (asker.ChapterId != chapter.ChapterId && (asker.UserRole & Admin) == 0)
+                    if (!OwnOrAdmin(asker, chapter.ChapterId))
                         return Api.Fail("You can see the attendance of your own chapter only.");
                     var rows = store.Users.Where(u => u.ChapterId == chapter.ChapterId)
                         .OrderBy(u => u.Name, StringComparer.OrdinalIgnoreCase)
@@ -340,6 +340,12 @@ namespace Server
         internal static bool Allowed(User user, int chapterId, int roles)
         {
             return user != null && ((user.UserRole & Admin) != 0 || (user.ChapterId == chapterId && (user.UserRole & roles) != 0));
+        }
+
+        /// <summary>True if user is of chapterId, or Admin (any chapter).</summary>
+        internal static bool OwnOrAdmin(User user, int chapterId)
+        {
+            return user.ChapterId == chapterId || (user.UserRole & Admin) != 0;
         }
 
         static DateTime Later(DateTime a, DateTime b)

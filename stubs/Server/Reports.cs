@@ -48,7 +48,7 @@ namespace Server
                     var chapter = Chapters.Find(store, q["ChapterId"].ToString());
                     if (chapter == null) return Api.Fail("Chapter not found.");
                     var asker = store.UserById(Api.UserId(ctx));
-                    if (asker.ChapterId != chapter.ChapterId && (asker.UserRole & Chapters.Admin) == 0)
+                    if (!Chapters.OwnOrAdmin(asker, chapter.ChapterId))
                         return Api.Fail("You can mail the report of your own chapter only.");
                     if (string.IsNullOrWhiteSpace(asker.Email)) return Api.Fail("Your profile has no email address to mail the report to.");
                     var f = Chapters.Count(store, chapter.ChapterId, from, to.AddDays(1));
