@@ -323,6 +323,15 @@ namespace Server
             return closes.Count > 0 ? closes[^1].ClosedAt : c.ChapterStartDate;
         }
 
+        /// <summary>Date of a new record of chapterId (a slip, heart-to-heart, visitor): now, but after that chapter's
+        /// last week close, so it falls in the open week.</summary>
+        internal static DateTime NewDate(Store store, int chapterId)
+        {
+            var now = Store.Now();
+            var lastClose = store.WeekCloses.Where(w => w.ChapterId == chapterId).Select(w => w.ClosedAt).DefaultIfEmpty(DateTime.MinValue).Max();
+            return lastClose >= now ? DateTime.SpecifyKind(lastClose.AddSeconds(1), DateTimeKind.Utc) : now;
+        }
+
         /// <summary>The chapter's current meeting: its earliest unfinished one, or null.</summary>
         internal static Meeting Current(Store store, int chapterId)
         {

@@ -196,9 +196,7 @@ namespace Server
         {
             slip.FromUserId = me;
             slip.ChapterId = store.UserById(me).ChapterId;
-            var now = Store.Now();
-            var lastClose = store.WeekCloses.Where(w => w.ChapterId == slip.ChapterId).Select(w => w.ClosedAt).DefaultIfEmpty(DateTime.MinValue).Max();
-            slip.CreatedDate = lastClose >= now ? DateTime.SpecifyKind(lastClose.AddSeconds(1), DateTimeKind.Utc) : now;
+            slip.CreatedDate = Chapters.NewDate(store, slip.ChapterId);
             return slip;
         }
 

@@ -165,7 +165,7 @@ namespace Server
                         h = new HeartToHeart
                         {
                             H2hId = store.HeartToHearts.Select(x => x.H2hId).DefaultIfEmpty(0).Max() + 1,
-                            CreatedBy = me, ChapterId = chapterId, CreatedDate = NewDate(store, chapterId)
+                            CreatedBy = me, ChapterId = chapterId, CreatedDate = Chapters.NewDate(store, chapterId)
                         };
                         store.HeartToHearts.Add(h);
                     }
@@ -251,7 +251,7 @@ namespace Server
                         v = new Visitor
                         {
                             VisitorId = store.Visitors.Select(x => x.VisitorId).DefaultIfEmpty(0).Max() + 1,
-                            CreatedBy = me, CreatedDate = NewDate(store, chapterId)
+                            CreatedBy = me, CreatedDate = Chapters.NewDate(store, chapterId)
                         };
                         store.Visitors.Add(v);
                     }
@@ -306,7 +306,7 @@ namespace Server
                         if (v.ChapterId != chapterId) return Api.Fail($"Visitor {id} is not a visitor of that chapter.");
                         visitors.Add(v);
                     }
-                    var date = NewDate(store, chapterId);
+                    var date = Chapters.NewDate(store, chapterId);
                     int? meetingId = Chapters.Current(store, chapterId)?.MeetingId;
                     foreach (var v in visitors.Where(v => !v.IsVisited))
                     {
@@ -364,15 +364,6 @@ namespace Server
         {
             if (!Sees(user, v)) return $"Only the member who invited a visitor, or the chapter's president or VHL, can {verb} it.";
             return v.IsVisited ? $"This visitor has already come to the chapter and can no longer be {verb}d." : null;
-        }
-
-
-        /// <summary>Date of a new record of chapterId: now, but after that chapter's last week close.</summary>
-        static DateTime NewDate(Store store, int chapterId)
-        {
-            var now = Store.Now();
-            var lastClose = store.WeekCloses.Where(w => w.ChapterId == chapterId).Select(w => w.ClosedAt).DefaultIfEmpty(DateTime.MinValue).Max();
-            return lastClose >= now ? DateTime.SpecifyKind(lastClose.AddSeconds(1), DateTimeKind.Utc) : now;
         }
 
         /// <summary>A sent time as UTC, whole seconds (a time without offset is taken as UTC).</summary>
