@@ -171,9 +171,7 @@ namespace Server
         /// <summary>UpdatedDate of a changed ask: now, but at least one second after the newest ask's.</summary>
         static DateTime NewDate(Store store)
         {
-            var now = Store.Now();
-            var newest = store.Asks.Select(a => a.UpdatedDate).DefaultIfEmpty(DateTime.MinValue).Max();
-            return newest >= now ? DateTime.SpecifyKind(newest.AddSeconds(1), DateTimeKind.Utc) : now;
+            return Store.NowAfter(store.Asks.Select(a => a.UpdatedDate).DefaultIfEmpty(DateTime.MinValue).Max());
         }
 
         /// <summary>Reads the app's "yyyy-MM-ddTHH:mm:ss[.fff]" (or any ISO time) as UTC.</summary>

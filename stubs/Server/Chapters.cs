@@ -140,8 +140,7 @@ namespace Server
                     if (!Allowed(store.UserById(me), chapter.ChapterId, WeekCloseRoles))
                         return Api.Fail("Only the chapter's president or vice president can close the week.");
                     var since = LastCloseTime(store, chapter);
-                    var now = Store.Now();
-                    if (now <= since) now = since.AddSeconds(1); // two closes never share a time
+                    var now = Store.NowAfter(since); // two closes never share a time
                     var f = Count(store, chapter.ChapterId, since, now);
                     store.WeekCloses.Add(new WeekClose
                     {
@@ -327,9 +326,7 @@ namespace Server
         /// last week close, so it falls in the open week.</summary>
         internal static DateTime NewDate(Store store, int chapterId)
         {
-            var now = Store.Now();
-            var lastClose = store.WeekCloses.Where(w => w.ChapterId == chapterId).Select(w => w.ClosedAt).DefaultIfEmpty(DateTime.MinValue).Max();
-            return lastClose >= now ? DateTime.SpecifyKind(lastClose.AddSeconds(1), DateTimeKind.Utc) : now;
+            return Store.NowAfter(store.WeekCloses.Where(w => w.ChapterId == chapterId).Select(w => w.ClosedAt).DefaultIfEmpty(DateTime.MinValue).Max());
         }
 
         /// <summary>The chapter's current meeting: its earliest unfinished one, or null.</summary>

@@ -137,14 +137,12 @@ namespace Server
                     var pair = store.ChatMessages.FirstOrDefault(m => (m.FromUserId == me && m.ToUserId == to) || (m.FromUserId == to && m.ToUserId == me));
                     if (body.MessageThreadId != 0 && body.MessageThreadId != pair?.MessageThreadId)
                         return Api.Fail("That conversation is not yours with this member.");
-                    var now = Store.Now();
-                    var newest = store.ChatMessages.Select(m => m.CreatedDate.ToUniversalTime()).DefaultIfEmpty(DateTime.MinValue).Max();
                     var msg = new ChatMessage
                     {
                         MessageId = store.ChatMessages.Select(m => m.MessageId).DefaultIfEmpty(0).Max() + 1,
                         MessageThreadId = pair?.MessageThreadId ?? store.ChatMessages.Select(m => m.MessageThreadId).DefaultIfEmpty(0).Max() + 1,
                         FromUserId = me, ToUserId = to, Type = body.Type, Message = text, Media = body.Type == Text ? "" : media,
-                        CreatedDate = newest >= now ? DateTime.SpecifyKind(newest.AddSeconds(1), DateTimeKind.Utc) : now
+                        CreatedDate = Store.NowAfter(store.ChatMessages.Select(m => m.CreatedDate.ToUniversalTime()).DefaultIfEmpty(DateTime.MinValue).Max())
                     };
                     store.ChatMessages.Add(msg);
                     return Api.Ok(Row(store, msg, me));

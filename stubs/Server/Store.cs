@@ -309,6 +309,14 @@ namespace Server
             return new DateTime(now.Ticks - now.Ticks % TimeSpan.TicksPerSecond, DateTimeKind.Utc);
         }
 
+        /// <summary>Now, but at least one second after latest: so a new record never shares a (whole-second) time with
+        /// latest, nor comes before it.</summary>
+        public static DateTime NowAfter(DateTime latest)
+        {
+            var now = Now();
+            return latest >= now ? DateTime.SpecifyKind(latest.AddSeconds(1), DateTimeKind.Utc) : now;
+        }
+
         /// <summary>Id for a new post: one more than any post id so far, deleted ones included.</summary>
         public int NewPostId()
         {
@@ -319,9 +327,7 @@ namespace Server
         /// share a time and the app's since/earlierThan paging (whole seconds) neither skips nor repeats a post.</summary>
         public DateTime NewPostDate()
         {
-            var now = Now();
-            var newest = Posts.Select(p => p.UpdatedDate.ToUniversalTime()).DefaultIfEmpty(DateTime.MinValue).Max();
-            return newest >= now ? DateTime.SpecifyKind(newest.AddSeconds(1), DateTimeKind.Utc) : now;
+            return NowAfter(Posts.Select(p => p.UpdatedDate.ToUniversalTime()).DefaultIfEmpty(DateTime.MinValue).Max());
         }
 
         public int NewCommentId()
