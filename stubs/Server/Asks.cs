@@ -107,8 +107,8 @@ namespace Server
             {
                 var body = await Api.Body<AskRequest>(ctx.Request);
                 string me = Api.UserId(ctx);
-                string name = Blank(body.Name), designation = Blank(body.Designation), company = Blank(body.Companyname),
-                    location = Blank(body.Location), comment = Blank(body.Comment);
+                string name = Api.Blank(body.Name), designation = Api.Blank(body.Designation), company = Api.Blank(body.Companyname),
+                    location = Api.Blank(body.Location), comment = Api.Blank(body.Comment);
                 if (body.SpecifyAskType < Specific || body.SpecifyAskType > GeneralAsk)
                     return Api.Fail("SpecifyAskType must be 1 (specific ask), 2 (offering) or 3 (general ask).");
                 // The app's own checks and wording (SpecificAskActivity.BtnSubmit_Click).
@@ -178,11 +178,6 @@ namespace Server
         static bool TryTime(string text, out DateTime time)
         {
             return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time);
-        }
-
-        static string Blank(string text)
-        {
-            return string.IsNullOrWhiteSpace(text) ? null : text.Trim();
         }
     }
 }

@@ -293,6 +293,9 @@ namespace Server
         public static Envelope Fail(string message) => new Envelope(0, message, null);
         public static string UserId(HttpContext ctx) => (string)ctx.Items["UserId"];
 
+        /// <summary>A sent text trimmed, or null when it is missing or blank.</summary>
+        public static string Blank(string text) => string.IsNullOrWhiteSpace(text) ? null : text.Trim();
+
         /// <summary>DELETE path?idKey=N of a stored row that only its owner may delete: answers the id, or
         /// notFound when no row has it, or notOwner when the asker is not owner(row).</summary>
         public static void MapDeleteOwn<T>(WebApplication app, Store store, string path, Func<Store, List<T>> rows, string idKey,

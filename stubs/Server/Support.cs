@@ -75,7 +75,7 @@ namespace Server
             app.MapPost("/User/ContactUs", async (HttpContext ctx) =>
             {
                 var body = await Api.Body<ContactUsRequest>(ctx.Request);
-                string purpose = Blank(body.Purpose), title = Blank(body.Title), desc = Blank(body.Desc);
+                string purpose = Api.Blank(body.Purpose), title = Api.Blank(body.Title), desc = Api.Blank(body.Desc);
                 // The app's own checks, in its order (CreateSupportRequestActivity.BtnSubmit_Click).
                 if (purpose == null) return Api.Fail("Please select a purpose.");
                 if (title == null) return Api.Fail("Please enter a title.");
@@ -123,11 +123,6 @@ namespace Server
             foreach (string para in (page.Text ?? "").Replace("\r\n", "\n").Split("\n\n", StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
                 html.Append("<p>").Append(WebUtility.HtmlEncode(para).Replace("\n", "<br>")).Append("</p>\n");
             return Results.Content(html.Append("</body></html>\n").ToString(), "text/html; charset=utf-8");
-        }
-
-        static string Blank(string text)
-        {
-            return string.IsNullOrWhiteSpace(text) ? null : text.Trim();
         }
     }
 }

@@ -216,7 +216,7 @@ namespace Server
                 var body = await Api.Body<VisitorRequest>(ctx.Request);
                 string me = Api.UserId(ctx);
                 string first = body.FirstName?.Trim() ?? "", speciality = body.Speciality?.Trim() ?? "";
-                string contactNo = Blank(body.ContactNo), email = Blank(body.Email);
+                string contactNo = Api.Blank(body.ContactNo), email = Api.Blank(body.Email);
                 // The app's own checks and wording (InvitingVisitorActivity.BtnSubmit_Click).
                 if (first == "") return Api.Fail("Please enter the first name.");
                 if (body.CategoryId == 0) return Api.Fail("Please enter the profession.");
@@ -259,7 +259,7 @@ namespace Server
                     v.LastName = body.LastName?.Trim() ?? "";
                     v.CategoryId = body.CategoryId;
                     v.Speciality = speciality;
-                    v.CompanyName = Blank(body.CompanyName);
+                    v.CompanyName = Api.Blank(body.CompanyName);
                     v.ContactNo = contactNo;
                     v.Email = email;
                     v.ChapterId = chapterId;
@@ -371,11 +371,6 @@ namespace Server
         {
             t = t.Kind == DateTimeKind.Local ? t.ToUniversalTime() : DateTime.SpecifyKind(t, DateTimeKind.Utc);
             return new DateTime(t.Ticks - t.Ticks % TimeSpan.TicksPerSecond, DateTimeKind.Utc);
-        }
-
-        static string Blank(string text)
-        {
-            return string.IsNullOrWhiteSpace(text) ? null : text.Trim();
         }
 
         /// <summary>The time (from, to] of the period in query key periodKey (none or -1: all time) for member me,
