@@ -22,7 +22,6 @@
 // Answering an ask ("Interested", "Can connect", "Happy to help") opens a chat with the asker (ChatService), not a call here.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -86,8 +85,8 @@ namespace Server
                         return Api.Ok(new List<object> { Row(store, one) });
                     }
                     DateTime since = DateTime.MinValue, earlierThan = DateTime.MaxValue;
-                    if (q["since"].ToString() != "" && !TryTime(q["since"].ToString(), out since)) return Api.Fail("since is not a valid date.");
-                    if (q["earlierThan"].ToString() != "" && !TryTime(q["earlierThan"].ToString(), out earlierThan)) return Api.Fail("earlierThan is not a valid date.");
+                    if (q["since"].ToString() != "" && !Api.TryTime(q["since"].ToString(), out since)) return Api.Fail("since is not a valid date.");
+                    if (q["earlierThan"].ToString() != "" && !Api.TryTime(q["earlierThan"].ToString(), out earlierThan)) return Api.Fail("earlierThan is not a valid date.");
                     string searchUserId = q["SearchUserId"].ToString().Trim(), typeText = q["Type"].ToString().Trim();
                     int type = -1;
                     if (typeText != "" && (!int.TryParse(typeText, out type) || type < 0 || type > 1)) return Api.Fail("Type must be 0 (open) or 1 (fulfilled).");
@@ -172,12 +171,6 @@ namespace Server
         static DateTime NewDate(Store store)
         {
             return Store.NowAfter(store.Asks.Select(a => a.UpdatedDate).DefaultIfEmpty(DateTime.MinValue).Max());
-        }
-
-        /// <summary>Reads the app's "yyyy-MM-ddTHH:mm:ss[.fff]" (or any ISO time) as UTC.</summary>
-        static bool TryTime(string text, out DateTime time)
-        {
-            return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time);
         }
     }
 }

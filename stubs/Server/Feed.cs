@@ -17,7 +17,6 @@
 //   GET    /media/NAME               the uploaded bytes (no token)
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
@@ -84,12 +83,12 @@ namespace Server
                     DateTime? since = null, earlierThan = null;
                     if (q["since"].ToString() != "")
                     {
-                        if (!TryTime(q["since"].ToString(), out var t)) return Api.Fail("since is not a valid date.");
+                        if (!Api.TryTime(q["since"].ToString(), out var t)) return Api.Fail("since is not a valid date.");
                         since = t;
                     }
                     if (q["earlierThan"].ToString() != "")
                     {
-                        if (!TryTime(q["earlierThan"].ToString(), out var t)) return Api.Fail("earlierThan is not a valid date.");
+                        if (!Api.TryTime(q["earlierThan"].ToString(), out var t)) return Api.Fail("earlierThan is not a valid date.");
                         earlierThan = t;
                     }
                     string profileUserId = q["ProfileUserId"].ToString();
@@ -254,12 +253,6 @@ namespace Server
         static Post Find(Store store, string postIdText)
         {
             return int.TryParse(postIdText, out int postId) ? store.Posts.FirstOrDefault(p => p.PostId == postId) : null;
-        }
-
-        /// <summary>Reads the app's "yyyy-MM-ddTHH:mm:ss" (or any ISO time) as UTC.</summary>
-        static bool TryTime(string text, out DateTime time)
-        {
-            return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time);
         }
     }
 }

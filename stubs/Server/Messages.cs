@@ -167,7 +167,7 @@ namespace Server
                             since = new DateTime(p[2], p[0], p[1], p[3] % 12, p[4], p[5], DateTimeKind.Utc);
                             if (since.AddHours(12) is var pm && all.Any(n => n.CreatedDate == pm)) since = pm;
                         }
-                        else if (DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var iso))
+                        else if (Api.TryTime(text, out var iso))
                             since = iso;
                         else return Api.Fail("lastSyncTime must be MM-dd-yyyy hh:mm:ss.");
                     }

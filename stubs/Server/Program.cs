@@ -23,6 +23,7 @@
 //   u3 Chen Li    9876543212 / secret3  (UserRole 128 = VP: closes the week)
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -295,6 +296,10 @@ namespace Server
 
         /// <summary>A sent text trimmed, or null when it is missing or blank.</summary>
         public static string Blank(string text) => string.IsNullOrWhiteSpace(text) ? null : text.Trim();
+
+        /// <summary>Reads the app's "yyyy-MM-ddTHH:mm:ss[.fff]" (or any ISO time) as UTC; a time without zone is taken as UTC.</summary>
+        public static bool TryTime(string text, out DateTime time) =>
+            DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time);
 
         /// <summary>DELETE path?idKey=N of a stored row that only its owner may delete: answers the id, or
         /// notFound when no row has it, or notOwner when the asker is not owner(row).</summary>
