@@ -77,13 +77,9 @@ namespace Server
                 lock (store.Gate)
                 {
                     var user = store.UserById(me);
-                    if (q["SpecifyAskId"].ToString() != "")
-                    {
-                        var one = int.TryParse(q["SpecifyAskId"].ToString(), out int id) ? store.Asks.FirstOrDefault(a => a.SpecifyAskId == id) : null;
-                        if (one == null) return Api.Fail("Ask not found.");
-                        if (one.UserId != me && one.ChapterId != user.ChapterId) return Api.Fail("You can see only your own asks and those of your chapter.");
-                        return Api.Ok(new List<object> { Row(store, one) });
-                    }
+                    var one = Api.One(q, "SpecifyAskId", store.Asks, a => a.SpecifyAskId, a => a.UserId == me || a.ChapterId == user.ChapterId,
+                        a => Row(store, a), "Ask not found.", "You can see only your own asks and those of your chapter.");
+                    if (one != null) return one;
                     DateTime since = DateTime.MinValue, earlierThan = DateTime.MaxValue;
                     if (q["since"].ToString() != "" && !Api.TryTime(q["since"].ToString(), out since)) return Api.Fail("since is not a valid date.");
                     if (q["earlierThan"].ToString() != "" && !Api.TryTime(q["earlierThan"].ToString(), out earlierThan)) return Api.Fail("earlierThan is not a valid date.");

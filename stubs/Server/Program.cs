@@ -301,6 +301,18 @@ namespace Server
         public static bool TryTime(string text, out DateTime time) =>
             DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time);
 
+        /// <summary>GET path?idKey=N of one stored row, as a one-element list of row(it): null when the query has no idKey
+        /// (the caller answers its list), else notFound when no row has that id, or notSeen when the asker may not see it.</summary>
+        public static Envelope One<T>(IQueryCollection q, string idKey, IEnumerable<T> rows, Func<T, int> id, Func<T, bool> sees,
+            Func<T, object> row, string notFound, string notSeen) where T : class
+        {
+            string text = q[idKey].ToString();
+            if (text == "") return null;
+            var one = int.TryParse(text, out int n) ? rows.FirstOrDefault(x => id(x) == n) : null;
+            if (one == null) return Fail(notFound);
+            return sees(one) ? Ok(new List<object> { row(one) }) : Fail(notSeen);
+        }
+
         /// <summary>DELETE path?idKey=N of a stored row that only its owner may delete: answers the id, or
         /// notFound when no row has it, or notOwner when the asker is not owner(row).</summary>
         public static void MapDeleteOwn<T>(WebApplication app, Store store, string path, Func<Store, List<T>> rows, string idKey,

@@ -26,7 +26,6 @@
 //   DELETE /BusinessSlip?BusinessSlipId=N   own (given) slips only -> the id
 // The member pickers of the slip forms use GET /Chapter/Member (Members.cs) and GET /Chapter (Chapters.cs).
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
@@ -70,13 +69,9 @@ namespace Server
                 string me = Api.UserId(ctx);
                 lock (store.Gate)
                 {
-                    if (q["ReferralId"].ToString() != "")
-                    {
-                        var one = int.TryParse(q["ReferralId"].ToString(), out int id) ? store.Referrals.FirstOrDefault(r => r.ReferralId == id) : null;
-                        if (one == null) return Api.Fail("Referral slip not found.");
-                        if (one.FromUserId != me && one.ToUserId != me) return Api.Fail("You can see only the referral slips you gave or received.");
-                        return Api.Ok(new List<object> { ReferralRow(store, one, me) });
-                    }
+                    var one = Api.One(q, "ReferralId", store.Referrals, r => r.ReferralId, r => r.FromUserId == me || r.ToUserId == me,
+                        r => ReferralRow(store, r, me), "Referral slip not found.", "You can see only the referral slips you gave or received.");
+                    if (one != null) return one;
                     var keep = Filter(store, q, me, out string error);
                     if (keep == null) return Api.Fail(error);
                     return Api.Ok(store.Referrals.Where(r => keep(r)).OrderByDescending(r => r.CreatedDate).ThenByDescending(r => r.ReferralId)
@@ -132,13 +127,9 @@ namespace Server
                 string me = Api.UserId(ctx);
                 lock (store.Gate)
                 {
-                    if (q["BusinessSlipId"].ToString() != "")
-                    {
-                        var one = int.TryParse(q["BusinessSlipId"].ToString(), out int id) ? store.BusinessSlips.FirstOrDefault(b => b.BusinessSlipId == id) : null;
-                        if (one == null) return Api.Fail("Thank-you slip not found.");
-                        if (one.FromUserId != me && one.ToUserId != me) return Api.Fail("You can see only the thank-you slips you gave or received.");
-                        return Api.Ok(new List<object> { BusinessRow(store, one, me) });
-                    }
+                    var one = Api.One(q, "BusinessSlipId", store.BusinessSlips, b => b.BusinessSlipId, b => b.FromUserId == me || b.ToUserId == me,
+                        b => BusinessRow(store, b, me), "Thank-you slip not found.", "You can see only the thank-you slips you gave or received.");
+                    if (one != null) return one;
                     var keep = Filter(store, q, me, out string error);
                     if (keep == null) return Api.Fail(error);
                     return Api.Ok(store.BusinessSlips.Where(b => keep(b)).OrderByDescending(b => b.CreatedDate).ThenByDescending(b => b.BusinessSlipId)

@@ -125,13 +125,9 @@ namespace Server
                 string me = Api.UserId(ctx);
                 lock (store.Gate)
                 {
-                    if (q["H2hId"].ToString() != "")
-                    {
-                        var one = int.TryParse(q["H2hId"].ToString(), out int id) ? store.HeartToHearts.FirstOrDefault(h => h.H2hId == id) : null;
-                        if (one == null) return Api.Fail("Heart-to-heart not found.");
-                        if (one.CreatedBy != me && one.MemberUserId != me) return Api.Fail("You can see only your own heart-to-hearts.");
-                        return Api.Ok(new List<object> { H2hRow(store, one, me) });
-                    }
+                    var one = Api.One(q, "H2hId", store.HeartToHearts, h => h.H2hId, h => h.CreatedBy == me || h.MemberUserId == me,
+                        h => H2hRow(store, h, me), "Heart-to-heart not found.", "You can see only your own heart-to-hearts.");
+                    if (one != null) return one;
                     DateTime from = DateTime.MinValue, to = DateTime.MaxValue;
                     string error = PeriodOf(store, me, q, "UserDashboardTimePeriod", "StartDate", "EndDate", ref from, ref to);
                     if (error != null) return Api.Fail(error);
