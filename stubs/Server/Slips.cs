@@ -203,16 +203,11 @@ namespace Server
             else if (periodText != "" && (!int.TryParse(periodText, out period) || period < CurrentWeek || period > Custom))
                 error = "UserDashboardTimePeriod must be 1 (current week) to 6 (custom).";
             DateTime from = DateTime.MinValue, to = DateTime.MaxValue;
-            if (error == null && period != 0) error = Period(store, store.UserById(me), period, q, out from, out to);
+            if (error == null && period != 0)
+                error = Dashboard.Period(store, store.UserById(me), period, q["StartDate"].ToString().Trim(), q["EndDate"].ToString().Trim(), out from, out to);
             if (error != null) return null;
             return s => (type == Given ? s.FromUserId == me : type == Received ? s.ToUserId == me : s.FromUserId == me || s.ToUserId == me)
                 && s.CreatedDate > from && s.CreatedDate <= to;
-        }
-
-        /// <summary>The time (from, to] of a DashboardType for member u (see the header); an error message or null.</summary>
-        static string Period(Store store, User u, int period, IQueryCollection q, out DateTime from, out DateTime to)
-        {
-            return Dashboard.Period(store, u, period, q["StartDate"].ToString().Trim(), q["EndDate"].ToString().Trim(), out from, out to);
         }
 
         /// <summary>The app's Referral as member me sees it.</summary>
