@@ -323,7 +323,6 @@ namespace Server
             return c.FromUserId == me ? 3 : 0;
         }
 
-        /// <summary>The app's Connections row for member u as member me sees him.</summary>
         /// <summary>How far GET /User/NearBy looks.</summary>
         const double NearByKm = 50;
 
@@ -335,6 +334,7 @@ namespace Server
             return 6371 * 2 * Math.Asin(Math.Min(1, Math.Sqrt(a)));
         }
 
+        /// <summary>The app's Connections row for member u as member me sees him.</summary>
         static object ConnectionRow(Store store, User u, string me)
         {
             return new { u.Id, u.AboutMe, Status = StatusOf(store, me, u.Id), LocalProfileUrl = u.ProfileImage ?? "", u.Name, u.CompanyName, u.ChapterId };
