@@ -214,8 +214,11 @@ namespace Server
         /// <summary>What other members gave member me, as notifications, newest first.</summary>
         static List<Notification> Notifications(Store store, string me)
         {
-            Notification N(string key, DateTime at, string from, int type, int id, string what) =>
-                new Notification(key, Utc(at), $"{store.UserById(from)?.Name ?? "A member"} {what}", type, store.UserById(from)?.ProfileImage ?? "", from, id);
+            Notification N(string key, DateTime at, string from, int type, int id, string what)
+            {
+                var giver = store.UserById(from);
+                return new Notification(key, Utc(at), $"{giver?.Name ?? "A member"} {what}", type, giver?.ProfileImage ?? "", from, id);
+            }
             int chapter = store.UserById(me)?.ChapterId ?? 0;
             return store.ChatMessages.Where(m => m.ToUserId == me && m.FromUserId != me)
                     .Select(m => N("message-" + m.MessageId, m.CreatedDate, m.FromUserId, UserDetail, m.MessageThreadId,
