@@ -188,13 +188,14 @@ namespace Server
                 var q = ctx.Request.Query;
                 string me = Api.UserId(ctx);
                 string idText = q["VisitorId"].ToString().Trim();
-                if (idText != "" && !int.TryParse(idText, out _)) return Api.Fail("VisitorId must be a number.");
+                int id = 0;
+                if (idText != "" && !int.TryParse(idText, out id)) return Api.Fail("VisitorId must be a number.");
                 lock (store.Gate)
                 {
                     var user = store.UserById(me);
                     if (idText != "" && idText != "-1")
                     {
-                        var one = store.Visitors.FirstOrDefault(v => v.VisitorId == int.Parse(idText));
+                        var one = store.Visitors.FirstOrDefault(v => v.VisitorId == id);
                         if (one == null) return Api.Fail("Visitor not found.");
                         if (!Sees(user, one)) return Api.Fail("You can see only the visitors you invited, or your chapter's as its officer.");
                         return Api.Ok(new List<object> { VisitorRow(store, one, user) });
