@@ -142,9 +142,9 @@ namespace Android.Host
             }
             Now = until;
             Settle();
-            while (DateTime.UtcNow < realEnd)
+            for (var left = realEnd - DateTime.UtcNow; left > TimeSpan.Zero; left = realEnd - DateTime.UtcNow)
             {
-                signal.WaitOne(realEnd - DateTime.UtcNow < TimeSpan.FromMilliseconds(50) ? realEnd - DateTime.UtcNow : TimeSpan.FromMilliseconds(50));
+                signal.WaitOne(left < TimeSpan.FromMilliseconds(50) ? left : TimeSpan.FromMilliseconds(50));
                 RunDue(Now);
             }
             Settle();
