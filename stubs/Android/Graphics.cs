@@ -120,15 +120,6 @@ namespace Android.Graphics
             return new Bitmap(w, h, path, bytes);
         }
 
-        public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options options)
-        {
-            using var ms = new MemoryStream();
-            stream.CopyTo(ms);
-            var (w, h) = Size(ms.ToArray());
-            if (options != null) { options.OutWidth = w; options.OutHeight = h; if (options.InJustDecodeBounds) return null; }
-            return new Bitmap(w, h, null, ms.ToArray());
-        }
-
         static (int, int) Size(byte[] b)
         {
             int Be(int i, int n) { int v = 0; for (int k = 0; k < n; k++) v = (v << 8) | b[i + k]; return v; }
