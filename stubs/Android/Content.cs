@@ -391,9 +391,6 @@ namespace Android.Content.Res
         public TypedArray(Android.Util.IAttributeSet set, int[] attrs) { this.set = set; this.attrs = attrs; }
         string Raw(int index) => set == null || index >= attrs.Length ? null : set.GetAttributeValue(null, Platform.NameOf(attrs[index]).name);
         public int GetInt(int index, int defValue) => int.TryParse(Raw(index), out var v) ? v : defValue;
-        public bool GetBoolean(int index, bool defValue) => bool.TryParse(Raw(index), out var v) ? v : defValue;
-        public float GetDimension(int index, float defValue) => float.TryParse(new string((Raw(index) ?? "").TakeWhile(c => char.IsDigit(c) || c == '.').ToArray()), out var v) ? v * Resources.Instance.DisplayMetrics.Density : defValue;
-        public string GetString(int index) => Raw(index);
         public void Recycle() { }
     }
 
