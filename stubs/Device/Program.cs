@@ -9,22 +9,30 @@ using Android.Host;
 using Android.Views;
 using Android.Widget;
 
+/// <summary>The server replacement, which stands for the phone's SMS gateway and push service too.</summary>
+static class Server
+{
+    static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+    static readonly string url = Environment.GetEnvironmentVariable("CALLEZO_API_URL");
+
+    /// <summary>The list the server answers to a GET of the path (asked for only when a server is set); none when it can't be read.</summary>
+    public static List<T> List<T>(Func<string> path)
+    {
+        if (string.IsNullOrEmpty(url)) return new List<T>();
+        try { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<T>>(http.GetStringAsync(url + path()).Result); }
+        catch (Exception) { return new List<T>(); }
+    }
+}
+
 /// <summary>
 /// The phone's text messages: the server replacement stands for the SMS gateway too, and the phone
 /// shows what it has sent since the phone started.
 /// </summary>
 static class Sms
 {
-    static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
-    static readonly string url = Environment.GetEnvironmentVariable("CALLEZO_API_URL");
     static int seen;
 
-    static List<Newtonsoft.Json.Linq.JObject> Since(int index)
-    {
-        if (string.IsNullOrEmpty(url)) return new List<Newtonsoft.Json.Linq.JObject>();
-        try { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<Newtonsoft.Json.Linq.JObject>>(http.GetStringAsync(url + "Sms/Outbox?since=" + index).Result); }
-        catch (Exception) { return new List<Newtonsoft.Json.Linq.JObject>(); }
-    }
+    static List<Newtonsoft.Json.Linq.JObject> Since(int index) => Server.List<Newtonsoft.Json.Linq.JObject>(() => "Sms/Outbox?since=" + index);
 
     public static void Skip() { foreach (var m in Since(seen)) seen = (int)m["Index"]; }
 
@@ -45,19 +53,9 @@ static class Sms
 /// </summary>
 static class Push
 {
-    static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
-    static readonly string url = Environment.GetEnvironmentVariable("CALLEZO_API_URL");
-
     public static void Show()
     {
-        if (string.IsNullOrEmpty(url)) return;
-        List<Dictionary<string, string>> pushes;
-        try
-        {
-            pushes = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(http.GetStringAsync(url + "Push/Outbox?RegistrationId="
-                + Uri.EscapeDataString(Firebase.Iid.FirebaseInstanceId.Instance.Token)).Result);
-        }
-        catch (Exception) { return; }
+        var pushes = Server.List<Dictionary<string, string>>(() => "Push/Outbox?RegistrationId=" + Uri.EscapeDataString(Firebase.Iid.FirebaseInstanceId.Instance.Token));
         foreach (var data in pushes)
         {
             var intent = new Android.Content.Intent(Platform.App, Platform.Launcher);
