@@ -219,13 +219,17 @@ static class Program
         if (v is ViewGroup g)
         {
             int row = 0;
+            bool list = IsList(g);
             foreach (var c in g.Children.ToList())
             {
-                if (v is AdapterView || v is Android.Support.V7.Widget.RecyclerView) Console.WriteLine(new string(' ', depth * 2 + 2) + "[" + ++row + "]");
-                Print(c, depth + (line != null ? 1 : 0) + (v is AdapterView || v is Android.Support.V7.Widget.RecyclerView ? 1 : 0));
+                if (list) Console.WriteLine(new string(' ', depth * 2 + 2) + "[" + ++row + "]");
+                Print(c, depth + (line != null ? 1 : 0) + (list ? 1 : 0));
             }
         }
     }
+
+    /// <summary>A list whose children are its rows, numbered on the screen.</summary>
+    static bool IsList(View v) => v is AdapterView || v is Android.Support.V7.Widget.RecyclerView;
 
     static string Describe(View v)
     {
@@ -238,8 +242,7 @@ static class Program
             Android.Webkit.WebView w => "url=" + w.Url,
             Com.UniversalVideoViewLib.UniversalVideoView vv => "video=" + vv.VideoPath + (vv.IsPlaying ? " playing" : ""),
             Android.Gms.Maps.MapView m => "camera " + m.Map.CameraPosition.Target + string.Concat(m.Map.Markers.Select((k, i) => " [" + (i + 1) + "] " + k.Position)),
-            AdapterView a => "(" + a.ChildCount + " items)",
-            Android.Support.V7.Widget.RecyclerView r => "(" + r.ChildCount + " items)",
+            ViewGroup l when IsList(l) => "(" + l.ChildCount + " items)",
             CalleZo.Droid.CirclePageIndicator p => "page " + (p.CurrentPage + 1) + "/" + p.PageCount,
             _ => id == "" ? null : ""
         };
