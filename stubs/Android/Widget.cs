@@ -331,7 +331,7 @@ namespace Android.Widget
         /// <summary>Asks the adapter again for every row.</summary>
         public void Refresh()
         {
-            var old = Children.ToList();
+            var old = Children.Where(RowClicks.ContainsKey).ToList(); // the rows to recycle, not the headers
             RowClicks.Clear();
             RemoveAllViews();
             foreach (var header in Headers) base.AddView(header);
