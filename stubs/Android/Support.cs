@@ -244,8 +244,8 @@ namespace Android.Support.V4.View
 
         void ShowPage()
         {
-            if (page is Android.Support.V4.App.Fragment oldFragment) { oldFragment.Detach(); adapter?.DestroyItem(this, pagePosition, page); }
-            else if (page != null) adapter?.DestroyItem(this, current, page);
+            if (page is Android.Support.V4.App.Fragment oldFragment) oldFragment.Detach();
+            if (page != null) adapter?.DestroyItem(this, pagePosition, page);
             RemoveAllViews();
             page = null;
             if (adapter == null || adapter.Count == 0) return;
