@@ -1,5 +1,4 @@
 using System;
-using com.refractored.components.stickylistheaders;
 using System.Linq;
 using Android;
 using Android.App;
@@ -18,6 +17,7 @@ using System.Collections.Generic;
 using Android.Views.InputMethods;
 using Android.Webkit;
 using Newtonsoft.Json;
+using com.refractored.components.stickylistheaders;
 using Android.Support.V7.App;
 
 namespace CalleZo.Droid

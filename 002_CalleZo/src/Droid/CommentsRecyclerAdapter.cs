@@ -1,5 +1,4 @@
 using System;
-using Android.Text.Util;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -11,6 +10,7 @@ using Android.Support.V7.Widget;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using Android.Text.Util;
 using Android.Webkit;
 using Newtonsoft.Json;
 using Android.Support.V4.Content;
