@@ -1,6 +1,0 @@
-namespace CalleZo
-{
-    public class MeetingModel
-    {
-    }
-}
