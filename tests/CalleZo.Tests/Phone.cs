@@ -84,7 +84,6 @@ namespace CalleZo.Tests
         public sealed class Session : IDisposable
         {
             readonly Process device;
-            string startOutput = "";
 
             internal Session(Phone phone, string extraArgs)
             {
@@ -100,8 +99,7 @@ namespace CalleZo.Tests
             {
                 foreach (var c in commands) device.StandardInput.WriteLine(c);
                 device.StandardInput.WriteLine("wait 0");
-                var output = new System.Text.StringBuilder(startOutput);
-                startOutput = "";
+                var output = new System.Text.StringBuilder();
                 var reading = System.Threading.Tasks.Task.Run(() =>
                 {
                     string line;
