@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace CalleZo
@@ -13,11 +12,7 @@ namespace CalleZo
         public async Task<JResponse> GetAboutSOLVETRA()
         {
             var response = await GetAsync(string.Empty, false);
-            if (response != null && response.Status == StatusType.Success && response.Result != null)
-            {
-                SQLClient<AboutSOLVETRA>.Instance.DeleteAll();
-                SQLClient<AboutSOLVETRA>.Instance.InsertAll(response.Result.ToString().Deserialize<List<AboutSOLVETRA>>());
-            }
+            SQLClient<AboutSOLVETRA>.Instance.ReplaceAll(response);
             return response;
         }
     }

@@ -29,11 +29,8 @@ namespace CalleZo
         public async Task<JResponse> GetChapterDashboard(int chapterId, string from = null, string to = null, bool isTimeBasedAPI = false)
         {
             var response = await GetAsync(string.Format("/Dashboard?ChapterId={0}&From={1}&To={2}", chapterId, Uri.EscapeDataString(from ?? ""), Uri.EscapeDataString(to ?? "")), false, null, isTimeBasedAPI);
-            if (from == null && to == null && response != null && response.Status == StatusType.Success && response.Result != null)
-            {
-                SQLClient<ChapterDashboard>.Instance.DeleteAll();
-                SQLClient<ChapterDashboard>.Instance.InsertAll(response.Result.ToString().Deserialize<List<ChapterDashboard>>());
-            }
+            if (from == null && to == null)
+                SQLClient<ChapterDashboard>.Instance.ReplaceAll(response);
             return response;
         }
 

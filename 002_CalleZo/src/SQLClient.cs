@@ -105,6 +105,18 @@ namespace CalleZo
                 return DataBase.Instance.Conn.DeleteAll<T>();
             return DataBase.Instance.Conn.Execute("DELETE FROM StoredRow WHERE Type = ?", typeof(T).Name);
         }
+
+        /// <summary>
+        /// Replaces the local rows with the list of a successful answer; any other answer leaves them.
+        /// </summary>
+        public void ReplaceAll(JResponse response)
+        {
+            if (response != null && response.Status == StatusType.Success && response.Result != null)
+            {
+                DeleteAll();
+                InsertAll(response.Result.ToString().Deserialize<List<T>>());
+            }
+        }
     }
 
     /// <summary>

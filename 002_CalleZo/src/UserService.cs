@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -112,11 +111,7 @@ namespace CalleZo
         public async Task<JResponse> GetAllConnections(bool isTimeBasedAPI)
         {
             var response = await GetAsync("/Connections", false, null, isTimeBasedAPI);
-            if (response != null && response.Status == StatusType.Success && response.Result != null)
-            {
-                SQLClient<Connections>.Instance.DeleteAll();
-                SQLClient<Connections>.Instance.InsertAll(response.Result.ToString().Deserialize<List<Connections>>());
-            }
+            SQLClient<Connections>.Instance.ReplaceAll(response);
             return response;
         }
 
@@ -171,11 +166,7 @@ namespace CalleZo
         public async Task<JResponse> GetLogActivity()
         {
             var response = await GetAsync("/LogActivity", false);
-            if (response != null && response.Status == StatusType.Success && response.Result != null)
-            {
-                SQLClient<LogActivityItem>.Instance.DeleteAll();
-                SQLClient<LogActivityItem>.Instance.InsertAll(response.Result.ToString().Deserialize<List<LogActivityItem>>());
-            }
+            SQLClient<LogActivityItem>.Instance.ReplaceAll(response);
             return response;
         }
 
@@ -255,11 +246,7 @@ namespace CalleZo
         public async Task<JResponse> GetContactUS(bool isTimeBasedAPI)
         {
             var response = await GetAsync("/ContactUs", false, null, isTimeBasedAPI);
-            if (response != null && response.Status == StatusType.Success && response.Result != null)
-            {
-                SQLClient<ContactUs>.Instance.DeleteAll();
-                SQLClient<ContactUs>.Instance.InsertAll(response.Result.ToString().Deserialize<System.Collections.Generic.List<ContactUs>>());
-            }
+            SQLClient<ContactUs>.Instance.ReplaceAll(response);
             return response;
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
@@ -155,12 +154,7 @@ namespace CalleZo
                 }
                 using (var userService = new UserService())
                 {
-                    var response = await userService.GetAsync("/Dashboard", false);
-                    if (response != null && response.Status == StatusType.Success && response.Result != null)
-                    {
-                        SQLClient<UserDashboard>.Instance.DeleteAll();
-                        SQLClient<UserDashboard>.Instance.InsertAll(response.Result.ToString().Deserialize<List<UserDashboard>>());
-                    }
+                    SQLClient<UserDashboard>.Instance.ReplaceAll(await userService.GetAsync("/Dashboard", false));
                 }
             }
             catch (Exception ex)
