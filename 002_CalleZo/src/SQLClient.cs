@@ -47,7 +47,9 @@ namespace CalleZo
             }
         }
 
-        private string KeyOf(T item) => typeof(T).Name + ":" + (key?.GetValue(item)?.ToString() ?? Guid.NewGuid().ToString("N"));
+        private static string RowKey(object id) => typeof(T).Name + ":" + id;
+
+        private string KeyOf(T item) => RowKey(key?.GetValue(item)?.ToString() ?? Guid.NewGuid().ToString("N"));
 
         private StoredRow RowOf(T item) => new StoredRow { Key = KeyOf(item), Type = typeof(T).Name, Json = JsonConvert.SerializeObject(item) };
 
@@ -63,7 +65,7 @@ namespace CalleZo
         {
             if (plain)
                 return DataBase.Instance.Conn.Find<T>(id);
-            var row = DataBase.Instance.Conn.Find<StoredRow>(typeof(T).Name + ":" + id);
+            var row = DataBase.Instance.Conn.Find<StoredRow>(RowKey(id));
             return row == null ? default(T) : JsonConvert.DeserializeObject<T>(row.Json);
         }
 
@@ -71,7 +73,7 @@ namespace CalleZo
         {
             if (plain)
                 return DataBase.Instance.Conn.Delete<T>(id);
-            return DataBase.Instance.Conn.Delete<StoredRow>(typeof(T).Name + ":" + id);
+            return DataBase.Instance.Conn.Delete<StoredRow>(RowKey(id));
         }
 
         public int Update(T item)
