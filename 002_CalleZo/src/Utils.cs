@@ -257,7 +257,7 @@ namespace CalleZo
         /// </summary>
         public static string GetStringFromImage(string path)
         {
-            return Convert.ToBase64String(File.ReadAllBytes(path.Replace("file://", "")));
+            return Convert.ToBase64String(GetByteFromImagePath(path));
         }
 
         /// <summary>
