@@ -180,7 +180,7 @@ namespace CalleZo.Droid
 
         /// <summary>
         /// Marks the entry in the menu, shows its name in the toolbar and puts its screen in the
-        /// container. Screens not in the build yet leave the container as it is.
+        /// container.
         /// </summary>
         private void ShowMenu(LeftMenu item)
         {
@@ -240,7 +240,6 @@ namespace CalleZo.Droid
                     case LeftMenuName.NearBy:
                         fragment = new NearByGPSFragment();
                         break;
-                    // Each other screen joins here when its issue makes it work.
                     default:
                         fragment = null;
                         break;
