@@ -146,7 +146,7 @@ namespace CalleZo
         /// <summary>
         /// An alert with a title, a message and up to two buttons; the callback gets true for the
         /// positive button and false for the negative one. Empty texts leave their part out. The dialog
-    /// is shown and returned.
+        /// is shown and returned.
         /// </summary>
         public static AlertDialog ShowAlert(Activity activity, string title, string positive, string negative, Action<bool> callback, string message = null)
         {
